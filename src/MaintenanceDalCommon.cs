@@ -55,7 +55,7 @@ namespace DORSANEX.AssetsDAL
             return reader[name] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(reader[name]);
         }
 
-        public static void AddParameter(SqlCommand cmd, string name, Guid value, bool nullable)
+        public static void AddParameter(SqlCommand cmd, string name, Guid value, bool nullable = false)
         {
             SqlParameter param = cmd.Parameters.Add(name, SqlDbType.UniqueIdentifier);
             // When nullable is true, Guid.Empty is sent as NULL. When nullable is false,
@@ -63,7 +63,7 @@ namespace DORSANEX.AssetsDAL
             param.Value = (nullable && value == Guid.Empty) ? (object)DBNull.Value : value;
         }
 
-        public static void AddParameter(SqlCommand cmd, string name, string value, int size, bool nullable)
+        public static void AddParameter(SqlCommand cmd, string name, string value, int size, bool nullable = false)
         {
             SqlParameter param = cmd.Parameters.Add(name, SqlDbType.NVarChar, size);
             // A null string becomes DBNull only when nullable is true; otherwise it is sent as an
@@ -72,7 +72,7 @@ namespace DORSANEX.AssetsDAL
             param.Value = (nullable && value == null) ? (object)DBNull.Value : (value ?? string.Empty);
         }
 
-        public static void AddParameter(SqlCommand cmd, string name, int value, bool nullable)
+        public static void AddParameter(SqlCommand cmd, string name, int value, bool nullable = false)
         {
             // The nullable flag has no effect here, so 0 is always sent as a value and never as
             // NULL. The same holds for the long, byte, bool and decimal overloads.
@@ -80,25 +80,25 @@ namespace DORSANEX.AssetsDAL
             param.Value = value;
         }
 
-        public static void AddParameter(SqlCommand cmd, string name, long value, bool nullable)
+        public static void AddParameter(SqlCommand cmd, string name, long value, bool nullable = false)
         {
             SqlParameter param = cmd.Parameters.Add(name, SqlDbType.BigInt);
             param.Value = value;
         }
 
-        public static void AddParameter(SqlCommand cmd, string name, byte value, bool nullable)
+        public static void AddParameter(SqlCommand cmd, string name, byte value, bool nullable = false)
         {
             SqlParameter param = cmd.Parameters.Add(name, SqlDbType.TinyInt);
             param.Value = value;
         }
 
-        public static void AddParameter(SqlCommand cmd, string name, bool value, bool nullable)
+        public static void AddParameter(SqlCommand cmd, string name, bool value, bool nullable = false)
         {
             SqlParameter param = cmd.Parameters.Add(name, SqlDbType.Bit);
             param.Value = value;
         }
 
-        public static void AddDecimalParameter(SqlCommand cmd, string name, decimal value, byte precision, byte scale, bool nullable)
+        public static void AddDecimalParameter(SqlCommand cmd, string name, decimal value, byte precision, byte scale, bool nullable = false)
         {
             // Precision and scale set the decimal type sent to the server. For example, precision
             // 18 with scale 2 allows values up to 16 digits before the decimal point.
@@ -108,7 +108,7 @@ namespace DORSANEX.AssetsDAL
             param.Value = value;
         }
 
-        public static void AddParameter(SqlCommand cmd, string name, DateTime value, bool nullable)
+        public static void AddParameter(SqlCommand cmd, string name, DateTime value, bool nullable = false)
         {
             SqlParameter param = cmd.Parameters.Add(name, SqlDbType.DateTime2);
             param.Value = (nullable && value == DateTime.MinValue) ? (object)DBNull.Value : value;

@@ -1,0 +1,8 @@
+namespace DORSANEX.AssetsModel
+{
+    public class AssetIntroTypeModel
+    {
+        public int AssetIntroTypeCode { get; set; }
+        public string AssetIntroTypeName { get; set; }
+    }
+}

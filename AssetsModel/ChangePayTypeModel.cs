@@ -1,0 +1,8 @@
+namespace DORSANEX.AssetsModel
+{
+    public class ChangePayTypeModel
+    {
+        public byte ChangePayTypeCode { get; set; }
+        public string ChangePayTypeName { get; set; }
+    }
+}
