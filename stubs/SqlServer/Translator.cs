@@ -1,0 +1,412 @@
+// Part of the SQL Server stand-in (stubs/SqlServer): rewrites one T-SQL statement (tokens) into
+// PostgreSQL text by general rules on T-SQL constructs: bracketed and temporary names, N'' strings,
+// TOP, table hints, OUTER/CROSS APPLY, CONVERT/TRY_CONVERT and T-SQL type names, SELECT ... INTO
+// #temp, OUTPUT INSERTED, UPDATE ... FROM that names its target again, CREATE TABLE with T-SQL
+// types and IDENTITY. Functions such as ISNULL, NEWID and LEN and the '+' on strings are defined in
+// PostgreSQL by Compat.sql.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace SqlServerStandIn
+{
+    public enum TypeCategory { String, Guid, Int16, Int32, Int64, Bool, Decimal, Double, DateTime, Binary }
+
+    /// <summary>A T-SQL type name with its PostgreSQL counterpart.</summary>
+    public sealed class TsqlType
+    {
+        public string PgName;
+        public TypeCategory Category;
+
+        public static TsqlType Parse(List<Token> type)
+        {
+            string name = type[0].Text.ToLowerInvariant();
+            var args = type.Count > 1 ? SplitArgs(type) : new List<string>();
+            bool max = args.Count == 1 && args[0].Equals("max", StringComparison.OrdinalIgnoreCase);
+            string len = args.Count > 0 && !max ? "(" + string.Join(",", args) + ")" : "";
+            switch (name)
+            {
+                case "uniqueidentifier": return new TsqlType { PgName = "uuid", Category = TypeCategory.Guid };
+                case "nvarchar": case "varchar": case "sysname":
+                    return new TsqlType { PgName = max ? "text" : "varchar" + len, Category = TypeCategory.String };
+                case "nchar": case "char":
+                    return new TsqlType { PgName = "char" + (len == "" ? "(1)" : len), Category = TypeCategory.String };
+                case "ntext": case "text": case "sql_variant":
+                    return new TsqlType { PgName = "text", Category = TypeCategory.String };
+                case "int": case "integer": return new TsqlType { PgName = "integer", Category = TypeCategory.Int32 };
+                case "bigint": return new TsqlType { PgName = "bigint", Category = TypeCategory.Int64 };
+                case "smallint": case "tinyint": return new TsqlType { PgName = "smallint", Category = TypeCategory.Int16 };
+                case "bit": return new TsqlType { PgName = "boolean", Category = TypeCategory.Bool };
+                case "decimal": case "numeric":
+                    return new TsqlType { PgName = "numeric" + (len == "" ? "(18,0)" : len), Category = TypeCategory.Decimal };
+                case "money": return new TsqlType { PgName = "numeric(19,4)", Category = TypeCategory.Decimal };
+                case "smallmoney": return new TsqlType { PgName = "numeric(10,4)", Category = TypeCategory.Decimal };
+                case "float": return new TsqlType { PgName = "double precision", Category = TypeCategory.Double };
+                case "real": return new TsqlType { PgName = "real", Category = TypeCategory.Double };
+                case "datetime": case "datetime2": case "smalldatetime":
+                    return new TsqlType { PgName = "timestamp", Category = TypeCategory.DateTime };
+                case "date": return new TsqlType { PgName = "date", Category = TypeCategory.DateTime };
+                case "varbinary": case "binary": case "image":
+                    return new TsqlType { PgName = "bytea", Category = TypeCategory.Binary };
+            }
+            throw new SqlError(2715, "Column, parameter, or variable: Cannot find data type " + type[0].Text + ".");
+        }
+
+        static List<string> SplitArgs(List<Token> type)
+        {
+            if (!type[1].IsSymbol("(")) return new List<string>();
+            return Translator.SplitTopLevel(type.GetRange(2, type.Count - 3), ",")
+                .Select(a => string.Concat(a.Select(t => t.Text))).ToList();
+        }
+    }
+
+    public static class Translator
+    {
+        static readonly HashSet<string> Hints = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            "NOLOCK", "UPDLOCK", "ROWLOCK", "HOLDLOCK", "READPAST", "XLOCK", "TABLOCK", "TABLOCKX", "PAGLOCK",
+            "NOWAIT", "READUNCOMMITTED", "READCOMMITTED", "SERIALIZABLE", "REPEATABLEREAD"
+        };
+
+        public static int MatchParen(List<Token> list, int open)
+        {
+            int depth = 0;
+            for (int i = open; i < list.Count; i++)
+            {
+                if (list[i].IsSymbol("(")) depth++;
+                else if (list[i].IsSymbol(")") && --depth == 0) return i;
+            }
+            throw new SqlError(102, "Incorrect syntax: missing ')'.", 15);
+        }
+
+        /// <summary>The index of the first token at the outer level (from start) that matches.</summary>
+        public static int FindTopLevel(List<Token> list, int start, Func<Token, bool> match)
+        {
+            int depth = 0;
+            for (int i = start; i < list.Count; i++)
+            {
+                if (depth == 0 && match(list[i])) return i;
+                if (list[i].IsSymbol("(")) depth++;
+                else if (list[i].IsSymbol(")")) depth--;
+            }
+            return -1;
+        }
+
+        public static List<List<Token>> SplitTopLevel(List<Token> list, string separator)
+        {
+            var parts = new List<List<Token>> { new List<Token>() };
+            int depth = 0;
+            foreach (var t in list)
+            {
+                if (t.IsSymbol("(")) depth++;
+                else if (t.IsSymbol(")")) depth--;
+                if (depth == 0 && t.IsSymbol(separator)) { parts.Add(new List<Token>()); continue; }
+                parts[parts.Count - 1].Add(t);
+            }
+            return parts;
+        }
+
+        static Token Raw(string text) => new Token(TokenKind.Word, text);
+
+        /// <summary>
+        /// PostgreSQL text of one statement. variable maps a @name to its parameter reference.
+        /// </summary>
+        public static string Translate(List<Token> statement, Func<string, string> variable)
+        {
+            var list = new List<Token>(statement);
+            RemoveHints(list);
+            RewriteConvert(list);
+            RewriteCastTypes(list);
+            RewriteApply(list);
+            RewriteTop(list);
+            RewriteSelectInto(list);
+            RewriteOutput(list);
+            RewriteUpdateFrom(list);
+            if (list[0].Is("CREATE") && list.Count > 1 && list[1].Is("TABLE")) RewriteCreateTable(list);
+            return Emit(list, variable);
+        }
+
+        static void RemoveHints(List<Token> list)
+        {
+            for (int i = 0; i + 2 < list.Count; i++)
+                if (list[i].Is("WITH") && list[i + 1].IsSymbol("(") && list[i + 2].Kind == TokenKind.Word && Hints.Contains(list[i + 2].Text))
+                {
+                    int close = MatchParen(list, i + 1);
+                    list.RemoveRange(i, close - i + 1);
+                    i--;
+                }
+        }
+
+        /// <summary>CONVERT(type, expr) -> CAST(expr AS type); TRY_CONVERT(int, expr) -> try_int(expr).</summary>
+        static void RewriteConvert(List<Token> list)
+        {
+            for (int i = 0; i + 1 < list.Count; i++)
+            {
+                bool tryConvert = list[i].Is("TRY_CONVERT");
+                if (!(list[i].Is("CONVERT") || tryConvert) || !list[i + 1].IsSymbol("(")) continue;
+                int close = MatchParen(list, i + 1);
+                var args = SplitTopLevel(list.GetRange(i + 2, close - i - 2), ",");
+                if (args.Count != 2)
+                    throw new SqlError(8116, "CONVERT with a style is not supported by the stand-in.");
+                var type = TsqlType.Parse(args[0]);
+                var replacement = new List<Token>();
+                if (tryConvert)
+                {
+                    if (type.Category != TypeCategory.Int32)
+                        throw new SqlError(8116, "TRY_CONVERT to " + args[0][0].Text + " is not supported by the stand-in.");
+                    replacement.Add(Raw("try_int"));
+                    replacement.Add(new Token(TokenKind.Symbol, "("));
+                    replacement.AddRange(args[1]);
+                    replacement.Add(new Token(TokenKind.Symbol, ")"));
+                }
+                else
+                {
+                    replacement.Add(Raw("CAST"));
+                    replacement.Add(new Token(TokenKind.Symbol, "("));
+                    replacement.AddRange(args[1]);
+                    replacement.Add(Raw("AS " + type.PgName));
+                    replacement.Add(new Token(TokenKind.Symbol, ")"));
+                }
+                list.RemoveRange(i, close - i + 1);
+                list.InsertRange(i, replacement);
+            }
+        }
+
+        /// <summary>CAST(expr AS T-SQL type) -> CAST(expr AS PostgreSQL type).</summary>
+        static void RewriteCastTypes(List<Token> list)
+        {
+            for (int i = 0; i + 1 < list.Count; i++)
+            {
+                if (!list[i].Is("CAST") || !list[i + 1].IsSymbol("(")) continue;
+                int close = MatchParen(list, i + 1);
+                int depth = 0, asAt = -1;
+                for (int j = i + 2; j < close; j++)
+                {
+                    if (list[j].IsSymbol("(")) depth++;
+                    else if (list[j].IsSymbol(")")) depth--;
+                    else if (depth == 0 && list[j].Is("AS")) asAt = j;
+                }
+                if (asAt < 0 || asAt + 1 >= close) continue;
+                var type = TsqlType.Parse(list.GetRange(asAt + 1, close - asAt - 1));
+                list.RemoveRange(asAt + 1, close - asAt - 1);
+                list.Insert(asAt + 1, Raw(type.PgName));
+            }
+        }
+
+        /// <summary>OUTER APPLY (q) a -> LEFT JOIN LATERAL (q) a ON TRUE; CROSS APPLY -> CROSS JOIN LATERAL.</summary>
+        static void RewriteApply(List<Token> list)
+        {
+            for (int i = 0; i + 1 < list.Count; i++)
+            {
+                bool outer = list[i].Is("OUTER");
+                if (!(outer || list[i].Is("CROSS")) || !list[i + 1].Is("APPLY")) continue;
+                list[i] = Raw(outer ? "LEFT JOIN LATERAL" : "CROSS JOIN LATERAL");
+                list.RemoveAt(i + 1);
+                if (!outer) continue;
+                int j = i + 1;
+                if (list[j].IsSymbol("(")) j = MatchParen(list, j) + 1;
+                else while (j + 1 < list.Count && list[j + 1].IsSymbol(".")) j += 2;
+                if (j < list.Count && list[j].Is("AS")) j++;
+                list.Insert(j + 1, Raw("ON TRUE"));
+            }
+        }
+
+        /// <summary>SELECT TOP n ... -> SELECT ... LIMIT n at the end of that query.</summary>
+        static void RewriteTop(List<Token> list)
+        {
+            for (int i = 0; i + 2 < list.Count; i++)
+            {
+                if (!list[i].Is("SELECT")) continue;
+                int at = i + 1;
+                if (list[at].Is("DISTINCT")) at++;
+                if (!list[at].Is("TOP")) continue;
+                List<Token> count;
+                if (list[at + 1].IsSymbol("("))
+                {
+                    int close = MatchParen(list, at + 1);
+                    count = list.GetRange(at + 1, close - at);
+                    list.RemoveRange(at, close - at + 1);
+                }
+                else
+                {
+                    count = new List<Token> { list[at + 1] };
+                    list.RemoveRange(at, 2);
+                }
+                // The end of this query: the ')' closing its level, a set operator or the end.
+                int depth = 0, stop = list.Count;
+                for (int j = at; j < list.Count; j++)
+                {
+                    if (list[j].IsSymbol("(")) depth++;
+                    else if (list[j].IsSymbol(")") && depth-- == 0) { stop = j; break; }
+                    else if (depth == 0 && (list[j].Is("UNION") || list[j].Is("EXCEPT") || list[j].Is("INTERSECT"))) { stop = j; break; }
+                }
+                list.Insert(stop, Raw("LIMIT"));
+                list.InsertRange(stop + 1, count);
+            }
+        }
+
+        /// <summary>SELECT ... INTO #t -> SELECT ... INTO TEMP "#t".</summary>
+        static void RewriteSelectInto(List<Token> list)
+        {
+            if (!list[0].Is("SELECT")) return;
+            int into = FindTopLevel(list, 0, t => t.Is("INTO"));
+            if (into >= 0 && into + 1 < list.Count && list[into + 1].Text.StartsWith("#"))
+                list.Insert(into + 1, Raw("TEMP"));
+        }
+
+        /// <summary>OUTPUT INSERTED.x, ... -> RETURNING x, ... at the end of the statement.</summary>
+        static void RewriteOutput(List<Token> list)
+        {
+            int output = FindTopLevel(list, 0, t => t.Is("OUTPUT"));
+            if (output < 0) return;
+            int end = FindTopLevel(list, output + 1, t => t.Is("VALUES") || t.Is("SELECT") || t.Is("DEFAULT") || t.Is("FROM") || t.Is("WHERE"));
+            if (end < 0) end = list.Count;
+            var items = list.GetRange(output + 1, end - output - 1);
+            list.RemoveRange(output, end - output);
+            for (int i = items.Count - 2; i >= 0; i--)
+                if ((items[i].Is("INSERTED") || items[i].Is("DELETED")) && items[i + 1].IsSymbol("."))
+                    items.RemoveRange(i, 2);
+            list.Add(Raw("RETURNING"));
+            list.AddRange(items);
+        }
+
+        /// <summary>
+        /// UPDATE t SET ... FROM ... t ... : in T-SQL the FROM names the updated table again (by
+        /// name or alias); in PostgreSQL that would be a second instance. The target gets its own
+        /// alias and is tied to the FROM instance by row identity.
+        /// </summary>
+        static void RewriteUpdateFrom(List<Token> list)
+        {
+            if (!list[0].Is("UPDATE")) return;
+            int set = FindTopLevel(list, 1, t => t.Is("SET"));
+            int from = FindTopLevel(list, set + 1, t => t.Is("FROM"));
+            if (set < 0 || from < 0) return;
+            var target = list.GetRange(1, set - 1);
+            int where = FindTopLevel(list, from + 1, t => t.Is("WHERE") || t.Is("RETURNING"));
+            int fromEnd = where < 0 ? list.Count : where;
+            var match = FindFromItem(list, from + 1, fromEnd, target);
+            if (match == null) return;
+            var (table, reference) = match.Value;
+            var tie = new List<Token> { Raw("__target . ctid =") };
+            tie.AddRange(reference);
+            tie.Add(Raw(". ctid"));
+            if (where >= 0 && list[where].Is("WHERE"))
+            {
+                int whereEnd = FindTopLevel(list, where + 1, t => t.Is("RETURNING"));
+                if (whereEnd < 0) whereEnd = list.Count;
+                list.Insert(whereEnd, new Token(TokenKind.Symbol, ")"));
+                list.InsertRange(whereEnd + 1, new[] { Raw("AND") }.Concat(tie));
+                list.Insert(where + 1, new Token(TokenKind.Symbol, "("));
+            }
+            else
+            {
+                list.Insert(fromEnd, Raw("WHERE"));
+                list.InsertRange(fromEnd + 1, tie);
+            }
+            list.RemoveRange(1, set - 1);
+            list.InsertRange(1, table.Concat(new[] { Raw("AS __target") }));
+        }
+
+        static string Key(IEnumerable<Token> name) =>
+            string.Join(".", name.Where(t => t.IsName).Select(t => t.Text.ToLowerInvariant()));
+
+        /// <summary>The table and reference name of the FROM item that the UPDATE target names.</summary>
+        static (List<Token>, List<Token>)? FindFromItem(List<Token> list, int start, int end, List<Token> target)
+        {
+            string wanted = Key(target);
+            for (int i = start; i < end; i++)
+            {
+                if (!list[i].IsName || (i > start && (list[i - 1].IsSymbol(".") || list[i - 1].Is("AS")))) continue;
+                if (i > start && !(list[i - 1].Is("JOIN") || list[i - 1].IsSymbol(","))) continue;
+                int j = i;
+                while (j + 2 < end && list[j + 1].IsSymbol(".") && list[j + 2].IsName) j += 2;
+                var table = list.GetRange(i, j - i + 1);
+                int k = j + 1;
+                if (k < end && list[k].Is("AS")) k++;
+                bool aliased = k < end && list[k].IsName && !IsClauseWord(list[k]);
+                var reference = aliased ? new List<Token> { list[k] } : table;
+                string tableKey = Key(table), lastPart = table[table.Count - 1].Text.ToLowerInvariant();
+                if (aliased ? Key(reference) == wanted : (tableKey == wanted || (target.Count == 1 && lastPart == wanted)))
+                    return (table, reference);
+            }
+            return null;
+        }
+
+        static bool IsClauseWord(Token t) =>
+            new[] { "INNER", "LEFT", "RIGHT", "FULL", "CROSS", "OUTER", "JOIN", "ON", "WHERE", "GROUP", "ORDER", "UNION" }
+                .Any(t.Is) || t.Text.StartsWith("LEFT JOIN") || t.Text.StartsWith("CROSS JOIN");
+
+        /// <summary>Column types to PostgreSQL; IDENTITY(s, i) -> GENERATED BY DEFAULT AS IDENTITY.</summary>
+        static void RewriteCreateTable(List<Token> list)
+        {
+            int open = FindTopLevel(list, 2, t => t.IsSymbol("("));
+            int close = MatchParen(list, open);
+            var defs = SplitTopLevel(list.GetRange(open + 1, close - open - 1), ",");
+            var output = new List<Token>();
+            foreach (var def in defs)
+            {
+                if (output.Count > 0) output.Add(new Token(TokenKind.Symbol, ","));
+                bool column = def[0].Kind == TokenKind.Quoted ||
+                    !new[] { "CONSTRAINT", "PRIMARY", "UNIQUE", "FOREIGN", "CHECK", "INDEX" }.Any(def[0].Is);
+                int rest = 1;
+                if (column)
+                {
+                    output.Add(def[0]);
+                    int typeEnd = def.Count > 2 && def[2].IsSymbol("(") ? MatchParen(def, 2) + 1 : 2;
+                    output.Add(Raw(TsqlType.Parse(def.GetRange(1, typeEnd - 1)).PgName));
+                    rest = typeEnd;
+                }
+                else output.Add(def[0]);
+                for (int i = rest; i < def.Count; i++)
+                {
+                    if (def[i].Is("CLUSTERED") || def[i].Is("NONCLUSTERED") || def[i].Is("ASC")) continue;
+                    if (def[i].Is("IDENTITY"))
+                    {
+                        if (i + 1 < def.Count && def[i + 1].IsSymbol("(")) i = MatchParen(def, i + 1);
+                        output.Add(Raw("GENERATED BY DEFAULT AS IDENTITY"));
+                        continue;
+                    }
+                    output.Add(def[i]);
+                }
+            }
+            // Anything after the column list (ON [PRIMARY] and the like) is storage detail.
+            var head = list.GetRange(0, open + 1);
+            list.Clear();
+            list.AddRange(head);
+            list.AddRange(output);
+            list.Add(new Token(TokenKind.Symbol, ")"));
+        }
+
+        public static string Emit(List<Token> list, Func<string, string> variable)
+        {
+            var sb = new StringBuilder();
+            foreach (var t in list)
+            {
+                if (sb.Length > 0) sb.Append(' ');
+                switch (t.Kind)
+                {
+                    case TokenKind.Quoted:
+                        sb.Append('"').Append(t.Text.ToLowerInvariant().Replace("\"", "\"\"")).Append('"');
+                        break;
+                    case TokenKind.String:
+                        sb.Append('\'').Append(t.Text.Replace("'", "''")).Append('\'');
+                        break;
+                    case TokenKind.Variable:
+                        sb.Append(variable(t.Text));
+                        break;
+                    case TokenKind.Word when t.Text.StartsWith("@@"):
+                        sb.Append(variable(t.Text));
+                        break;
+                    case TokenKind.Word when t.Text.StartsWith("#"):
+                        sb.Append('"').Append(t.Text.ToLowerInvariant()).Append('"');
+                        break;
+                    default:
+                        sb.Append(t.Text);
+                        break;
+                }
+            }
+            return sb.ToString();
+        }
+    }
+}
