@@ -37,6 +37,7 @@ ORDER BY MonthCode";
             while (iDataReader.Read())
                 AsnadModelList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
 
             return AsnadModelList;

@@ -45,6 +45,7 @@ namespace DORSANEX.AssetsDAL
 
             // Passing sqlTran lets the manager leave a caller's transaction connection open; the
             // list is built before this point.
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
             return theList;

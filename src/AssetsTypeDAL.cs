@@ -92,6 +92,7 @@ namespace DORSANEX.AssetsDAL
             {
                 model = ConvertDataRowToObject(iDataReader);
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return model;
         }
@@ -112,6 +113,7 @@ namespace DORSANEX.AssetsDAL
             {
                 list.Add(ConvertDataRowToObject(iDataReader));
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return list;
         }

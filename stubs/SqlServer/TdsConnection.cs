@@ -152,8 +152,10 @@ namespace SqlServerStandIn
             while (reader.BaseStream.Position < reader.BaseStream.Length)
             {
                 string paramName = Encoding.Unicode.GetString(reader.ReadBytes(reader.ReadByte() * 2));
-                reader.ReadByte();   // status flags
-                args.Add(new RpcParam { Name = paramName, Value = ReadValue(reader) });
+                byte status = reader.ReadByte();
+                object value = ReadValue(reader);
+                // fDefaultValue (a parameter whose value is null on the client): not supplied.
+                if ((status & 0x02) == 0) args.Add(new RpcParam { Name = paramName, Value = value });
             }
             name = name.Split('.').Last().Trim('[', ']');
             if (name.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))

@@ -272,40 +272,50 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// UPDATE t SET ... FROM ... t ... : in T-SQL the FROM names the updated table again (by
-        /// name or alias); in PostgreSQL that would be a second instance. The target gets its own
-        /// alias and is tied to the FROM instance by row identity.
+        /// UPDATE t SET ... FROM ... t ... WHERE ...: in T-SQL the FROM names the updated table
+        /// again (by name or alias) and everything is evaluated over that FROM. PostgreSQL would
+        /// see a second instance, so the FROM and WHERE become a subquery that yields the row
+        /// identity and the new values: UPDATE t SET c = u.c1 FROM (SELECT r.ctid, expr AS c1
+        /// FROM ... WHERE ...) u WHERE t.ctid = u.ctid.
         /// </summary>
         static void RewriteUpdateFrom(List<Token> list)
         {
             if (!list[0].Is("UPDATE")) return;
             int set = FindTopLevel(list, 1, t => t.Is("SET"));
-            int from = FindTopLevel(list, set + 1, t => t.Is("FROM"));
-            if (set < 0 || from < 0) return;
-            var target = list.GetRange(1, set - 1);
-            int where = FindTopLevel(list, from + 1, t => t.Is("WHERE") || t.Is("RETURNING"));
-            int fromEnd = where < 0 ? list.Count : where;
-            var match = FindFromItem(list, from + 1, fromEnd, target);
+            int from = set < 0 ? -1 : FindTopLevel(list, set + 1, t => t.Is("FROM"));
+            if (from < 0) return;
+            int end = FindTopLevel(list, from + 1, t => t.Is("RETURNING"));
+            if (end < 0) end = list.Count;
+            int where = FindTopLevel(list, from + 1, t => t.Is("WHERE"));
+            var match = FindFromItem(list, from + 1, where < 0 || where > end ? end : where, list.GetRange(1, set - 1));
             if (match == null) return;
             var (table, reference) = match.Value;
-            var tie = new List<Token> { Raw("__target . ctid =") };
-            tie.AddRange(reference);
-            tie.Add(Raw(". ctid"));
-            if (where >= 0 && list[where].Is("WHERE"))
+            var output = new List<Token> { list[0] };
+            output.AddRange(table);
+            output.Add(Raw("AS __target SET"));
+            var query = new List<Token> { Raw("(SELECT") };
+            query.AddRange(reference);
+            query.Add(Raw(". ctid AS __ctid"));
+            var assignments = SplitTopLevel(list.GetRange(set + 1, from - set - 1), ",");
+            for (int i = 0; i < assignments.Count; i++)
             {
-                int whereEnd = FindTopLevel(list, where + 1, t => t.Is("RETURNING"));
-                if (whereEnd < 0) whereEnd = list.Count;
-                list.Insert(whereEnd, new Token(TokenKind.Symbol, ")"));
-                list.InsertRange(whereEnd + 1, new[] { Raw("AND") }.Concat(tie));
-                list.Insert(where + 1, new Token(TokenKind.Symbol, "("));
+                var a = assignments[i];
+                int eq = FindTopLevel(a, 0, t => t.IsSymbol("="));
+                if (i > 0) output.Add(new Token(TokenKind.Symbol, ","));
+                output.Add(a[eq - 1]);
+                output.Add(Raw("= __source.__v" + i));
+                query.Add(new Token(TokenKind.Symbol, ","));
+                query.AddRange(a.GetRange(eq + 1, a.Count - eq - 1));
+                query.Add(Raw("AS __v" + i));
             }
-            else
-            {
-                list.Insert(fromEnd, Raw("WHERE"));
-                list.InsertRange(fromEnd + 1, tie);
-            }
-            list.RemoveRange(1, set - 1);
-            list.InsertRange(1, table.Concat(new[] { Raw("AS __target") }));
+            query.AddRange(list.GetRange(from, end - from));
+            query.Add(Raw(") AS __source"));
+            output.Add(Raw("FROM"));
+            output.AddRange(query);
+            output.Add(Raw("WHERE __target.ctid = __source.__ctid"));
+            output.AddRange(list.GetRange(end, list.Count - end));
+            list.Clear();
+            list.AddRange(output);
         }
 
         static string Key(IEnumerable<Token> name) =>
