@@ -41,3 +41,9 @@ CREATE FUNCTION public.try_int(text) RETURNS integer LANGUAGE sql IMMUTABLE AS
 $$SELECT CASE WHEN $1 ~ '^\s*[-+]?[0-9]{1,18}\s*$' THEN
            CASE WHEN CAST($1 AS bigint) BETWEEN -2147483648 AND 2147483647 THEN CAST(CAST($1 AS bigint) AS integer) END
        END$$;
+CREATE FUNCTION public.datediff(text, timestamp, timestamp) RETURNS integer LANGUAGE sql IMMUTABLE AS
+$$SELECT CASE $1
+    WHEN 'day' THEN CAST($3 AS date) - CAST($2 AS date)
+    WHEN 'month' THEN (EXTRACT(YEAR FROM $3) * 12 + EXTRACT(MONTH FROM $3) - EXTRACT(YEAR FROM $2) * 12 - EXTRACT(MONTH FROM $2))::integer
+    WHEN 'year' THEN (EXTRACT(YEAR FROM $3) - EXTRACT(YEAR FROM $2))::integer
+  END$$;

@@ -32,7 +32,7 @@ namespace SqlServerStandIn
         public List<Token> Rest = new List<Token>();
     }
 
-    public sealed class ReturnStmt : Stmt { }
+    public sealed class ReturnStmt : Stmt { public List<Token> Expr; }
 
     public sealed class RaiserrorStmt : Stmt { public List<List<Token>> Args; }
 
@@ -42,6 +42,15 @@ namespace SqlServerStandIn
     {
         public string Name;
         public List<VarDecl> Params = new List<VarDecl>();
+        public List<Stmt> Body;
+    }
+
+    /// <summary>A scalar function whose body is one RETURN of an expression.</summary>
+    public sealed class CreateFunctionStmt : Stmt
+    {
+        public List<Token> Name;
+        public List<VarDecl> Params = new List<VarDecl>();
+        public List<Token> ReturnType;
         public List<Stmt> Body;
     }
 
@@ -157,8 +166,9 @@ namespace SqlServerStandIn
             if (t.Is("RETURN"))
             {
                 pos++;
-                if (Peek() != null && !IsBoundary(Peek())) ReadUntilBoundary(null);
-                return new ReturnStmt();
+                var stmt = new ReturnStmt();
+                if (Peek() != null && !IsBoundary(Peek())) stmt.Expr = ReadUntilBoundary(null);
+                return stmt;
             }
             if (t.Is("PRINT"))
             {
@@ -176,6 +186,8 @@ namespace SqlServerStandIn
             }
             if ((t.Is("CREATE") || t.Is("ALTER")) && (PeekIs("PROC", 1) || PeekIs("PROCEDURE", 1)))
                 return ParseCreateProc();
+            if ((t.Is("CREATE") || t.Is("ALTER")) && PeekIs("FUNCTION", 1))
+                return ParseCreateFunction();
             if (t.Is("EXEC") || t.Is("EXECUTE"))
                 return ParseExec();
             var sql = new SqlStmt { Tokens = ReadSqlStatement() };
@@ -216,6 +228,34 @@ namespace SqlServerStandIn
                 if (Peek()?.IsSymbol(",") == true) pos++;
             }
             if (parens && Peek()?.IsSymbol(")") == true) pos++;
+            Expect("AS");
+            stmt.Body = new List<Stmt>();
+            while (SkipSemicolons())
+                stmt.Body.Add(ParseStatement());
+            return stmt;
+        }
+
+        Stmt ParseCreateFunction()
+        {
+            pos += 2;
+            var stmt = new CreateFunctionStmt { Name = new List<Token> { Next() } };
+            while (Peek()?.IsSymbol(".") == true) { stmt.Name.Add(Next()); stmt.Name.Add(Next()); }
+            if (!Peek().IsSymbol("(")) throw Syntax(Peek());
+            pos++;
+            while (Peek()?.Kind == TokenKind.Variable)
+            {
+                stmt.Params.Add(ParseVarDecl(true));
+                if (Peek()?.IsSymbol(",") == true) pos++;
+            }
+            if (!Next().IsSymbol(")")) throw Syntax(tokens[pos - 1]);
+            Expect("RETURNS");
+            stmt.ReturnType = new List<Token> { Next() };
+            if (Peek()?.IsSymbol("(") == true)
+            {
+                int close = Translator.MatchParen(tokens, pos);
+                stmt.ReturnType.AddRange(tokens.GetRange(pos, close - pos + 1));
+                pos = close + 1;
+            }
             Expect("AS");
             stmt.Body = new List<Stmt>();
             while (SkipSemicolons())

@@ -200,6 +200,9 @@ namespace SqlServerStandIn
                 case CreateProcStmt cp:
                     Procedures[cp.Name] = cp;
                     break;
+                case CreateFunctionStmt cf:
+                    CreateFunction(cf);
+                    break;
                 case ExecStmt ex:
                     Exec(ex, frame);
                     break;
@@ -272,6 +275,30 @@ namespace SqlServerStandIn
             byte severity = values.Count > 1 ? Convert.ToByte(values[1]) : (byte)16;
             response.Error(50000, severity, message, frame.Procedure);
             response.Done(0, null);
+        }
+
+        /// <summary>
+        /// A scalar function becomes a PostgreSQL SQL function, so that statements can call it
+        /// row by row: its body must be one RETURN of an expression of its parameters.
+        /// </summary>
+        void CreateFunction(CreateFunctionStmt cf)
+        {
+            var body = cf.Body.Count == 1 && cf.Body[0] is BlockStmt b ? b.Body : cf.Body;
+            if (body.Count != 1 || !(body[0] is ReturnStmt ret) || ret.Expr == null)
+                throw new SqlError(50000, "The stand-in runs scalar functions whose body is one RETURN of an expression.");
+            var names = cf.Params.Select(p => p.Name).ToList();
+            var query = Tokens("SELECT");
+            query.AddRange(ret.Expr);
+            string select = Translator.Translate(query, name =>
+            {
+                int i = names.FindIndex(n => n.Equals(name, StringComparison.OrdinalIgnoreCase));
+                if (i < 0) throw new SqlError(137, "Must declare the scalar variable \"" + name + "\".", 15);
+                return "$" + (i + 1);
+            });
+            string signature = string.Join(", ", cf.Params.Select(p => TsqlType.Parse(p.Type).PgName));
+            string name = Translator.Emit(cf.Name, v => v);
+            Exec("CREATE FUNCTION " + name + "(" + signature + ") RETURNS " + TsqlType.Parse(cf.ReturnType).PgName +
+                 " LANGUAGE sql STABLE AS $function$ " + select + " $function$");
         }
 
         void Exec(ExecStmt ex, Frame frame)

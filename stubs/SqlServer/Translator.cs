@@ -117,6 +117,7 @@ namespace SqlServerStandIn
             var list = new List<Token>(statement);
             RemoveHints(list);
             RewriteConvert(list);
+            RewriteDatePart(list);
             RewriteCastTypes(list);
             RewriteApply(list);
             RewriteTop(list);
@@ -171,6 +172,14 @@ namespace SqlServerStandIn
                 list.RemoveRange(i, close - i + 1);
                 list.InsertRange(i, replacement);
             }
+        }
+
+        /// <summary>DATEDIFF(day, a, b) -> datediff('day', a, b): the date part becomes text.</summary>
+        static void RewriteDatePart(List<Token> list)
+        {
+            for (int i = 0; i + 2 < list.Count; i++)
+                if (list[i].Is("DATEDIFF") && list[i + 1].IsSymbol("(") && list[i + 2].Kind == TokenKind.Word)
+                    list[i + 2] = new Token(TokenKind.String, list[i + 2].Text.ToLowerInvariant());
         }
 
         /// <summary>CAST(expr AS T-SQL type) -> CAST(expr AS PostgreSQL type).</summary>
