@@ -209,7 +209,7 @@ namespace SqlServerStandIn
             if (Peek()?.IsSymbol("=") == true)
             {
                 pos++;
-                decl.Init = ReadUntilBoundary(",");
+                decl.Init = ReadUntilBoundary(",", parameter ? new[] { "AS", "OUTPUT", "OUT", "READONLY" } : null);
             }
             if (parameter)
                 while (PeekIs("OUTPUT") || PeekIs("OUT") || PeekIs("READONLY")) pos++;
@@ -306,7 +306,7 @@ namespace SqlServerStandIn
         /// Tokens up to the next statement boundary at the outer level (or the stop symbol),
         /// parentheses and CASE ... END kept whole. The boundary itself is not consumed.
         /// </summary>
-        List<Token> ReadUntilBoundary(string stopSymbol)
+        List<Token> ReadUntilBoundary(string stopSymbol, string[] stopWords = null)
         {
             var list = new List<Token>();
             int depth = 0, caseDepth = 0;
@@ -316,6 +316,7 @@ namespace SqlServerStandIn
                 if (depth == 0 && caseDepth == 0)
                 {
                     if (stopSymbol != null && t.IsSymbol(stopSymbol)) break;
+                    if (stopWords != null && stopWords.Any(t.Is)) break;
                     if (t.IsSymbol(")")) break;
                     if (IsBoundary(t) && !(t.Is("SELECT") && list.Count > 0 && IsSetOperator(list[list.Count - 1]))) break;
                 }
