@@ -65,9 +65,7 @@ namespace DORSANEX.AssetsDAL
         // Only the first matching row is read, and null is returned when there is none.
         if (iDataReader.Read()) assetsDivisionToKala = ConvertDataRowToObject(iDataReader);
 
-        // Unlike the division Select, this reader is not closed before the connection is handed
-        // back, so a caller-supplied connection may still hold an open reader when the next
-        // command runs on it.
+        iDataReader.Close();
         DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
             return assetsDivisionToKala;
         }
@@ -89,8 +87,7 @@ namespace DORSANEX.AssetsDAL
             while (iDataReader.Read())
                 assetsDivisionToKalaCollection.Add(ConvertDataRowToObject(iDataReader));
 
-            // The reader is left open here too, with the same effect on a shared connection as in
-            // Select.
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
             return assetsDivisionToKalaCollection;
         }
@@ -142,7 +139,7 @@ namespace DORSANEX.AssetsDAL
             while (iDataReader.Read())
                 assetsDivisionToKalaCollection.Add(ConvertDataRowToObject(iDataReader));
 
-           // The reader is again left open before the connection is handed back.
+           iDataReader.Close();
            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
            return assetsDivisionToKalaCollection;
         }

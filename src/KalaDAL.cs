@@ -108,6 +108,7 @@ namespace DORSANEX.AssetsDAL
 			if (iDataReader.Read())
 				kalaModel = ConvertDataRowToObject(iDataReader);
 
+			iDataReader.Close();
 			DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
 
 			return kalaModel;
@@ -125,6 +126,7 @@ namespace DORSANEX.AssetsDAL
             while (iDataReader.Read())
                 kalaModelList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
             
 			return kalaModelList;
@@ -197,6 +199,7 @@ namespace DORSANEX.AssetsDAL
 			if (iDataReader.Read())
 				kalaModel = ConvertDataRowToObject(iDataReader);
 
+			iDataReader.Close();
 			DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
 
 			return kalaModel;
