@@ -184,6 +184,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader dataReader = sqlCmd.ExecuteReader();
             if (dataReader.Read())
                 result = ConvertDataRowToObject(dataReader);
+            dataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return result;
         }
@@ -200,6 +201,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader dataReader = sqlCmd.ExecuteReader();
             while (dataReader.Read())
             { list.Add(ConvertDataRowToObject(dataReader)); }
+            dataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
             return list;

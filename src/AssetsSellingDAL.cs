@@ -90,11 +90,12 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@GAssetsSellingID", GassetsSellingID);
 
-            // The reader stays open until CloseConnection, so another command on a shared
-            // connection must wait.
+            // The reader is closed before CloseConnection, so a shared connection can run the
+            // next command.
             IDataReader iDataReader = sqlCmd.ExecuteReader();
             if (iDataReader.Read())
                 assetsSellingModel = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
@@ -112,6 +113,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader iDataReader = sqlCmd.ExecuteReader();
             while (iDataReader.Read())
                 theList.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 

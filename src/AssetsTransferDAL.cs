@@ -119,8 +119,8 @@ namespace DORSANEX.AssetsDAL
         public static AssetsTransferModel Select(Guid GassetsTransferID,
             SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
-            // The reader is created without a using block; CloseConnection is what releases it
-            // along with the connection.
+            // The reader is closed before CloseConnection, so a caller's connection and
+            // transaction stay usable.
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
 
             cmd.CommandText = "usp_AssetsTransferSelect";
@@ -133,6 +133,7 @@ namespace DORSANEX.AssetsDAL
             AssetsTransferModel assetsTransferModel = null;
             //if any records found set data to model object
             if (iDataReader.Read()) assetsTransferModel = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
@@ -156,6 +157,7 @@ namespace DORSANEX.AssetsDAL
 
             List<AssetsTransferModel> assetsTransferModelCollection = new List<AssetsTransferModel>();
             while (iDataReader.Read()) assetsTransferModelCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 

@@ -83,9 +83,8 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@GAssetsTransferDetailID", GassetsTransferDetailID);
 
-            // The reader is never closed here, so the connection stays busy with it until
-            // CloseConnection runs; under a shared connection a second command before that may
-            // fail.
+            // The reader is closed before CloseConnection, so a shared connection can run the
+            // next command.
             IDataReader iDataReader = sqlCmd.ExecuteReader();
             // Only the first row is mapped; any further rows returned by the procedure are
             // ignored.
@@ -93,6 +92,7 @@ namespace DORSANEX.AssetsDAL
             {
                 model = ConvertDataRowToObject(iDataReader);
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return model;
         }
@@ -114,6 +114,7 @@ namespace DORSANEX.AssetsDAL
             {
                 list.Add(ConvertDataRowToObject(iDataReader));
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return list;
         }
@@ -133,6 +134,7 @@ namespace DORSANEX.AssetsDAL
             {
                 list.Add(ConvertDataRowToObject(iDataReader));
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return list;
         }
