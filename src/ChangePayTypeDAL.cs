@@ -60,6 +60,7 @@ namespace DORSANEX.AssetsDAL
             if (iDataReader.Read())
                 changePayType = ConvertDataRowToObject(iDataReader);
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return changePayType;
         }
@@ -75,6 +76,7 @@ namespace DORSANEX.AssetsDAL
             while (iDataReader.Read())
                 changePayTypes.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return changePayTypes;
         }

@@ -83,6 +83,7 @@ namespace DORSANEX.AssetsDAL
 
             // An exception while reading skips this close, leaving the reader and connection to
             // the caller or finalizer.
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
 
             return chattelsAct;
@@ -104,6 +105,7 @@ namespace DORSANEX.AssetsDAL
             while (iDataReader.Read())
                 chattelsActList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
 
             return chattelsActList;

@@ -78,6 +78,7 @@ namespace DORSANEX.AssetsDAL
             if (iDataReader.Read())
                 chattelsCreatType = ConvertDataRowToObject(iDataReader);
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
 
             return chattelsCreatType;
@@ -95,10 +96,11 @@ namespace DORSANEX.AssetsDAL
             List<ChattelsCreatTypeModel> chattelsCreatTypeList = new List<ChattelsCreatTypeModel>();
 
             IDataReader iDataReader = Mysqlcmd.ExecuteReader();
-            // The reader is read to the end before closing, so the connection is free afterwards.
+            // The reader is read to the end and closed, so a caller's connection is free afterwards.
             while (iDataReader.Read())
                 chattelsCreatTypeList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
 
             return chattelsCreatTypeList;

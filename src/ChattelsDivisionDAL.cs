@@ -56,6 +56,7 @@ namespace DORSANEX.AssetsDAL
             command.Parameters.AddWithValue("@GDivisionID", GdivisionID);
             IDataReader iDataReader = command.ExecuteReader();
             if (iDataReader.Read()) chattelsDivisionModel = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
             return chattelsDivisionModel;
         }
@@ -71,6 +72,7 @@ namespace DORSANEX.AssetsDAL
             var chattelsDivisionModelList = new List<ChattelsDivisionModel>();
             IDataReader iDataReader = sqlCommand.ExecuteReader();
             while (iDataReader.Read()) chattelsDivisionModelList.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
             return chattelsDivisionModelList;
         }

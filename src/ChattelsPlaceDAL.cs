@@ -90,6 +90,7 @@ namespace DORSANEX.AssetsDAL
             if (iDataReader.Read())
                 chattel = ConvertDataRowToObject(iDataReader);
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
             return chattel;
@@ -115,6 +116,7 @@ namespace DORSANEX.AssetsDAL
             while (iDataReader.Read())
                 chattelsPlaces.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
             return chattelsPlaces;

@@ -74,6 +74,7 @@ namespace DORSANEX.AssetsDAL
             if (iDataReader.Read())
                 oTransferable = ConvertDataRowToObject(iDataReader);
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
             return oTransferable;
@@ -99,6 +100,7 @@ namespace DORSANEX.AssetsDAL
             while (iDataReader.Read())
                 listChattelsTransferable.Add(ConvertDataRowToObject(iDataReader)) ;
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
             return listChattelsTransferable;

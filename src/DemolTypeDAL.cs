@@ -64,6 +64,7 @@ namespace DORSANEX.AssetsDAL
             if (iDataReader.Read())
                 demolTypeModel = ConvertDataRowToObject(iDataReader);
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
             
             return demolTypeModel;
@@ -84,6 +85,7 @@ namespace DORSANEX.AssetsDAL
             while (iDataReader.Read())
                 demolTypeModelList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
             
             return demolTypeModelList;

@@ -73,6 +73,7 @@ namespace DORSANEX.AssetsDAL
 
             if (iDataReader.Read())
                 documentModel = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
             return documentModel;
         }
@@ -91,6 +92,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader iDataReader = Cmd.ExecuteReader();
             while (iDataReader.Read())
                 documentModelList.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
             return documentModelList;
         }

@@ -59,6 +59,7 @@ namespace DORSANEX.AssetsDAL
 
             if (iDataReader.Read())
                 exitOfOrganizationModel = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
             return exitOfOrganizationModel;
         }
@@ -74,6 +75,7 @@ namespace DORSANEX.AssetsDAL
             while (iDataReader.Read())
                 exitOfOrganizationModelList.Add(ConvertDataRowToObject(iDataReader));
             
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
             return exitOfOrganizationModelList;
         }
