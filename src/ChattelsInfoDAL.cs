@@ -104,6 +104,7 @@ namespace DORSANEX.AssetsDAL
             ChattelsInfoModel RetVal = null;
             if (dr.Read())
                 RetVal = ConvertDataRowToObject(dr);
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return RetVal;
@@ -118,6 +119,7 @@ namespace DORSANEX.AssetsDAL
             List<ChattelsInfoModel> RetVal = new List<ChattelsInfoModel>();
             while (dr.Read())
                 RetVal.Add(ConvertDataRowToObject(dr));
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return RetVal;
@@ -132,6 +134,7 @@ namespace DORSANEX.AssetsDAL
             List<ChattelsInfoModel> RetVal = new List<ChattelsInfoModel>();
             while (dr.Read())
                 RetVal.Add(ConvertDataRowToObject(dr));
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return RetVal;
@@ -254,6 +257,7 @@ namespace DORSANEX.AssetsDAL
             List<ChattelsInfoModel> RetVal = new List<ChattelsInfoModel>();
             while (dr.Read())
                 RetVal.Add(ConvertDataRowToObject(dr));
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return RetVal;
@@ -293,7 +297,7 @@ namespace DORSANEX.AssetsDAL
             string KindParams = AddListParameters(cmd, "KindId", ChattelsKindId);
             string ActParams = AddListParameters(cmd, "ActId", ChattelsActIds);
 
-            string SQL = @"SELECT * FROM dbo.View_ChattelsInfo
+            string SQL = @"SELECT * FROM dbo.View_ChattelsInfo AS ChattelsInfo
 WHERE
 	ChattelsInfo.GChattelsKindID IN (" + KindParams + @")
 	AND
@@ -316,6 +320,7 @@ WHERE
             List<ChattelsReport> RetVal = new List<ChattelsReport>();
             while (dr.Read())
                 RetVal.Add(ConvertDRToObjectReport(dr));
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return RetVal;
@@ -349,6 +354,7 @@ WHERE tsdg.GTahvilGirandeID = @GSubDetailID OR @GSubDetailID IS NULL";
                 TMP.TahvilGirande = dr["TahvilGirande"].ToString();
                 RetVal.Add(TMP);
             }
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return RetVal;
@@ -472,15 +478,15 @@ WHERE GChattelsID = @GChattelsID";
 
         /// <summary>
         /// Builds the history used for depreciation of one asset. The first part is the asset's own
-        /// row, with its BuyDate as FactDate and SellPrice 0. It is followed by one row per fact
-        /// from View_ChattelsFact. Both halves must keep the same column order and count for the
-        /// UNION ALL to line up.
+        /// row, with its Shamsi buy date (ChattelsBuyDate, text like the facts' FactDate) as
+        /// FactDate and SellPrice 0. It is followed by one row per fact from View_ChattelsFact.
+        /// Both halves must keep the same column order and count for the UNION ALL to line up.
         /// </summary>
         public static DataSet SelectAllForCalcDemol(Guid GChattelsID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
             cmd.CommandText = @" SELECT GChattelsID, ChattelsName, DemolTypeCode, 
-                                    DemolTypeYear, BuyDate as FactDate, 
+                                    DemolTypeYear, ChattelsBuyDate as FactDate, 
                                     BuyPrice, FixDemolYear, FixDemolPrice, PayPrice, AssetsStatusCode, 
                                     ChattelsSaleDate, GcbID as GcbID, 0 as SellPrice
                                 From ChattelsInfo
@@ -520,6 +526,7 @@ ORDER BY CI.BarCode";
             IDataReader dr = cmd.ExecuteReader();
             while (dr.Read())
                 lst.Add(ConvertDataRowToObject(dr));
+            dr.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lst;
         }
@@ -542,6 +549,7 @@ ORDER BY CI.BarCode";
             IDataReader dr = cmd.ExecuteReader();
             while (dr.Read())
                 lst.Add(ConvertDataRowToObject(dr));
+            dr.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lst;
         }
@@ -599,6 +607,7 @@ ORDER BY CI.BarCode";
             List<ChattelsInfoModel> lst = new List<ChattelsInfoModel>();
             while (dr.Read())
                 lst.Add(ConvertDataRowToObject(dr));
+            dr.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lst;
         }

@@ -113,6 +113,7 @@ ORDER BY ChattelsInfoForExcel.BarCode ";
             List<ChattelsInfoForExcelModel> Result = new List<ChattelsInfoForExcelModel>();
 
             while (iDataReader.Read()) Result.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return Result;

@@ -1,9 +1,9 @@
 // Part of the SQL Server stand-in (stubs/SqlServer): rewrites one T-SQL statement (tokens) into
 // PostgreSQL text by general rules on T-SQL constructs: bracketed and temporary names, N'' strings,
-// TOP, table hints, OUTER/CROSS APPLY, CONVERT/TRY_CONVERT and T-SQL type names, SELECT ... INTO
-// #temp, OUTPUT INSERTED, UPDATE ... FROM that names its target again, CREATE TABLE with T-SQL
-// types and IDENTITY. Functions such as ISNULL, NEWID and LEN and the '+' on strings are defined in
-// PostgreSQL by Compat.sql.
+// TOP, ORDER BY (NULL sorts lowest), table hints, OUTER/CROSS APPLY, CONVERT/TRY_CONVERT and T-SQL
+// type names, SELECT ... INTO #temp, OUTPUT INSERTED, UPDATE ... FROM that names its target again,
+// CREATE TABLE with T-SQL types and IDENTITY. Functions such as ISNULL, NEWID and LEN and the '+'
+// on strings are defined in PostgreSQL by Compat.sql.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -120,6 +120,7 @@ namespace SqlServerStandIn
             RewriteCastTypes(list);
             RewriteApply(list);
             RewriteTop(list);
+            RewriteOrderByNulls(list);
             RewriteSelectInto(list);
             RewriteOutput(list);
             RewriteUpdateFrom(list);
@@ -243,6 +244,33 @@ namespace SqlServerStandIn
                 }
                 list.Insert(stop, Raw("LIMIT"));
                 list.InsertRange(stop + 1, count);
+            }
+        }
+
+        /// <summary>
+        /// SQL Server sorts NULL as the lowest value: each ORDER BY item gets NULLS FIRST, or
+        /// NULLS LAST after DESC. The clause ends at its level's ')', at LIMIT or OFFSET or at a set
+        /// operator.
+        /// </summary>
+        static void RewriteOrderByNulls(List<Token> list)
+        {
+            for (int i = 0; i + 1 < list.Count; i++)
+            {
+                if (!list[i].Is("ORDER") || !list[i + 1].Is("BY")) continue;
+                int depth = 0;
+                for (int j = i + 2; ; j++)
+                {
+                    bool end = j == list.Count || depth == 0 && (list[j].IsSymbol(")") || list[j].IsSymbol(";") ||
+                        new[] { "LIMIT", "OFFSET", "UNION", "EXCEPT", "INTERSECT", "FOR", "OPTION" }.Any(list[j].Is));
+                    if (end || depth == 0 && list[j].IsSymbol(","))
+                    {
+                        list.Insert(j, Raw(list[j - 1].Is("DESC") ? "NULLS LAST" : "NULLS FIRST"));
+                        if (end) break;
+                        j++;
+                    }
+                    else if (list[j].IsSymbol("(")) depth++;
+                    else if (list[j].IsSymbol(")")) depth--;
+                }
             }
         }
 
