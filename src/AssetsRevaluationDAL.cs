@@ -98,11 +98,12 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@GAssetsRevaluationID", GassetsRevaluationID);
 
-            // The reader stays open until CloseConnection, so it must run before another command
-            // is issued on a caller's connection.
+            // The reader is closed before CloseConnection, so a caller's connection can run the
+            // next command.
             IDataReader iDataReader = sqlCmd.ExecuteReader();
             if (iDataReader.Read())
                 assetsRevaluationModel = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
@@ -120,6 +121,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader iDataReader = sqlCmd.ExecuteReader();
             while (iDataReader.Read())
                 theList.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 

@@ -101,6 +101,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader iDataReader = sqlCmd.ExecuteReader();
             if (iDataReader.Read())
                 assetsRevaluationDetailModel = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
@@ -121,11 +122,12 @@ namespace DORSANEX.AssetsDAL
             //Parameters
             sqlCmd.Parameters.AddWithValue("@GAssetsRevaluationID", GassetsRevaluationID);
 
-            // The open reader holds a shared connection until CloseConnection, so no other command
-            // may run on it meanwhile.
+            // The reader is closed before CloseConnection, so a shared connection can run the
+            // next command.
             IDataReader iDataReader = sqlCmd.ExecuteReader();
             while (iDataReader.Read())
                 theList.Add(ConvertDataRowToObjectNew(iDataReader));
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
@@ -146,6 +148,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader iDataReader = sqlCmd.ExecuteReader();
             while (iDataReader.Read())
                 theList.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 

@@ -88,6 +88,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader iDataReader = cmd.ExecuteReader();
             //if any records found set data to model object
             if (iDataReader.Read()) assetsSurPlusDetailModel = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
@@ -113,6 +114,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader iDataReader = cmd.ExecuteReader();
 
             while (iDataReader.Read()) assets_SurPlus_DetailModelCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
@@ -137,6 +139,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader iDataReader = cmd.ExecuteReader();
 
             while (iDataReader.Read()) assets_SurPlus_DetailModelCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
