@@ -44,6 +44,12 @@ namespace DORSANEX.AssetsDAL.Tests
             return Command(connection, sql, args).ExecuteScalar();
         }
 
+        /// <summary>
+        /// A chattel number for the text given. ChattelsInfoDAL numbers chattels by casting
+        /// ChattelsNo to a number, so the numbers that tests store are numeric too.
+        /// </summary>
+        public static string ChattelsNo(string seed) => ((uint)seed.GetHashCode() % 1000000).ToString();
+
         public static DataTable Table(string sql, params object[] args)
         {
             using var connection = Open();

@@ -102,7 +102,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void OrderSummaryDescribesItsFirstItem()
         {
-            Guid company = Guid.NewGuid(), kala = NewKala("پمپ آب"), car = NewChattels("CH1", "خودرو", "12ب345");
+            Guid company = Guid.NewGuid(), kala = NewKala("پمپ آب"), car = NewChattels("901", "خودرو", "12ب345");
             NewStatus(company, 1, 20, "در انتظار بازرسی");
             NewStatus(company, 2, 20, "وضعیت اعزام");       // another status type
             NewStatus(Guid.NewGuid(), 1, 99, "شرکت دیگر");  // another company
@@ -116,13 +116,13 @@ namespace DORSANEX.AssetsDAL.Tests
             var list = Orders.SelectAll(company);
             Assert.Equal(new[] { assetOrder, partOrder }, list.Select(o => o.GMaintenanceRepairOrderID));
             Assert.Equal(("K-7 - پمپ آب / سریال: SN-9", "نشتی", "در انتظار بازرسی"), (list[1].SubjectSummary, list[1].FailureTypeTitle, list[1].CurrentStatusTitle));
-            Assert.Equal(("CH1 - خودرو / پلاک: 12ب345", "", ""), (list[0].SubjectSummary, list[0].FailureTypeTitle, list[0].CurrentStatusTitle));
+            Assert.Equal(("901 - خودرو / پلاک: 12ب345", "", ""), (list[0].SubjectSummary, list[0].FailureTypeTitle, list[0].CurrentStatusTitle));
         }
 
         [Fact]
         public void RepairOrderItemsAndTheirLookups()
         {
-            Guid company = Guid.NewGuid(), kala = NewKala("گیربکس"), serial = NewSerial(kala, "GB-1"), source = NewChattels("CH7", "لودر", "55د111");
+            Guid company = Guid.NewGuid(), kala = NewKala("گیربکس"), serial = NewSerial(kala, "GB-1"), source = NewChattels("907", "لودر", "55د111");
             NewStatus(company, 1, 20, "ثبت شده");
             Guid order = NewOrder(company, "RO000001");
             var m = Item(company, order);
@@ -134,7 +134,7 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.True(read.MaintenanceRepairOrderItemID > 0);
             Assert.Equal((order, company, kala, serial, "GB-1", source, Guid.Empty), (read.GMaintenanceRepairOrderID, read.GCompanyID, read.GKalaID, read.GKalaSerialID, read.SerialNo, read.GSourceChattelsID, read.GChattelsID));
             Assert.Equal((1.5m, 1234.5m, 2500000m, 0m, "دنده شکسته"), (read.Quantity, read.FailureAssetCounter, read.EstimatedCost, read.ActualCost, read.FailureDescription));
-            Assert.Equal(("گیربکس", true, "CH7", "لودر", "55د111", "", "شکستگی", "ثبت شده"),
+            Assert.Equal(("گیربکس", true, "907", "لودر", "55د111", "", "شکستگی", "ثبت شده"),
                 (read.KalaName, read.SerialForce, read.SourceChattelsNo, read.SourceChattelsName, read.SourcePlaqueNo, read.ChattelsNo, read.FailureTypeTitle, read.CurrentStatusTitle));
             Assert.Equal(m.GMaintenanceRepairOrderItemID, Assert.Single(Items.SelectByChattels(company, source)).GMaintenanceRepairOrderItemID);
 
@@ -151,7 +151,7 @@ namespace DORSANEX.AssetsDAL.Tests
         public void ItemListsFilterByCompanyOrderStatusAssetAndSerial()
         {
             Guid company = Guid.NewGuid(), serial = NewSerial(NewKala("موتور"), "M-1");
-            Guid truck = NewChattels("CH2", "کامیون", ""), crane = NewChattels("CH3", "جرثقیل", "");
+            Guid truck = NewChattels("902", "کامیون", ""), crane = NewChattels("903", "جرثقیل", "");
             Guid order = NewOrder(company, "RO000001");
             var a = Item(company, order); a.GKalaSerialID = serial; a.SerialNo = "M-1"; a.GSourceChattelsID = truck; a.GChattelsID = truck;
             var b = Item(company, order, 30); b.SerialNo = "M-1"; b.GChattelsID = crane;
@@ -181,7 +181,7 @@ namespace DORSANEX.AssetsDAL.Tests
             Guid company = Guid.NewGuid(), kala = NewKala("باتری");
             Guid b = NewSerial(kala, "B-2"), a = NewSerial(kala, "A-1");
             NewSerial(NewKala("تایر"), "A-0");
-            Guid old = NewChattels("CH4", "بیل", "11"), now = NewChattels("CH5", "غلتک", "22ج333");
+            Guid old = NewChattels("904", "بیل", "11"), now = NewChattels("905", "غلتک", "22ج333");
             foreach (var (chattels, current) in new[] { (old, false), (now, true), (old, false) })
                 Db.Execute(@"INSERT INTO ast.MaintenanceAssetPartInstallation (GCompanyID, GChattelsID, GKalaID, GKalaSerialID, InstallDate, IsCurrent)
                     VALUES (@c, @ch, @k, @s, N'1403/01/01', @cur)", "@c", company, "@ch", chattels, "@k", kala, "@s", b, "@cur", current);
@@ -189,7 +189,7 @@ namespace DORSANEX.AssetsDAL.Tests
             var list = Items.SelectSerialsForKala(kala);
             Assert.Equal(new[] { a, b }, list.Select(s => s.GKalaSerialID));
             Assert.Equal((Guid.Empty, "", "", ""), (list[0].GCurrentChattelsID, list[0].CurrentChattelsNo, list[0].CurrentChattelsName, list[0].CurrentPlaqueNo));
-            Assert.Equal((now, "CH5", "غلتک", "22ج333", kala, "B-2", "1403/01/10", "1405/01/10"), (list[1].GCurrentChattelsID, list[1].CurrentChattelsNo,
+            Assert.Equal((now, "905", "غلتک", "22ج333", kala, "B-2", "1403/01/10", "1405/01/10"), (list[1].GCurrentChattelsID, list[1].CurrentChattelsNo,
                 list[1].CurrentChattelsName, list[1].CurrentPlaqueNo, list[1].GKalaID, list[1].SerialNo, list[1].SerialDate, list[1].WarrantyDate));
         }
 

@@ -235,7 +235,7 @@ namespace DORSANEX.AssetsDAL.Tests
         public void AssetToMachineLinks()
         {
             Guid company = Guid.NewGuid();
-            string no = Code(), code = "M" + Code();
+            string no = Db.ChattelsNo(Code()), code = "M" + Code();
             Guid chattels = Chattels(no, Kala("K" + no, "لیفتراک برقی")), machine = Machine(code, "خط تولید"), other = Machine("M" + Code(), "خط بسته بندی");
             var model = new MaintenanceAssetMachineLinkModel { GCompanyID = company, GChattelsID = chattels, GMachineID = machine, IsActive = true, Description = "نصب" };
 
@@ -291,7 +291,7 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.Equal(new[] { k1, k2 }, MaintenanceKalaSettingDAL.SelectAllActive(company).Select(s => s.GKalaID));
             Assert.Equal(new[] { k1, k2, k3 }, MaintenanceKalaSettingDAL.SelectAll(company).Select(s => s.GKalaID));
 
-            Guid chattels = Chattels(Code(), k1), machine = Machine("M" + Code(), "ماشین");
+            Guid chattels = Chattels(Db.ChattelsNo(Code()), k1), machine = Machine("M" + Code(), "ماشین");
             MaintenanceAssetMachineLinkDAL.Insert(new MaintenanceAssetMachineLinkModel { GCompanyID = company, GChattelsID = chattels, GMachineID = machine, IsActive = false });
             Assert.Null(MaintenanceAssetMachineLinkDAL.SelectByChattels(company, chattels));
             Assert.NotNull(MaintenanceAssetMachineLinkDAL.SelectByMachine(company, machine));

@@ -31,7 +31,7 @@ namespace DORSANEX.AssetsDAL.Tests
             Guid id = Guid.NewGuid();
             Db.Execute(@"INSERT INTO ChattelsInfo (GChattelsID, ChattelsNo, ChattelsName, PlaqueNo, GChattelsKindID, GKalaID, BuyPrice, Description, AssetsStatusCode)
                 VALUES (@id, @no, @name, @plaque, @kind, @kala, @price, @description, 1)",
-                "@id", id, "@no", name.Substring(0, Math.Min(10, name.Length)), "@name", name, "@plaque", "P" + name,
+                "@id", id, "@no", Db.ChattelsNo(name), "@name", name, "@plaque", "P" + name,
                 "@kind", kind, "@kala", kala, "@price", price, "@description", "شرح " + name);
             return id;
         }
@@ -79,7 +79,7 @@ namespace DORSANEX.AssetsDAL.Tests
 
             var read = AssetsSurPlusDetailDAL.Select(line);
             Assert.Equal((first, c1), (read.GAssetsSurPlusID, read.GChattelsID));
-            Assert.Equal(("a" + u, "a" + u, "Pa" + u, "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.PlaqueNo, read.ChattelsKindName, read.KalaName));
+            Assert.Equal(("a" + u, Db.ChattelsNo("a" + u), "Pa" + u, "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.PlaqueNo, read.ChattelsKindName, read.KalaName));
             Assert.Equal(new[] { c1, c2 }, AssetsSurPlusDetailDAL.SelectAllByAssetsSurPlusID(first).Select(d => d.GChattelsID));
             Assert.Contains(AssetsSurPlusDetailDAL.SelectAll(), d => d.GAssetsSurPlusDetailID == kept);
 
@@ -155,7 +155,7 @@ namespace DORSANEX.AssetsDAL.Tests
 
             var read = AssetsUseSurPlusDetailDAL.Select(line);
             Assert.Equal((first, c1, "شرح a" + u), (read.GAssetsUseSurPlusID, read.GChattelsID, read.ChDescription));
-            Assert.Equal(("a" + u, "a" + u, "Pa" + u, "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.PlaqueNo, read.ChattelsKindName, read.KalaName));
+            Assert.Equal(("a" + u, Db.ChattelsNo("a" + u), "Pa" + u, "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.PlaqueNo, read.ChattelsKindName, read.KalaName));
             Assert.Equal(new[] { c1, c2 }, AssetsUseSurPlusDetailDAL.SelectAllByAssetsUseSurPlusID(first).Select(d => d.GChattelsID));
             Assert.Null(AssetsUseSurPlusDetailDAL.Select(Guid.NewGuid()));
 
@@ -204,7 +204,7 @@ namespace DORSANEX.AssetsDAL.Tests
 
             var read = AssetsRevaluationDetailDAL.Select(line);
             Assert.Equal((first, c1, 9500m), (read.GAssetsRevaluationID, read.GChattelsID, read.BuyPrice));
-            Assert.Equal(("a" + u, "a" + u, "Pa" + u, "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.PlaqueNo, read.ChattelsKindName, read.KalaName));
+            Assert.Equal(("a" + u, Db.ChattelsNo("a" + u), "Pa" + u, "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.PlaqueNo, read.ChattelsKindName, read.KalaName));
             // The per-document list also gives the chattel's own price, 0 for a chattel without one.
             var lines = AssetsRevaluationDetailDAL.SelectAllByAssetsRevaluationID(first);
             Assert.Equal(new[] { (c1, 9500m, 7000m), (c2, 1200m, 0m) }, lines.Select(d => (d.GChattelsID, d.BuyPrice, d.BuyPriceBase)));

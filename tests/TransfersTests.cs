@@ -32,7 +32,7 @@ namespace DORSANEX.AssetsDAL.Tests
             Guid id = Guid.NewGuid();
             Db.Execute(@"INSERT INTO ChattelsInfo (GChattelsID, ChattelsNo, ChattelsName, PlaqueNo, GChattelsKindID, GKalaID, BuyPrice, GReceiptAssetsID, AssetsStatusCode, GcbID, GstID)
                 VALUES (@id, @no, @name, @plaque, @kind, @kala, 7000, @kind, 1, @cb, @st)",
-                "@id", id, "@no", name.Substring(0, Math.Min(10, name.Length)), "@name", name, "@plaque", "P" + name,
+                "@id", id, "@no", Db.ChattelsNo(name), "@name", name, "@plaque", "P" + name,
                 "@kind", kind, "@kala", kala, "@cb", centre, "@st", site);
             return id;
         }
@@ -104,7 +104,7 @@ namespace DORSANEX.AssetsDAL.Tests
 
             var read = AssetsTransferDetailDAL.Select(line);
             Assert.Equal((first, c1, "P1" + u), (read.GAssetsTransferID, read.GChattelsID, read.PlaqueNo));
-            Assert.Equal(("a" + u, "a" + u, "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.ChattelsKindName, read.KalaName));
+            Assert.Equal(("a" + u, Db.ChattelsNo("a" + u), "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.ChattelsKindName, read.KalaName));
             Assert.Equal(new[] { c1, c2 }, AssetsTransferDetailDAL.SelectAllByAssetsTransferID(first).Select(d => d.GChattelsID));
             Assert.Contains(AssetsTransferDetailDAL.SelectAll(), d => d.GAssetsTransferDetailID == kept);
 
@@ -188,7 +188,7 @@ namespace DORSANEX.AssetsDAL.Tests
 
             var read = AssetsExitFromOrganDetailDAL.Select(line);
             Assert.Equal((first, c1, 1250.5m), (read.GAssetsExitFromOrganID, read.GChattelsID, read.AssetsExitPrice));
-            Assert.Equal(("a" + u, "a" + u, "Pa" + u, "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.PlaqueNo, read.ChattelsKindName, read.KalaName));
+            Assert.Equal(("a" + u, Db.ChattelsNo("a" + u), "Pa" + u, "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.PlaqueNo, read.ChattelsKindName, read.KalaName));
             var lines = AssetsExitFromOrganDetailDAL.SelectAllByAssetsExitFromOrganID(first);
             Assert.Equal(new[] { c1, c2 }, lines.Select(d => d.GChattelsID));
             var kind = (Guid)Db.Scalar("SELECT GChattelsKindID FROM ChattelsInfo WHERE GChattelsID = @id", "@id", c1);
@@ -246,7 +246,7 @@ namespace DORSANEX.AssetsDAL.Tests
 
             var read = AssetsSellingDetailDAL.Select(line);
             Assert.Equal((first, chattelsId(c1)), (read.GAssetsSellingID, read.ChattelsID));
-            Assert.Equal(("a" + u, "a" + u, "Pa" + u, "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.PlaqueNo, read.ChattelsKindName, read.KalaName));
+            Assert.Equal(("a" + u, Db.ChattelsNo("a" + u), "Pa" + u, "نوع a" + u, "کالا a" + u), (read.ChattelsName, read.ChattelsNo, read.PlaqueNo, read.ChattelsKindName, read.KalaName));
             Assert.Equal(new[] { chattelsId(c1), chattelsId(c2) }, AssetsSellingDetailDAL.SelectAllByAssetsSellingID(first).Select(d => d.ChattelsID));
             Assert.Contains(AssetsSellingDetailDAL.SelectAll(), d => d.GAssetsSellingDetailID == kept);
 

@@ -102,7 +102,10 @@ namespace SqlServerStandIn
                         var type = part.Skip(1).Where(t => !t.Is("OUTPUT") && !t.Is("OUT")).ToList();
                         var v = Declare(frame, part[0].Text, type);
                         var arg = args.FirstOrDefault(a => a.Name.Equals(part[0].Text, StringComparison.OrdinalIgnoreCase));
-                        if (arg != null) v.Value = Values.Convert(arg.Value, v.Type.Category);
+                        if (arg == null)
+                            throw new SqlError(8178, "The parameterized query '(" + declarations + ")" + sql +
+                                "' expects the parameter '" + part[0].Text + "', which was not supplied.");
+                        v.Value = Values.Convert(arg.Value, v.Type.Category);
                     }
                 return Parser.Parse(sql);
             }, true);
