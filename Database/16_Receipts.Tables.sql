@@ -1,9 +1,11 @@
 -- ReceiptAssetsDAL (procedures and inline SQL). OtherCostAssetsDAL names the same table
--- dbo.tblReceiptAssets (GReceiptAssetsID, ReceiptAssetsNo).
+-- dbo.tblReceiptAssets (GReceiptAssetsID, ReceiptAssetsNo): a view of it (46_Receipts.Views.sql).
+-- GCompanyID here, in ReceiptAssetsItem and in OtherCostAssets is NULL for the rows that the
+-- spreadsheet import (usp_ReceiptAssetsExcel) writes: the sheet names no company.
 CREATE TABLE dbo.ReceiptAssets (
     ReceiptAssetsID int IDENTITY(1,1) NOT NULL,
     GReceiptAssetsID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    GCompanyID uniqueidentifier NOT NULL,
+    GCompanyID uniqueidentifier NULL,
     ReceiptAssetsNo nvarchar(50) NOT NULL,
     ReceiptAssetsDate nvarchar(10) NOT NULL,
     ReceiptAssetsTime nvarchar(8) NULL,
@@ -64,7 +66,7 @@ CREATE TABLE dbo.ReceiptAssetsItem (
     ReceiptAssetsItemID int IDENTITY(1,1) NOT NULL,
     GReceiptAssetsItemID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
     GReceiptAssetsID uniqueidentifier NULL,
-    GCompanyID uniqueidentifier NOT NULL,
+    GCompanyID uniqueidentifier NULL,
     GInvId uniqueidentifier NULL,
     GKalaID uniqueidentifier NULL,
     KalaName nvarchar(250) NULL,
@@ -109,7 +111,7 @@ CREATE TABLE dbo.OtherCostAssets (
     Id bigint IDENTITY(1,1) NOT NULL,
     GId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
     GRecieptAssetsId uniqueidentifier NOT NULL,
-    GCompanyID uniqueidentifier NOT NULL,
+    GCompanyID uniqueidentifier NULL,
     GMoinId uniqueidentifier NULL,
     GTafzilId uniqueidentifier NULL,
     GTafzil5Id uniqueidentifier NULL,
@@ -143,17 +145,36 @@ CREATE TABLE dbo.OtherCostStockType (
 )
 GO
 
--- Receipt kinds (ReceiptAssets.ReciveKindCode), joined by the Excel import.
+-- Receipt kinds (ReceiptAssets.ReciveKindCode), joined by the Excel import and View_ReceiptAssets.
+-- No DAL job writes them; the code relies on kind 1 (purchase).
 CREATE TABLE dbo.AssetsReciveKind (
     ReciveKindCode int NOT NULL PRIMARY KEY,
     ReciveKindName nvarchar(50) NULL
 )
 GO
+INSERT INTO dbo.AssetsReciveKind (ReciveKindCode, ReciveKindName) VALUES (1, N'خرید')
+GO
 
--- Receipt statuses (ReceiptAssets.FinalStatusCode), joined by SelectForPrint.
+-- Receipt statuses (ReceiptAssets.FinalStatusCode), joined by SelectForPrint. No DAL job writes
+-- them; the code sets 1 (ReturnOk), 2 (UpdateOk) and 5 (DeleteGSanadID; SelectAllWithoutSanad).
 CREATE TABLE dbo.FinalStatus (
     Code tinyint NOT NULL PRIMARY KEY,
     Title nvarchar(50) NULL
+)
+GO
+INSERT INTO dbo.FinalStatus (Code, Title) VALUES
+    (1, N'ثبت شده'),
+    (2, N'تائید شده'),
+    (5, N'تعیین تکلیف شده')
+GO
+
+-- The four-level tree of goods groups (class, head group, group, subgroup) that
+-- View_KalaServiceWithGroup shows for tblKala.GGroupID (a subgroup).
+CREATE TABLE dbo.tblKalaGroup (
+    GGroupID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GroupCode nvarchar(50) NULL,
+    GroupName nvarchar(50) NULL,
+    GParentID uniqueidentifier NULL
 )
 GO
 

@@ -100,6 +100,7 @@ WHERE  OCST.GRecieptAssetsId = @GRecieptAssetsId";
             List<OtherCostAssetsModel> OtherCostAssetsModelCollection = new List<OtherCostAssetsModel>();
             while (iDataReader.Read())
                 OtherCostAssetsModelCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return OtherCostAssetsModelCollection;
         }
@@ -111,7 +112,7 @@ WHERE  OCST.GRecieptAssetsId = @GRecieptAssetsId";
         public static DataSet SelectByGRecieptAssetsIdForExcel(string GRecieptAssetsIds, byte OtherCostTypeCode, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
             // A null id list is treated as empty, and empty pieces such as a trailing comma are
-            // dropped.
+            // dropped. No ids give "IN (NULL)", which matches no rows.
             string[] idValues = (GRecieptAssetsIds ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             List<string> idParameterNames = new List<string>();
             List<string> idParameterValues = new List<string>();
@@ -143,7 +144,7 @@ FROM  dbo.OtherCostAssets INNER JOIN
         dbo.tblSubDetailGroup ON dbo.OtherCostAssets.GTafzil5Id = dbo.tblSubDetailGroup.GSubDetailID LEFT OUTER JOIN
         dbo.tblCoding ON dbo.OtherCostAssets.GMoinId = dbo.tblCoding.GAccID LEFT OUTER JOIN
         dbo.tblSubDetailGroup AS tblSubDetailGroup_2 ON dbo.OtherCostAssets.GTafzilId = tblSubDetailGroup_2.GSubDetailID
-WHERE (dbo.OtherCostAssets.GRecieptAssetsId IN (" + string.Join(", ", idParameterNames) + ")) AND (dbo.OtherCostAssets.OtherCostTypeCode = @OtherCostTypeCode)";
+WHERE (dbo.OtherCostAssets.GRecieptAssetsId IN (" + (idParameterNames.Count > 0 ? string.Join(", ", idParameterNames) : "NULL") + ")) AND (dbo.OtherCostAssets.OtherCostTypeCode = @OtherCostTypeCode)";
            
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = CommandText;

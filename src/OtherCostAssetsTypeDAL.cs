@@ -60,9 +60,9 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "SELECT * FROM OtherCostAssetsType WHERE GOtherCostAssetsTypeID = @GOtherCostAssetsTypeID";
             cmd.Parameters.AddWithValue("@GOtherCostAssetsTypeID", GOtherCostAssetsTypeID);
             IDataReader iDataReader = cmd.ExecuteReader();
-            // Only the first row is read; the reader is not drained before the connection is
-            // closed.
+            // Only the first row is read.
             if (iDataReader.Read()) objOtherCostAssetsType = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return objOtherCostAssetsType;
         }
@@ -77,6 +77,7 @@ namespace DORSANEX.AssetsDAL
             List<OtherCostAssetsTypeModel> OtherCostAssetsTypeCollection = new List<OtherCostAssetsTypeModel>();
             IDataReader iDataReader = cmd.ExecuteReader();
             while (iDataReader.Read()) OtherCostAssetsTypeCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return OtherCostAssetsTypeCollection;
         }

@@ -315,6 +315,7 @@ ORDER BY ReceiptAssetsNo DESC";
             List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
             while (reader.Read())
                 ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return ReceiptAssetss;
         }
@@ -337,6 +338,7 @@ ORDER BY ReceiptAssetsNo DESC";
             List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
             while (reader.Read())
                 ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return ReceiptAssetss;
         }
@@ -516,6 +518,7 @@ ORDER BY ReceiptAssetsNo DESC";
             {
                 list.Add(ConvertDataRowToObject_RecieptKoli(reader));
             }
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return list;
         }
@@ -589,6 +592,7 @@ ORDER BY ReceiptAssetsNo DESC";
             {
                 list.Add(ConvertDataRowToObject_KalaKoli(reader));
             }
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return list;
         }
@@ -658,6 +662,7 @@ ORDER BY ReceiptAssetsNo DESC";
             {
                 list.Add(ConvertDataRowToObject_RecieptTafkik(reader));
             }
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return list;
         }
@@ -724,6 +729,7 @@ ORDER BY ReceiptAssetsNo DESC";
             {
                 list.Add(ConvertDataRowToObject_KalaTafkik(reader));
             }
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return list;
         }
@@ -795,6 +801,7 @@ ORDER BY ReceiptAssetsNo DESC";
             IDataReader reader = comm.ExecuteReader();
             // Only the existence of one row is tested. The reader is not read further.
             flag = reader.Read();
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return flag;
         }
@@ -821,6 +828,7 @@ ORDER BY ReceiptAssetsNo DESC";
             List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
             while (reader.Read())
                 ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return ReceiptAssetss;
         }
@@ -846,6 +854,7 @@ ORDER BY ReceiptAssetsNo DESC";
             List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
             while (reader.Read())
                 ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return ReceiptAssetss;
         }
@@ -887,6 +896,7 @@ ORDER BY ReceiptAssetsNo DESC";
             List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
             while (reader.Read())
                 ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return ReceiptAssetss;
         }
@@ -1066,6 +1076,7 @@ ORDER BY شماره";
             List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
             while (reader.Read())
                 ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return ReceiptAssetss;
         }
@@ -1083,6 +1094,7 @@ ORDER BY شماره";
             List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
             while (reader.Read())
                 ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
             return ReceiptAssetss;
         }
@@ -1135,7 +1147,7 @@ ORDER BY شماره";
             comm.CommandText =
                 @"SELECT DISTINCT CAST(1 AS BIT) AS ForCreate, rse.شماره AS [ReceiptAssetsNo], rse.تاریخ AS [ReceiptAssetsDate], rse.شرح AS [ReceiptAssetsDesc], 
 		rse.عطف AS [AtfNo], rse.[کد نوع رسید انبار] AS [ReciveKindCode], dbo.tblInv.InvName, SDtl4.SubDetailCode AS CustNo, 
-		SDtl4.SubDetailName AS CustName, tc.AccCode, tc.AccName, SDtl5.SubDetailCode AS Tafzil5Code, SDtl6.GSubDetailID AS Tafzil6Code, 
+		SDtl4.SubDetailName AS CustName, tc.AccCode, tc.AccName, SDtl5.SubDetailCode AS Tafzil5Code, SDtl6.SubDetailCode AS Tafzil6Code, 
 		rse.[شرح 1] AS [ReceiptAssetsDesc1], rse.[شرح 2] AS [ReceiptAssetsDesc2], rse.[شرح 3] AS [ReceiptAssetsDesc3], rse.[شرح 4] AS [ReceiptAssetsDesc4], 
 		rse.[شرح 5] AS [ReceiptAssetsDesc5], rse.[تحویل گیرنده] AS [TahvilGirande], rse.[تحویل دهنده] AS [TahvilDahande], rse.ساعت AS [ReceiptAssetsTime], 
 		rse.[نرخ ارز] AS [CurrencyRate], rse.[کد مشمول مالیات] AS [MashmolKindCode], srk.ReciveKindName
@@ -1150,7 +1162,7 @@ WHERE ISNULL(GReceiptAssetsID, '00000000-0000-0000-0000-000000000000') NOT IN (S
 UNION ALL 
 SELECT DISTINCT CAST(0 AS BIT) AS ForCreate, rse.شماره AS [ReceiptAssetsNo], rse.تاریخ AS [ReceiptAssetsDate], rse.شرح AS [ReceiptAssetsDesc], 
 		rse.عطف AS [AtfNo], rse.[کد نوع رسید انبار] AS [ReciveKindCode], dbo.tblInv.InvName, SDtl4.SubDetailCode AS CustNo, 
-		SDtl4.SubDetailName AS CustName, tc.AccCode, tc.AccName, SDtl5.SubDetailCode AS Tafzil5Code, SDtl6.GSubDetailID AS Tafzil6Code, 
+		SDtl4.SubDetailName AS CustName, tc.AccCode, tc.AccName, SDtl5.SubDetailCode AS Tafzil5Code, SDtl6.SubDetailCode AS Tafzil6Code, 
 		rse.[شرح 1] AS [ReceiptAssetsDesc1], rse.[شرح 2] AS [ReceiptAssetsDesc2], rse.[شرح 3] AS [ReceiptAssetsDesc4], rse.[شرح 4] AS [ReceiptAssetsDesc4], 
 		rse.[شرح 5] AS [ReceiptAssetsDesc5], rse.[تحویل گیرنده] AS [TahvilGirande], rse.[تحویل دهنده] AS [TahvilDahande], rse.ساعت AS [ReceiptAssetsTime], 
 		rse.[نرخ ارز] AS [CurrencyRate], rse.[کد مشمول مالیات] AS [MashmolKindCode], srk.ReciveKindName
