@@ -1,5 +1,6 @@
 -- Monthly depreciation runs (DemolitionDAL; also ChattelsInfoDAL). One row per year/month;
 -- DemolYear/DemolMonth are numbers: the code sends them as text and as int and CASTs them AS int.
+-- (SelectReportByData's LTRIM(RTRIM(DemolMonth)) IN (...) converts both ways as SQL Server does.)
 CREATE TABLE dbo.AssetsDemolition (
     GDemolitionID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
     DemolYear int NOT NULL,

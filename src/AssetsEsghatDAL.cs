@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DORSANEX.AssetsModel;
+using DORSANEX.CommonLibrary;
 using System.Data;
 using System.Data.SqlClient;
 
@@ -28,6 +29,8 @@ namespace DORSANEX.AssetsDAL
             // ToString, so both conversions must run under the same culture.
             model.DateRegister = DateTime.Parse(iDataReader["DateRegister"].ToString());
             model.DateLetter = DateTime.Parse(iDataReader["DateLetter"].ToString());
+            // The letter date in Shamsi form, for DemolitionDAL.DeleteByAssetsEsghatID.
+            model.ShamsiDateLetter = AHelper.ToShamsi(model.DateLetter);
             model.GcbID = new Guid(iDataReader["GcbID"].ToString());
 
             if (iDataReader["GstID"].ToString() != string.Empty)
@@ -93,15 +96,15 @@ namespace DORSANEX.AssetsDAL
 
             sqlComm.Parameters.AddWithValue("@GAssetsEsghatID", GAssetsEsghatID);
 
-            // This reader is not wrapped in a using block. It stays open until CloseConnection
-            // closes the connection, so a caller-supplied transaction cannot run another command
-            // on that connection until the reader is closed.
+            // The reader is closed before CloseConnection, so a caller-supplied transaction can run
+            // the next command on that connection.
             IDataReader iDataReader = sqlComm.ExecuteReader();
             AssetsEsghatModel model = null;
             if (iDataReader.Read())
             {
                 model = ConvertDataRowToObject(iDataReader);
             }
+            iDataReader.Close();
             DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
             return model;
         }
@@ -126,6 +129,7 @@ namespace DORSANEX.AssetsDAL
             {
                 results.Add(ConvertDataRowToObject(iDataReader));
             }
+            iDataReader.Close();
 
             DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
             return results;

@@ -109,6 +109,7 @@ WHERE AED.GAssetsEsghatID = @GAssetsEsghatID";
 
             List<AssetsEsghatDetailModel> assetsEsghatDetailModelCollection = new List<AssetsEsghatDetailModel>();
             while (iDataReader.Read()) assetsEsghatDetailModelCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
 
             // With no matching rows the list is returned empty, never null.
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);

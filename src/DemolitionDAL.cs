@@ -128,14 +128,14 @@ GROUP BY CK.ChattelsKindName, DT.DemolTypeName, CCT.CreatTypeName, CT.Transferab
 
             cmd.Parameters.AddWithValue("@Year", Year);
 
-            // The reader is never closed explicitly here, so CloseConnection must close it when
-            // the caller passes its own connection.
             var dr = cmd.ExecuteReader();
 
             var dl = new List<DemolitionReport>();
 
             while (dr.Read())
                 dl.Add(ConvertDRToObjectReport(dr));
+
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 

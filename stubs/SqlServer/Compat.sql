@@ -27,6 +27,15 @@ CREATE OPERATOR public.= (LEFTARG = integer, RIGHTARG = boolean, FUNCTION = publ
 CREATE OPERATOR public.<> (LEFTARG = boolean, RIGHTARG = integer, FUNCTION = public.bool_ne_int, COMMUTATOR = <>);
 CREATE OPERATOR public.<> (LEFTARG = integer, RIGHTARG = boolean, FUNCTION = public.int_ne_bool, COMMUTATOR = <>);
 
+-- A number given to LTRIM/RTRIM is converted to its text, and a string compared with an integer is
+-- converted to the integer, as in SQL Server.
+CREATE FUNCTION public.ltrim(numeric) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT ltrim($1::text)';
+CREATE FUNCTION public.rtrim(numeric) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT rtrim($1::text)';
+CREATE FUNCTION public.text_eq_int(text, integer) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT CAST($1 AS integer) = $2';
+CREATE FUNCTION public.int_eq_text(integer, text) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT $1 = CAST($2 AS integer)';
+CREATE OPERATOR public.= (LEFTARG = text, RIGHTARG = integer, FUNCTION = public.text_eq_int, COMMUTATOR = =);
+CREATE OPERATOR public.= (LEFTARG = integer, RIGHTARG = text, FUNCTION = public.int_eq_text, COMMUTATOR = =);
+
 -- '+' on strings concatenates.
 CREATE OPERATOR public.+ (LEFTARG = text, RIGHTARG = text, FUNCTION = textcat);
 
