@@ -1,5 +1,6 @@
 -- ChangeFactDAL. Insert sends the approver as @OkPers, Update as @GOkPers: one column GOkPers.
--- ChattelsActID is ChattelsAct's int id.
+-- ChattelsActID is ChattelsAct's int id. The names that ChangeFactDAL reads with a fact come from
+-- View_ChangeFact (45_Events.Views.sql).
 CREATE TABLE dbo.ChangeFact (
     ChangeFactID int IDENTITY(1,1) NOT NULL,
     GChangeFactID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
@@ -12,13 +13,7 @@ CREATE TABLE dbo.ChangeFact (
     OkDate nvarchar(10) NULL,
     GOkPers uniqueidentifier NOT NULL,
     Description nvarchar(250) NULL,
-    SellPrice decimal(18,0) NOT NULL,
-    -- SelectAllByChattelsID maps SELECT * FROM ChangeFact through the converter that also reads
-    -- these names (the procedures get them by joins).
-    CostCenterName nvarchar(250) NULL,
-    StructureName nvarchar(250) NULL,
-    ChattelsActName nvarchar(250) NULL,
-    OkPersName nvarchar(250) NULL
+    SellPrice decimal(18,0) NOT NULL
 )
 GO
 

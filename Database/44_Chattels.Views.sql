@@ -40,10 +40,15 @@ FROM dbo.ChattelsInfo AS CI
 GO
 -- The change facts of each chattel (ChangeFact), with the chattel's own values beside each fact.
 -- FactDate is the fact's Shamsi text. The receiver (TahvilGirande) of a fact is its approving
--- person GOkPers, a detail account.
+-- person GOkPers, a detail account. PayPrice is what a fact brings to the chattel's value: the
+-- chattel's PayPrice on its first fact (by FactDate, then entry), 0 on later ones, so that a sum over
+-- the facts before a date (ChangeFactDAL's opening book value) counts the chattel once.
 CREATE VIEW dbo.View_ChattelsFact AS
 SELECT CF.ChangeFactID, CF.GChangeFactID, CF.GChattelsID, CI.ChattelsNo, CI.ChattelsName, CI.PlaqueNo,
-    CI.DemolTypeCode, CI.DemolTypeYear, CI.BuyPrice, CI.FixDemolYear, CI.FixDemolPrice, CI.PayPrice,
+    CI.DemolTypeCode, CI.DemolTypeYear, CI.BuyPrice, CI.FixDemolYear, CI.FixDemolPrice,
+    CASE WHEN NOT EXISTS (SELECT 1 FROM dbo.ChangeFact AS E WHERE E.GChattelsID = CF.GChattelsID
+        AND (E.FactDate < CF.FactDate OR E.FactDate = CF.FactDate AND E.ChangeFactID < CF.ChangeFactID))
+        THEN CI.PayPrice ELSE 0 END AS PayPrice,
     CI.AssetsStatusCode, CI.ChattelsSaleDate, CI.GSubDetailID5, CI.GSubDetailID6,
     CF.FactDate, CF.GCostCenterID, CP.SubDetailName AS CostCenterName, CF.GStructureID, S.stName AS StructureName,
     CF.ChattelsActID, CA.ChattelsActName, CF.OkNo, CF.OkDate, CF.GOkPers,

@@ -87,6 +87,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader iDataReader = cmd.ExecuteReader();
             if (iDataReader.Read())
                 changeFact = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return changeFact;
@@ -105,6 +106,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader iDataReader = cmd.ExecuteReader();
             while (iDataReader.Read())
                 changeFacts.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return changeFacts;
@@ -153,15 +155,15 @@ namespace DORSANEX.AssetsDAL
         public static List<ChangeFactModel> SelectAllByChattelsID(Guid GchattelsID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
             SqlCommand com = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
-            // This query reads the ChangeFact table directly, but the row converter also reads the
-            // name columns CostCenterName, StructureName, ChattelsActName and OkPersName. Any of
-            // these that the table lacks will make the indexer throw.
-            com.CommandText = @"SELECT * FROM ChangeFact WHERE GChattelsID = @GChattelsID";
+            // The row converter also reads the name columns CostCenterName, StructureName,
+            // ChattelsActName and OkPersName, which the view joins to each fact.
+            com.CommandText = @"SELECT * FROM View_ChangeFact WHERE GChattelsID = @GChattelsID";
             com.Parameters.AddWithValue("@GChattelsID", GchattelsID);
             IDataReader dataReader = com.ExecuteReader();
             List<ChangeFactModel> changeFacts = new List<ChangeFactModel>();
             while (dataReader.Read())
                 changeFacts.Add(ConvertDataRowToObject(dataReader));
+            dataReader.Close();
             DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
             return changeFacts;
         }
@@ -228,7 +230,7 @@ ORDER BY FactDate DESC, ChattelsActID DESC";
 
             // The second query adds every fact dated inside the month, in date order. These rows
             // follow the carried-in row in the list.
-            com.CommandText = @"SELECT TOP 1 cf.*, Sdtl5.SubDetailName AS SubDetailName5, Sdtl6.SubDetailName AS SubDetailName6
+            com.CommandText = @"SELECT cf.*, Sdtl5.SubDetailName AS SubDetailName5, Sdtl6.SubDetailName AS SubDetailName6
 FROM View_ChattelsFact cf LEFT OUTER JOIN 
 	tblSubDetailGroup AS Sdtl5 ON cf.GSubDetailID5 = Sdtl5.GSubDetailID LEFT OUTER JOIN 
 	tblSubDetailGroup AS Sdtl6 ON cf.GSubDetailID6 = Sdtl6.GSubDetailID
@@ -324,6 +326,7 @@ WHERE [AssetsDemolitionDetail].GChattelsID = @GChattelsID
                 changeFact.TahvilGirande = dataReader["TahvilGirande"].ToString();
                 changeFacts.Add(changeFact);
             }
+            dataReader.Close();
             DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
             return changeFacts;
         }

@@ -89,6 +89,7 @@ namespace DORSANEX.AssetsDAL
             // Only the first row is used. A missing code or id returns null.
             if (iDataReader.Read())
                 changePay = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return changePay;
@@ -106,6 +107,7 @@ namespace DORSANEX.AssetsDAL
             IDataReader iDataReader = cmd.ExecuteReader();
             while (iDataReader.Read())
                 changePays.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return changePays;
