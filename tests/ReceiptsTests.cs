@@ -90,7 +90,7 @@ namespace DORSANEX.AssetsDAL.Tests
             string c = U();
             Guid receipt = Add(NewYear(), "1", NewInv(c), NewDetail(c));
             Assert.True(ReceiptAssetsDAL.CanEdit(receipt));
-            Guid chattel = New("INSERT INTO ChattelsInfo (GChattelsID, ChattelsNo, ChattelsName, GReceiptAssetsID) VALUES (@id, @c, 'desk', @r)", "@c", c, "@r", receipt);
+            Guid chattel = New("INSERT INTO ChattelsInfo (GChattelsID, ChattelsNo, ChattelsName, GReceiptAssetsID) VALUES (@id, @c, 'desk', @r)", "@c", Db.ChattelsNo(c), "@r", receipt);
             Assert.True(ReceiptAssetsDAL.CanEdit(receipt));
 
             Guid act = New("INSERT INTO ChattelsAct (GChattelsActID, ChattelsActName) VALUES (@id, 'sale')");
