@@ -108,7 +108,7 @@ namespace DORSANEX.AssetsDAL
    public static void CloseAssetReturn(Guid GAssetsExitFromOrganID,Guid GChattelsID,SqlConnection sqlcon,SqlTransaction sqlTran)
    {
     SqlCommand cmd=DorsanexConnectionManager.ConfigureCommand(sqlcon,sqlTran,"");
-    cmd.CommandText="IF NOT EXISTS(SELECT 1 FROM dbo.AssetsExitFromOrganDetail WHERE GAssetsExitFromOrganID=@Exit AND GChattelsID=@Chattels)\n    RAISERROR(N'دارایی با سند خروج مرتبط نیست.',16,1);\nUPDATE dbo.AssetsExitFromOrgan SET ExitStatusCode=2 WHERE GAssetsExitFromOrganID=@Exit AND ExitStatusCode=1;\nUPDATE dbo.ChattelsInfo SET AssetsStatusCode=0 WHERE GChattelsID=@Chattels;";
+    cmd.CommandText="IF NOT EXISTS(SELECT 1 FROM dbo.AssetsExitFromOrganDetail WHERE GAssetsExitFromOrganID=@Exit AND GChattelsID=@Chattels)\nBEGIN\n    RAISERROR(N'دارایی با سند خروج مرتبط نیست.',16,1);\n    RETURN;\nEND\nUPDATE dbo.AssetsExitFromOrgan SET ExitStatusCode=2 WHERE GAssetsExitFromOrganID=@Exit AND ExitStatusCode=1;\nUPDATE dbo.ChattelsInfo SET AssetsStatusCode=0 WHERE GChattelsID=@Chattels;";
     MaintenanceDalCommon.AddParameter(cmd,"@Exit",GAssetsExitFromOrganID,false); MaintenanceDalCommon.AddParameter(cmd,"@Chattels",GChattelsID,false); cmd.ExecuteNonQuery();
    }
    /// <summary>
