@@ -84,10 +84,10 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
 FROM dbo.KalaSerial KS LEFT JOIN dbo.Serial S ON KS.GKalaSerialID=S.GKalaSerialID
 WHERE KS.GKalaID=@Kala
 GROUP BY KS.GKalaSerialID,KS.GKalaID,KS.SerialNo,KS.SerialDate,KS.WarrantyDate
-HAVING @RequireStock=0 OR ISNULL(SUM(CASE WHEN S.FinancialYear=@FY AND S.GInvID=@Inv THEN ISNULL(S.Varede,0)-ISNULL(S.Sadere,0) ELSE 0 END),0)>0
+HAVING @RequireStock=0 OR ISNULL(SUM(CASE WHEN S.FinancialYear=@FY AND (@Inv='00000000-0000-0000-0000-000000000000' OR S.GInvID=@Inv) THEN ISNULL(S.Varede,0)-ISNULL(S.Sadere,0) ELSE 0 END),0)>0
 ORDER BY KS.SerialNo";
-            // @Inv is the one parameter passed with the nullable flag set.
-            MaintenanceDalCommon.AddParameter(cmd, "@FY", fy, false); MaintenanceDalCommon.AddParameter(cmd, "@Inv", inv, true); MaintenanceDalCommon.AddParameter(cmd, "@Kala", kala, false); MaintenanceDalCommon.AddParameter(cmd, "@RequireStock", requireStock, false);
+            // An empty @Inv is sent as the all-zero id, which stands for every warehouse.
+            MaintenanceDalCommon.AddParameter(cmd, "@FY", fy, false); MaintenanceDalCommon.AddParameter(cmd, "@Inv", inv, false); MaintenanceDalCommon.AddParameter(cmd, "@Kala", kala, false); MaintenanceDalCommon.AddParameter(cmd, "@RequireStock", requireStock, false);
             IDataReader reader = cmd.ExecuteReader();
             while (reader.Read())
             {
