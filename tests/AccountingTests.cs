@@ -9,35 +9,15 @@ namespace DORSANEX.AssetsDAL.Tests
     /// <summary>A: accounting setup and lookups.</summary>
     public class AccountingTests
     {
-        static Guid NewAccount(string code, string name)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@id, @code, @name)", "@id", id, "@code", code, "@name", name);
-            return id;
-        }
-
-        static Guid NewDetailAccount(string code, string name)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@id, @code, @name)", "@id", id, "@code", code, "@name", name);
-            return id;
-        }
-
-        static Guid NewVoucher(int year, int operKind, string date, string no, Guid user)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute(@"INSERT INTO tblSanad (GSanadID, SanadNo, SanadDate, SanadDesc, OperKind, FinancialYear, CreatedBy, CreatedDate, OkBy, OkDate)
-                VALUES (@id, @no, @date, N'sanad', @kind, @year, @user, @date, @user, @date)",
-                "@id", id, "@no", no, "@date", date, "@kind", operKind, "@year", year, "@user", user);
-            return id;
-        }
+        static Guid NewVoucher(int year, int operKind, string date, string no, Guid user) =>
+            Db.Insert(@"INSERT INTO tblSanad (GSanadID, SanadNo, SanadDate, SanadDesc, OperKind, FinancialYear, CreatedBy, CreatedDate, OkBy, OkDate)
+                VALUES (@id, @no, @date, N'sanad', @kind, @year, @user, @date, @user, @date)", "@no", no, "@date", date, "@kind", operKind, "@year", year, "@user", user);
 
         [Fact]
         public void VoucherListOfAFinancialYear()
         {
             int year = new Random().Next(5000, 9000);
-            Guid user = Guid.NewGuid();
-            Db.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@id, N'کاربر')", "@id", user);
+            Guid user = Db.User("کاربر");
             Guid withLines = NewVoucher(year, 252, "1403/07/15", "12", user);
             Db.Execute("INSERT INTO tblSanadrad (GSanadID, Debit, Credit) VALUES (@id, 1000, 0), (@id, 500, 400)", "@id", withLines);
             NewVoucher(year, 252, "1403/02/01", "5", user);      // no lines
@@ -67,10 +47,9 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void AccountCodingPerKindAndIntroType()
         {
-            Guid kind = Guid.NewGuid();
-            Db.Execute("INSERT INTO ChattelsKind (GChattelsKindID, ChattelsKindCode, ChattelsKindName) VALUES (@id, N'K1', N'وسایل نقلیه')", "@id", kind);
-            Guid account = NewAccount("1101", "اموال");
-            Guid detail = NewDetailAccount("4001", "مرکز یک");
+            Guid kind = Db.Kind("وسایل نقلیه", "K1");
+            Guid account = Db.Account("اموال", "1101");
+            Guid detail = Db.Detail("مرکز یک", "4001");
             var model = new AssetCodingSanadModel
             {
                 AssetAccKindCode = 2, AssetIntroTypeCode = 3, GKindId = kind, GAccId = account,
@@ -104,8 +83,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void AssetTypesWithTheirThreeLedgerAccounts()
         {
-            Guid asset = NewAccount("1201", "ماشین آلات"), cost = NewAccount("8101", "هزینه استهلاک"), full = NewAccount("1291", "استهلاک انباشته");
-            string name = "نوع " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Guid asset = Db.Account("ماشین آلات", "1201"), cost = Db.Account("هزینه استهلاک", "8101"), full = Db.Account("استهلاک انباشته", "1291");
+            string name = "نوع " + Db.Tag();
 
             Guid id = AssetsTypeDAL.Insert(name, asset, cost, full);
 

@@ -10,36 +10,10 @@ namespace DORSANEX.AssetsDAL.Tests
     /// <summary>D: the chattels register.</summary>
     public class ChattelsTests
     {
-        static string Tag() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        static Guid Row(string sql, params object[] args)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute(sql, new object[] { "@id", id }.Concat(args).ToArray());
-            return id;
-        }
-
-        static Guid NewDetail(string name) =>
-            Row("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@id, @code, @name)", "@code", Tag(), "@name", name);
-
-        static Guid NewCenter(string name) =>
-            Row("INSERT INTO tblCenterBase (GcbID, cbName, GSubDetailID) VALUES (@id, @name, @sd)", "@name", name, "@sd", NewDetail(name));
-
-        static Guid NewKind(string name) =>
-            Row("INSERT INTO ChattelsKind (GChattelsKindID, ChattelsKindCode, ChattelsKindName) VALUES (@id, @code, @name)", "@code", Tag(), "@name", name);
-
-        static ChattelsInfoModel Chattel(Guid kind, Guid cb, byte status = 0, decimal pay = 1000) => new ChattelsInfoModel
-        {
-            ChattelsName = "اموال " + Tag(), PlaqueNo = "P" + Tag(), GChattelsKindID = kind, DemolTypeCode = 1, DemolTypeYear = 10,
-            BuyDate = "1402/05/10", BuyPrice = 1200, FixDemolYear = "1401", FixDemolPrice = 200, MaxPrice = 1500, Bime = 1,
-            Description = "شرح", GarantyDate = "1403/01/01", BarCode = Tag(), PayPrice = pay, GcbID = cb,
-            ChattelsNo = ChattelsInfoDAL.SelectNewCode(), AssetsStatusCode = status, ChattelsSaleDate = "", ChattelsBuyDate = "1402/05/10"
-        };
-
-        static Guid Add(Guid kind, Guid cb, byte status = 0, decimal pay = 1000) => ChattelsInfoDAL.Insert(Chattel(kind, cb, status, pay));
+        static Guid Add(Guid kind, Guid cb, byte status, decimal pay = 1000) => ChattelsInfoDAL.Insert(Db.ChattelModel(kind, cb, status, pay));
 
         static void Fact(Guid chattel, string date, Guid cb, Guid person, decimal sellPrice = 0) =>
-            Row(@"INSERT INTO ChangeFact (GChangeFactID, GChattelsID, FactDate, GCostCenterID, GStructureID, ChattelsActID, GOkPers, SellPrice)
+            Db.Insert(@"INSERT INTO ChangeFact (GChangeFactID, GChattelsID, FactDate, GCostCenterID, GStructureID, ChattelsActID, GOkPers, SellPrice)
                 VALUES (@id, @c, @date, @cb, @id, 1, @p, @sell)", "@c", chattel, "@date", date, "@cb", cb, "@p", person, "@sell", sellPrice);
 
         static ChattelsInfoForExcelModel ExcelItem(Guid kind, Guid cb, string barCode) => new ChattelsInfoForExcelModel
@@ -57,17 +31,17 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ChattelsRegistry()
         {
-            Guid kind = NewKind("رایانه"), cb = NewCenter("مرکز اداری"), sd5 = NewDetail("تفصیلی پنج"), sd6 = NewDetail("تفصیلی شش");
-            Guid kala = Row("INSERT INTO tblKala (GKalaID, KalaNo, KalaName) VALUES (@id, @no, N'لپ تاپ')", "@no", Tag());
-            Guid division = Row("INSERT INTO AssetsDivision (GAssetsDivisionID, GChattelsKindID, AssetsDivisionName) VALUES (@id, @k, N'قسمت')", "@k", kind);
+            Guid kind = Db.Kind("رایانه"), cb = Db.Center("مرکز اداری"), sd5 = Db.Detail("تفصیلی پنج"), sd6 = Db.Detail("تفصیلی شش");
+            Guid kala = Db.Kala("لپ تاپ");
+            Guid division = Db.Insert("INSERT INTO AssetsDivision (GAssetsDivisionID, GChattelsKindID, AssetsDivisionName) VALUES (@id, @k, N'قسمت')", "@k", kind);
             Guid creat = Guid.NewGuid(), st = Guid.NewGuid();
-            Guid branch = Row("INSERT INTO Branches (GBranchID, BranchCode, BranchName) VALUES (@id, N'B1', N'شعبه')");
+            Guid branch = Db.Branch("شعبه", "B1");
             // DemolType is keyed by a byte code that other tests may use too: take the row's name.
             byte demol = (byte)new Random().Next(100, 256);
-            Db.Execute("INSERT INTO DemolType (DemolTypeCode, DemolTypeName) SELECT @c, @n WHERE NOT EXISTS (SELECT 1 FROM DemolType WHERE DemolTypeCode = @c)", "@c", (int)demol, "@n", Tag());
+            Db.Execute("INSERT INTO DemolType (DemolTypeCode, DemolTypeName) SELECT @c, @n WHERE NOT EXISTS (SELECT 1 FROM DemolType WHERE DemolTypeCode = @c)", "@c", (int)demol, "@n", Db.Tag());
             string demolName = (string)Db.Scalar("SELECT DemolTypeName FROM DemolType WHERE DemolTypeCode = @c", "@c", (int)demol);
             Guid receipt = Guid.NewGuid();
-            var model = Chattel(kind, cb, 1);
+            var model = Db.ChattelModel(kind, cb, 1);
             (model.GKalaID, model.GDivisionID, model.GCreatTypeID, model.GstID, model.GBranchID) = (kala, division, creat, st, branch);
             (model.DemolTypeCode, model.GSubDetailID5, model.GSubDetailID6, model.GReceiptAssetsID) = (demol, sd5, sd6, receipt);
 
@@ -102,13 +76,13 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void NumberingAndDeletingTheChattelsOfAReceipt()
         {
-            Guid kind = NewKind("ابزار"), cb = NewCenter("کارگاه");
+            Guid kind = Db.Kind("ابزار"), cb = Db.Center("کارگاه");
             // Numbers rank as numbers ("99" below "120"), and a row without a number (written by
             // another part of the system) is not the last one.
-            Guid unnumbered = Row("INSERT INTO ChattelsInfo (GChattelsID, ChattelsName) VALUES (@id, N'بی شماره')");
-            var high = Chattel(kind, cb);
+            Guid unnumbered = Db.Chattel("بی شماره");
+            var high = Db.ChattelModel(kind, cb);
             high.ChattelsNo = (Math.Max(int.Parse(high.ChattelsNo), 10) * 10).ToString();
-            var nineties = Chattel(kind, cb);
+            var nineties = Db.ChattelModel(kind, cb);
             nineties.ChattelsNo = "99";
             ChattelsInfoDAL.Insert(high);
             ChattelsInfoDAL.Insert(nineties);
@@ -117,9 +91,9 @@ namespace DORSANEX.AssetsDAL.Tests
             ChattelsInfoDAL.Delete(unnumbered);
 
             Guid receipt = Guid.NewGuid(), otherReceipt = Guid.NewGuid();
-            var a = Chattel(kind, cb); a.GReceiptAssetsID = receipt;
-            var b = Chattel(kind, cb); b.GReceiptAssetsID = receipt;
-            var c = Chattel(kind, cb); c.GReceiptAssetsID = otherReceipt;
+            var a = Db.ChattelModel(kind, cb); a.GReceiptAssetsID = receipt;
+            var b = Db.ChattelModel(kind, cb); b.GReceiptAssetsID = receipt;
+            var c = Db.ChattelModel(kind, cb); c.GReceiptAssetsID = otherReceipt;
             Guid[] ids = { ChattelsInfoDAL.Insert(a), ChattelsInfoDAL.Insert(b), ChattelsInfoDAL.Insert(c) };
             ChattelsInfoDAL.DeleteByGReceiptAssetsID(receipt);
             Assert.Equal(new[] { ids[2] }, Ids(ChattelsInfoDAL.SelectByKind(kind)).Intersect(ids));
@@ -129,7 +103,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void FindChattels()
         {
-            Guid kind = NewKind("مبلمان"), otherKind = NewKind("خودرو"), a = NewCenter("مرکز الف"), b = NewCenter("مرکز ب");
+            Guid kind = Db.Kind("مبلمان"), otherKind = Db.Kind("خودرو"), a = Db.Center("مرکز الف"), b = Db.Center("مرکز ب");
             Guid c0 = Add(kind, a, 0), c1 = Add(kind, a, 1), c2 = Add(kind, a, 2), d0 = Add(otherKind, b, 0);
 
             Assert.Equal(new[] { c0, c1, c2 }, Ids(ChattelsInfoDAL.SelectAllBycbID(a)));
@@ -143,9 +117,9 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.Equal(new[] { c0, d0 }.ToHashSet(), all.ToHashSet());
             Assert.Contains(d0, Ids(ChattelsInfoDAL.SelectAllByAssetsStatusCode(Guid.Empty, 0)));
 
-            Guid projectDetail = NewDetail("پروژه سد");
-            Guid project = Row("INSERT INTO ProjectInfo (GProjectInfoID, ProjectInfoName, GSubDetailID) VALUES (@id, N'سد', @sd)", "@sd", projectDetail);
-            Guid bare = Row("INSERT INTO tblCenterBase (GcbID, cbName) VALUES (@id, N'بی حساب')");
+            Guid projectDetail = Db.Detail("پروژه سد");
+            Guid project = Db.Insert("INSERT INTO ProjectInfo (GProjectInfoID, ProjectInfoName, GSubDetailID) VALUES (@id, N'سد', @sd)", "@sd", projectDetail);
+            Guid bare = Db.Center("بی حساب", detail: false);
             var centers = ChattelsInfoDAL.SelectAllCenterProject();
             Assert.Contains(centers, x => x.Kind == 1 && x.GID == a && x.SubDetailName == "مرکز الف" && x.SubDetailCode != "");
             Assert.Contains(centers, x => x.Kind == 2 && x.GID == project && x.GSubDetailID == projectDetail && x.SubDetailName == "پروژه سد");
@@ -155,9 +129,9 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ChattelReports()
         {
-            Guid k1 = NewKind("نوع یک"), k2 = NewKind("نوع دو"), a = NewCenter("مرکز گزارش"), b = NewCenter("مرکز دیگر");
-            Guid kala = Row("INSERT INTO tblKala (GKalaID, KalaNo, KalaName) VALUES (@id, @no, N'میز')", "@no", Tag());
-            var m1 = Chattel(k1, a, 0); m1.GKalaID = kala;
+            Guid k1 = Db.Kind("نوع یک"), k2 = Db.Kind("نوع دو"), a = Db.Center("مرکز گزارش"), b = Db.Center("مرکز دیگر");
+            Guid kala = Db.Kala("میز");
+            var m1 = Db.ChattelModel(k1, a, 0); m1.GKalaID = kala;
             Guid c1 = ChattelsInfoDAL.Insert(m1), c2 = Add(k2, a, 1), c3 = Add(k1, b, 0), c4 = Add(k1, a, 2);
             string kinds = $"'{k1}', '{k2}'";
 
@@ -172,7 +146,7 @@ namespace DORSANEX.AssetsDAL.Tests
             var row = ChattelsInfoDAL.SelectReportByData($"'{k1}'", "0", a, kala).Single();
             Assert.Equal(("نوع یک", "میز", "1402/05/10", 1000m), (row.ChattelsKindName, row.KalaName, row.BuyDate, row.PayPrice));
 
-            Guid first = NewDetail("تحویل گیرنده اول"), second = NewDetail("تحویل گیرنده دوم");
+            Guid first = Db.Detail("تحویل گیرنده اول"), second = Db.Detail("تحویل گیرنده دوم");
             Fact(c1, "1402/01/01", a, first);
             Fact(c1, "1402/06/01", b, second);
             Fact(c2, "1402/03/01", a, first);
@@ -184,7 +158,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ChangeAChattel()
         {
-            Guid kind = NewKind("تجهیزات"), a = NewCenter("مرکز یک"), b = NewCenter("مرکز دو"), branch = Guid.NewGuid();
+            Guid kind = Db.Kind("تجهیزات"), a = Db.Center("مرکز یک"), b = Db.Center("مرکز دو"), branch = Guid.NewGuid();
             Guid c = Add(kind, a, 0), other = Add(kind, a, 3, 400);
 
             ChattelsInfoDAL.ChangeStatusCode(c, 1);
@@ -214,7 +188,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ChattelsDueForDepreciation()
         {
-            Guid kind = NewKind("ماشین"), a = NewCenter("تولید"), b = NewCenter("انبار");
+            Guid kind = Db.Kind("ماشین"), a = Db.Center("تولید"), b = Db.Center("انبار");
             Guid c = Add(kind, a, 0, 1000), spent = Add(kind, a, 1, 500), scrapped = Add(kind, a, 3), sold = Add(kind, a, 4);
             Fact(c, "1402/07/01", b, Guid.NewGuid(), 50);
 
@@ -226,9 +200,8 @@ namespace DORSANEX.AssetsDAL.Tests
             Guid company = Guid.NewGuid();
             void Demolition(int year, int month, Guid chattel, decimal price)
             {
-                Guid run = Row("INSERT INTO AssetsDemolition (GDemolitionID, DemolYear, DemolMonth, GCompanyID) VALUES (@id, @y, @m, @co)", "@y", year, "@m", month, "@co", company);
-                Db.Execute(@"INSERT INTO AssetsDemolitionDetail (GDemolitionDetailID, GDemolitionID, GChattelsID, DemolPrice, DemolDate)
-                    VALUES (@id, @run, @c, @p, @d)", "@id", Guid.NewGuid(), "@run", run, "@c", chattel, "@p", price, "@d", DateTime.Today);
+                Guid run = Db.Insert("INSERT INTO AssetsDemolition (GDemolitionID, DemolYear, DemolMonth, GCompanyID) VALUES (@id, @y, @m, @co)", "@y", year, "@m", month, "@co", company);
+                Db.DemolitionLine(run, chattel, price, DateTime.Today);
             }
             Demolition(1402, 3, c, 400);
             Demolition(1402, 5, c, 300);
@@ -247,9 +220,9 @@ namespace DORSANEX.AssetsDAL.Tests
         {
             ChattelsInfoForExcelDAL.CreateExcelTable();
             ChattelsInfoForExcelDAL.CreateExcelTable();
-            Guid kind = NewKind("وارداتی"), cb = NewCenter("مرکز اکسل");
-            Guid kala = Row("INSERT INTO tblKala (GKalaID, KalaNo, KalaName) VALUES (@id, @no, N'صندلی')", "@no", Tag());
-            Guid branch = Row("INSERT INTO Branches (GBranchID, BranchCode, BranchName) VALUES (@id, N'B7', N'شعبه هفت')");
+            Guid kind = Db.Kind("وارداتی"), cb = Db.Center("مرکز اکسل");
+            Guid kala = Db.Kala("صندلی");
+            Guid branch = Db.Branch("شعبه هفت", "B7");
             ChattelsInfoForExcelModel Item(string barCode)
             {
                 var item = ExcelItem(kind, cb, barCode);
@@ -278,8 +251,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void CallerConnectionAndTransaction()
         {
-            Guid kind = NewKind("تراکنش"), cb = NewCenter("مرکز تراکنش");
-            var model = Chattel(kind, cb);
+            Guid kind = Db.Kind("تراکنش"), cb = Db.Center("مرکز تراکنش");
+            var model = Db.ChattelModel(kind, cb);
             using var connection = Db.Open();
             var tran = connection.BeginTransaction();
 

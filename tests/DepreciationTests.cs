@@ -17,36 +17,10 @@ namespace DORSANEX.AssetsDAL.Tests
     {
         static readonly DateTime Registered = new DateTime(2024, 5, 1), Letter = new DateTime(2024, 4, 28, 10, 30, 0);
 
-        static string Tag() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        static Guid Row(string sql, params object[] args)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute(sql, new object[] { "@id", id }.Concat(args).ToArray());
-            return id;
-        }
-
-        static Guid NewDetail(string name) =>
-            Row("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@id, @code, @name)", "@code", Tag(), "@name", name);
-
-        /// <summary>A cost centre whose detail account has the same name.</summary>
-        static Guid NewCenter(string name) =>
-            Row("INSERT INTO tblCenterBase (GcbID, cbName, GSubDetailID) VALUES (@id, @name, @sd)", "@name", name, "@sd", NewDetail(name));
-
         static Guid CenterDetail(Guid cb) => (Guid)Db.Scalar("SELECT GSubDetailID FROM tblCenterBase WHERE GcbID = @id", "@id", cb);
 
-        static Guid NewKind(string name) =>
-            Row("INSERT INTO ChattelsKind (GChattelsKindID, ChattelsKindCode, ChattelsKindName) VALUES (@id, @code, @name)", "@code", Tag(), "@name", name);
-
-        /// <summary>A chattel bought for 1200 with 200 depreciated before the system, worth pay.</summary>
         static Guid Add(Guid kind, Guid cb, byte status = 1, decimal pay = 1000, Guid kala = default, string bought = "1402/05/10") =>
-            ChattelsInfoDAL.Insert(new ChattelsInfoModel
-            {
-                ChattelsName = "اموال " + Tag(), PlaqueNo = "P" + Tag(), GChattelsKindID = kind, DemolTypeCode = 1, DemolTypeYear = 10,
-                BuyDate = bought, BuyPrice = 1200, FixDemolYear = "1401", FixDemolPrice = 200, MaxPrice = 1500, Bime = 1,
-                Description = "شرح", GarantyDate = "1403/01/01", BarCode = Tag(), PayPrice = pay, GcbID = cb, GKalaID = kala,
-                ChattelsNo = ChattelsInfoDAL.SelectNewCode(), AssetsStatusCode = status, ChattelsSaleDate = "", ChattelsBuyDate = bought
-            });
+            ChattelsInfoDAL.Insert(Db.ChattelModel(kind, cb, status, pay, kala, bought));
 
         static DemolitionModel Period(int year, int month) => new DemolitionModel { DemolYear = year.ToString(), DemolMonth = month.ToString() };
 
@@ -66,7 +40,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void DepreciationRun()
         {
-            Guid kind = NewKind("ماشین"), cb = NewCenter("تولید " + Tag()), sd5 = NewDetail("پنج");
+            Guid kind = Db.Kind("ماشین"), cb = Db.Center("تولید " + Db.Tag()), sd5 = Db.Detail("پنج");
             Guid cost = Guid.NewGuid(), accumulated = Guid.NewGuid();
             Db.Execute("UPDATE ChattelsKind SET CostGAccID = @c, EAGAccID = @e WHERE GChattelsKindID = @k", "@c", cost, "@e", accumulated, "@k", kind);
             Guid c1 = Add(kind, cb), c2 = Add(kind, cb);
@@ -99,7 +73,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void DeletesOfDepreciationLinesKeepOtherRows()
         {
-            Guid kind = NewKind("اثاثیه"), cb = NewCenter("اداری " + Tag());
+            Guid kind = Db.Kind("اثاثیه"), cb = Db.Center("اداری " + Db.Tag());
             Guid used = Add(kind, cb), other = Add(kind, cb), scrapped = Add(kind, cb, 3), sold = Add(kind, cb, 4);
             Run(1560, 1, Line(used, 10, cb), Line(other, 20, cb), Line(scrapped, 30, cb), Line(sold, 40, cb));
             Run(1560, 2, Line(used, 11, cb), Line(other, 21, cb));
@@ -120,8 +94,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void DepreciationOfChattels()
         {
-            string centre = "کارگاه " + Tag();
-            Guid kind = NewKind("ابزار"), cb = NewCenter(centre);
+            string centre = "کارگاه " + Db.Tag();
+            Guid kind = Db.Kind("ابزار"), cb = Db.Center(centre);
             Guid c = Add(kind, cb), idle = Add(kind, cb);
             Run(1520, 1, Line(c, 100, cb));
             Run(1520, 2, Line(c, 150, cb));
@@ -149,8 +123,8 @@ namespace DORSANEX.AssetsDAL.Tests
         /// </summary>
         static (Guid kind, Guid a, Guid b, Guid idle, Guid other, Guid kala) ReportRows()
         {
-            Guid kind = NewKind("گزارش " + Tag()), cb = NewCenter("اصلی " + Tag()), other = NewCenter("فرعی " + Tag());
-            Guid kala = Row("INSERT INTO tblKala (GKalaID, KalaNo, KalaName) VALUES (@id, @no, N'میز')", "@no", Tag());
+            Guid kind = Db.Kind("گزارش " + Db.Tag()), cb = Db.Center("اصلی " + Db.Tag()), other = Db.Center("فرعی " + Db.Tag());
+            Guid kala = Db.Kala("میز");
             Guid a = Add(kind, cb, kala: kala), b = Add(kind, other), idle = Add(kind, cb), sold = Add(kind, cb, 4);
             Add(kind, cb, bought: "1531/01/05");
             Run(1529, 12, Line(a, 100, cb));
@@ -218,10 +192,10 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void WriteOffDocuments()
         {
-            string u = Tag();
-            Guid cb = NewCenter("مرکز " + u), other = NewCenter("دیگر " + u);
-            Guid site = Row("INSERT INTO Structures (GstID, stName) VALUES (@id, @name)", "@name", "انبار " + u);
-            Guid sanad = Row("INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@id, @no)", "@no", "S" + u);
+            string u = Db.Tag();
+            Guid cb = Db.Center("مرکز " + u), other = Db.Center("دیگر " + u);
+            Guid site = Db.Site("انبار " + u);
+            Guid sanad = Db.Voucher("S" + u);
 
             Guid id = AssetsEsghatDAL.Insert("E" + u, "L" + u, Registered, Letter, cb, site);
             Guid untouched = AssetsEsghatDAL.Insert("F" + u, "L" + u, Registered, Letter, cb, Guid.Empty);
@@ -246,8 +220,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void WriteOffLines()
         {
-            Guid kind = NewKind("نوع " + Tag()), cb = NewCenter("مرکز " + Tag());
-            Guid kala = Row("INSERT INTO tblKala (GKalaID, KalaNo, KalaName) VALUES (@id, @no, N'صندلی')", "@no", Tag());
+            Guid kind = Db.Kind("نوع " + Db.Tag()), cb = Db.Center("مرکز " + Db.Tag());
+            Guid kala = Db.Kala("صندلی");
             Guid first = AssetsEsghatDAL.Insert("E", "L", Registered, Letter, cb, Guid.Empty), second = AssetsEsghatDAL.Insert("E", "L", Registered, Letter, cb, Guid.Empty);
             Guid c1 = Add(kind, cb, kala: kala), c2 = Add(kind, cb), unknown = Guid.NewGuid();
 
@@ -274,7 +248,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void WriteOffClearsDepreciationOfItsMonthInACallersTransaction()
         {
-            Guid kind = NewKind("نوع " + Tag()), cb = NewCenter("مرکز " + Tag());
+            Guid kind = Db.Kind("نوع " + Db.Tag()), cb = Db.Center("مرکز " + Db.Tag());
             Guid scrapped = Add(kind, cb), kept = Add(kind, cb);
             Run(1550, 6, Line(scrapped, 10, cb));
             Run(1550, 7, Line(scrapped, 20, cb), Line(kept, 30, cb));

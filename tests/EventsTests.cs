@@ -9,39 +9,18 @@ namespace DORSANEX.AssetsDAL.Tests
     /// <summary>E: chattel events and costs.</summary>
     public class EventsTests
     {
-        static string Tag() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        static Guid Row(string sql, params object[] args)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute(sql, new object[] { "@id", id }.Concat(args).ToArray());
-            return id;
-        }
-
-        static Guid NewDetail(string name) =>
-            Row("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@id, @code, @name)", "@code", Tag(), "@name", name);
-
-        static Guid NewCenter(string name) =>
-            Row("INSERT INTO tblCenterBase (GcbID, cbName, GSubDetailID) VALUES (@id, @name, @sd)", "@name", name, "@sd", NewDetail(name));
-
-        static Guid NewSite(string name) => Row("INSERT INTO Structures (GstID, stName) VALUES (@id, @name)", "@name", name);
-
-        static Guid NewChattel(decimal pay, Guid sd5 = default, Guid sd6 = default) =>
-            Row(@"INSERT INTO ChattelsInfo (GChattelsID, ChattelsName, PayPrice, AssetsStatusCode, GSubDetailID5, GSubDetailID6)
-                VALUES (@id, @name, @pay, 1, @sd5, @sd6)", "@name", "اموال " + Tag(), "@pay", pay,
-                "@sd5", sd5 == default ? DBNull.Value : (object)sd5, "@sd6", sd6 == default ? DBNull.Value : (object)sd6);
+        static Guid NewChattel(decimal pay, Guid? sd5 = null, Guid? sd6 = null) => Db.Chattel("اموال " + Db.Tag(), status: 1, pay: pay, sd5: sd5, sd6: sd6);
 
         static int NewAct(string name) => ChattelsActDAL.Select(ChattelsActDAL.Insert(name)).ChattelsActID;
 
-        static void Demolition(Guid chattel, string shamsiDate, decimal price) =>
-            Db.Execute(@"INSERT INTO AssetsDemolitionDetail (GDemolitionDetailID, GDemolitionID, GChattelsID, DemolPrice, DemolDate)
-                VALUES (@id, @run, @c, @p, @d)", "@id", Guid.NewGuid(), "@run", Guid.NewGuid(), "@c", chattel, "@p", price, "@d", AHelper.ToMiladi(shamsiDate));
+        /// <summary>A depreciation line of a run that is not stored.</summary>
+        static void Demolition(Guid chattel, string shamsiDate, decimal price) => Db.DemolitionLine(Guid.NewGuid(), chattel, price, AHelper.ToMiladi(shamsiDate));
 
         [Fact]
         public void ChangeFactsOfAChattelAndItsMonthlyView()
         {
-            Guid chattel = NewChattel(1000), a = NewCenter("مرکز مبدا"), b = NewCenter("مرکز مقصد"), site = NewSite("ساختمان");
-            Guid person = NewDetail("تحویل گیرنده"), other = NewDetail("گیرنده دوم");
+            Guid chattel = NewChattel(1000), a = Db.Center("مرکز مبدا"), b = Db.Center("مرکز مقصد"), site = Db.Site("ساختمان");
+            Guid person = Db.Detail("تحویل گیرنده"), other = Db.Detail("گیرنده دوم");
             int delivery = NewAct("تحویل"), transfer = NewAct("انتقال");
 
             Guid first = ChangeFactDAL.Insert(chattel, "1402/01/15", a, site, delivery, "N1", "1402/01/14", person, "شرح", 0);
@@ -82,8 +61,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void MonthlyViewOpeningRowFactsOfTheMonthAndBookValue()
         {
-            Guid sd5 = NewDetail("تفصیلی پنج"), sd6 = NewDetail("تفصیلی شش");
-            Guid chattel = NewChattel(1000, sd5, sd6), a = NewCenter("مرکز الف"), b = NewCenter("مرکز ب"), site = NewSite("سایت"), p = NewDetail("شخص");
+            Guid sd5 = Db.Detail("تفصیلی پنج"), sd6 = Db.Detail("تفصیلی شش");
+            Guid chattel = NewChattel(1000, sd5, sd6), a = Db.Center("مرکز الف"), b = Db.Center("مرکز ب"), site = Db.Site("سایت"), p = Db.Detail("شخص");
             int low = NewAct("کم"), high = NewAct("زیاد");
             Guid AddFact(string date, Guid cb, int act) => ChangeFactDAL.Insert(chattel, date, cb, site, act, "", "", p, "", 0);
             AddFact("1402/02/10", a, low);
@@ -111,7 +90,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ChangePaymentsOfAChattel()
         {
-            Guid chattel = NewChattel(500), otherChattel = NewChattel(500), person = NewDetail("تایید کننده"), second = NewDetail("تایید کننده دوم");
+            Guid chattel = NewChattel(500), otherChattel = NewChattel(500), person = Db.Detail("تایید کننده"), second = Db.Detail("تایید کننده دوم");
             Guid later = ChangePayDAL.Insert("ارتقا", chattel, 2, "1402/06/01", 300, "1402", 20, "K2", "1402/06/02", person, "دوم");
             Guid earlier = ChangePayDAL.Insert("تعمیر", chattel, 1, "1402/03/01", 200, "1401", 10, "K1", "1402/03/02", person, "اول");
             Guid elsewhere = ChangePayDAL.Insert("دیگر", otherChattel, 1, "1402/01/01", 100, "1401", 0, "", "", person, "");
@@ -138,9 +117,9 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void MajorRepairsOfAChattel()
         {
-            Guid chattel = NewChattel(800), cb = NewCenter("مرکز تعمیر"), site = NewSite("کارگاه"), otherSite = NewSite("انبار");
+            Guid chattel = NewChattel(800), cb = Db.Center("مرکز تعمیر"), site = Db.Site("کارگاه"), otherSite = Db.Site("انبار");
             string name = (string)Db.Scalar("SELECT ChattelsName FROM ChattelsInfo WHERE GChattelsID = @c", "@c", chattel);
-            string no = "R" + Tag();
+            string no = "R" + Db.Tag();
             var registered = new DateTime(2024, 1, 2, 10, 30, 0);
             Guid id = AssetsBasicRepairDAL.Insert(no, "L1", registered, new DateTime(2024, 1, 1), cb, site, chattel, "موتور", 1250.5m);
 
@@ -150,7 +129,7 @@ namespace DORSANEX.AssetsDAL.Tests
                 (read.GAssetsBasicRepairID, read.AssetsBasicRepairNo, read.AssetsBasicRepairLetterNo, read.DateRegister, read.DateLetter,
                  read.GcbID, read.GstID, read.GChattelsID, read.Description, read.Cost));
             Assert.Equal(("مرکز تعمیر", "کارگاه", name), (read.cbName, read.stName, read.ChattelsName));
-            Guid other = AssetsBasicRepairDAL.Insert("R" + Tag(), "L2", registered, registered, cb, site, chattel, "", 10);
+            Guid other = AssetsBasicRepairDAL.Insert("R" + Db.Tag(), "L2", registered, registered, cb, site, chattel, "", 10);
             var all = AssetsBasicRepairDAL.SelectAll().Select(r => r.GAssetsBasicRepairID).ToList();
             Assert.True(all.IndexOf(id) >= 0 && all.IndexOf(id) < all.IndexOf(other));
 
@@ -168,8 +147,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void AssetsCreatedByAnOperation()
         {
-            string kalaNo = Tag();
-            Guid kala = Row("INSERT INTO tblKala (GKalaID, KalaNo, KalaName, vahed1) VALUES (@id, @no, N'قطعه', N'عدد')", "@no", kalaNo);
+            string kalaNo = Db.Tag();
+            Guid kala = Db.Kala("قطعه", kalaNo, unit: "عدد");
             Guid operation = Guid.NewGuid();
             var date = AHelper.ToMiladi("1403/02/15");
             Guid id = AssetsCreatedOfOperationDAL.Insert("OP1", date, 3.5m, operation, kala);
@@ -184,10 +163,10 @@ namespace DORSANEX.AssetsDAL.Tests
             // The stock issue lines of one order kind.
             int kind = new Random().Next(100000, 900000);
             Guid Issue(int orderKind, string no, string issueDate) =>
-                Row("INSERT INTO tblOrderStock (GOrderStockID, OrderStockNo, OrderStockDate, OrderKindCode) VALUES (@id, @no, @d, @k)",
+                Db.Insert("INSERT INTO tblOrderStock (GOrderStockID, OrderStockNo, OrderStockDate, OrderKindCode) VALUES (@id, @no, @d, @k)",
                     "@no", no, "@d", issueDate, "@k", orderKind);
             Guid Line(Guid issue, int rowId, decimal quantity) =>
-                Row("INSERT INTO tblOrderStockItems (GOrderStockItemsId, GOrderStockID, RowId, GKalaID, Quantityv1) VALUES (@id, @o, @r, @k, @q)",
+                Db.Insert("INSERT INTO tblOrderStockItems (GOrderStockItemsId, GOrderStockID, RowId, GKalaID, Quantityv1) VALUES (@id, @o, @r, @k, @q)",
                     "@o", issue, "@r", rowId, "@k", kala, "@q", quantity);
             Guid issue = Issue(kind, "12", "1403/04/01");
             Guid line2 = Line(issue, 2, 7), line1 = Line(issue, 1, 5);
@@ -205,7 +184,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void EventsKeptPerChattelAndUnknownKeys()
         {
-            Guid chattel = NewChattel(100), otherChattel = NewChattel(100), cb = NewCenter("مرکز"), site = NewSite("محل"), p = NewDetail("فرد");
+            Guid chattel = NewChattel(100), otherChattel = NewChattel(100), cb = Db.Center("مرکز"), site = Db.Site("محل"), p = Db.Detail("فرد");
             int act = NewAct("رویداد");
             Guid mine = ChangeFactDAL.Insert(chattel, "1401/01/01", cb, site, act, "", "", p, "", 0);
             Guid theirs = ChangeFactDAL.Insert(otherChattel, "1401/01/01", cb, site, act, "", "", p, "", 0);
@@ -227,8 +206,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void CallerConnectionAndTransaction()
         {
-            Guid chattel = NewChattel(100), cb = NewCenter("مرکز تراکنش"), site = NewSite("محل تراکنش"), p = NewDetail("فرد تراکنش");
-            Guid kala = Row("INSERT INTO tblKala (GKalaID, KalaNo, KalaName) VALUES (@id, @no, N'کالا')", "@no", Tag());
+            Guid chattel = NewChattel(100), cb = Db.Center("مرکز تراکنش"), site = Db.Site("محل تراکنش"), p = Db.Detail("فرد تراکنش");
+            Guid kala = Db.Kala("کالا");
             int act = NewAct("تراکنش");
             using var c = Db.Open();
             var t = c.BeginTransaction();

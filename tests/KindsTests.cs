@@ -9,27 +9,11 @@ namespace DORSANEX.AssetsDAL.Tests
     /// <summary>C: chattel kinds, asset divisions, goods of a division, goods.</summary>
     public class KindsTests
     {
-        static string Code() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        static Guid NewAccount(string code, string name)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@id, @code, @name)", "@id", id, "@code", code, "@name", name);
-            return id;
-        }
-
-        static Guid NewDetailAccount(string code, string name)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@id, @code, @name)", "@id", id, "@code", code, "@name", name);
-            return id;
-        }
-
         static void SetVoucherAccounts(Guid kind, Guid asset, Guid payable) =>
             Db.Execute("UPDATE ChattelsKind SET AssetGAccID = @a, PayableGAccID = @p WHERE GChattelsKindID = @id", "@a", asset, "@p", payable, "@id", kind);
 
         static Guid NewKind(string name) =>
-            ChattelsKindDAL.Insert(new ChattelsKindModel { ChattelsKindCode = Code(), ChattelsKindName = name });
+            ChattelsKindDAL.Insert(new ChattelsKindModel { ChattelsKindCode = Db.Tag(), ChattelsKindName = name });
 
         static Guid NewGoods(string no, string name, string unit = "عدد") =>
             KalaDAL.Insert(no, name, Guid.Empty, unit, "1", null, null, null, null, null, null, null, null, 0, 0, 0, null);
@@ -37,9 +21,9 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ChattelKindsWithTheirAccountsAndTheKindsReadyForAVoucher()
         {
-            string code = Code(), name = "اثاثیه " + code;
-            Guid cost = NewAccount("8201", "هزینه استهلاک"), ea = NewAccount("1391", "استهلاک انباشته");
-            Guid sub = NewDetailAccount("3001", "اداری"), center = NewDetailAccount("4101", "مرکز یک");
+            string code = Db.Tag(), name = "اثاثیه " + code;
+            Guid cost = Db.Account("هزینه استهلاک", "8201"), ea = Db.Account("استهلاک انباشته", "1391");
+            Guid sub = Db.Detail("اداری", "3001"), center = Db.Detail("مرکز یک", "4101");
             var kind = new ChattelsKindModel
             {
                 ChattelsKindCode = code, ChattelsKindName = name, GSubDetailId = sub,
@@ -58,7 +42,7 @@ namespace DORSANEX.AssetsDAL.Tests
 
             // Ready for a voucher once its asset and payable accounts (not written by the DAL) are set.
             Assert.DoesNotContain(ChattelsKindDAL.SelectAllForSanad(), k => k.GChattelsKindID == id);
-            SetVoucherAccounts(id, NewAccount("1201", "اثاثیه"), NewAccount("3101", "حساب پرداختنی"));
+            SetVoucherAccounts(id, Db.Account("اثاثیه", "1201"), Db.Account("حساب پرداختنی", "3101"));
             Assert.Equal("8201", Assert.Single(ChattelsKindDAL.SelectAllForSanad(), k => k.GChattelsKindID == id).CostGAccCode);
 
             read.ChattelsKindName = name + "x";
@@ -76,10 +60,10 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void OnlyKindsWithAllFourAccountsInTheCodingAreReadyForAVoucher()
         {
-            Guid cost = NewAccount("8202", "هزینه"), ea = NewAccount("1392", "انباشته"), asset = NewAccount("1202", "دارایی"), payable = NewAccount("3102", "پرداختنی");
+            Guid cost = Db.Account("هزینه", "8202"), ea = Db.Account("انباشته", "1392"), asset = Db.Account("دارایی", "1202"), payable = Db.Account("پرداختنی", "3102");
             Guid Kind(Guid costId, Guid eaId, Guid assetId, Guid payableId)
             {
-                Guid id = ChattelsKindDAL.Insert(new ChattelsKindModel { ChattelsKindCode = Code(), ChattelsKindName = "نوع", CostGAccID = costId, EAGAccID = eaId });
+                Guid id = ChattelsKindDAL.Insert(new ChattelsKindModel { ChattelsKindCode = Db.Tag(), ChattelsKindName = "نوع", CostGAccID = costId, EAGAccID = eaId });
                 SetVoucherAccounts(id, assetId, payableId);
                 return id;
             }
@@ -100,8 +84,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void AssetDivisionsOfAKind()
         {
-            string kindName = "ماشین آلات " + Code(), name = "بخش " + Code();
-            Guid kind = NewKind(kindName), other = NewKind("ابزار"), sub = NewDetailAccount("3002", "تولید");
+            string kindName = "ماشین آلات " + Db.Tag(), name = "بخش " + Db.Tag();
+            Guid kind = NewKind(kindName), other = NewKind("ابزار"), sub = Db.Detail("تولید", "3002");
 
             Guid id = AssetsDivisionDAL.Insert(new AssetsDivisionModel { AssetsDivisionName = name, GChattelsKindID = kind, GSubDetailId = sub });
 
@@ -140,8 +124,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void GoodsOfADivision()
         {
-            string no = Code();
-            Guid goods = NewGoods(no, "میز " + no, "دستگاه"), otherGoods = NewGoods(Code(), "صندلی");
+            string no = Db.Tag();
+            Guid goods = NewGoods(no, "میز " + no, "دستگاه"), otherGoods = NewGoods(Db.Tag(), "صندلی");
             Guid kind = NewKind("اثاثیه");
             Guid division = AssetsDivisionDAL.Insert(new AssetsDivisionModel { AssetsDivisionName = "اداری", GChattelsKindID = kind });
             Guid otherDivision = AssetsDivisionDAL.Insert(new AssetsDivisionModel { AssetsDivisionName = "انبار", GChattelsKindID = kind });
@@ -176,7 +160,7 @@ namespace DORSANEX.AssetsDAL.Tests
             Guid kind = NewKind("نوع");
             Guid division = AssetsDivisionDAL.Insert(new AssetsDivisionModel { AssetsDivisionName = "یک", GChattelsKindID = kind });
             Guid other = AssetsDivisionDAL.Insert(new AssetsDivisionModel { AssetsDivisionName = "دو", GChattelsKindID = kind });
-            Guid goods = NewGoods(Code(), "کالا"), second = NewGoods(Code(), "کالای دوم");
+            Guid goods = NewGoods(Db.Tag(), "کالا"), second = NewGoods(Db.Tag(), "کالای دوم");
             Guid first = AssetsDivisionToKalaDAL.Insert(goods, division);
             AssetsDivisionToKalaDAL.Insert(second, division);
             Guid kept = AssetsDivisionToKalaDAL.Insert(goods, other);
@@ -195,7 +179,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void GoodsWithImage()
         {
-            string no = Code(), name = "رایانه " + no;
+            string no = Db.Tag(), name = "رایانه " + no;
             Guid group = Guid.NewGuid();
             byte[] image = Enumerable.Range(0, 20000).Select(i => (byte)(i * 7)).ToArray();
 
@@ -223,7 +207,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void GoodsWithoutImageOrOptionalFields()
         {
-            string no = Code();
+            string no = Db.Tag();
             Guid id = NewGoods(no, "پیچ");
             Assert.Equal(DBNull.Value, Db.Scalar("SELECT kImage FROM tblKala WHERE GKalaID = @id", "@id", id));
             var read = KalaDAL.SelectByKalaNo(no);
@@ -238,7 +222,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void GoodsAndTheirDivisionInACallersTransaction()
         {
-            string no = Code();
+            string no = Db.Tag();
             using var connection = Db.Open();
             var transaction = connection.BeginTransaction();
             Guid goods = KalaDAL.Insert(no, "قفسه", Guid.Empty, "عدد", "1", null, null, null, null, null, null, null, null, 0, 0, 0, null, connection, transaction);

@@ -14,22 +14,14 @@ namespace DORSANEX.AssetsDAL.Tests
     /// <summary>K: repair orders, their items, attempts, status history and attachments.</summary>
     public class MaintenanceOrdersTests
     {
-        static Guid Insert(string sql, params object[] args) => (Guid)Db.Scalar(sql, args);
-
         static void NewStatus(Guid company, byte type, int code, string title) =>
             Db.Execute(@"INSERT INTO ast.MaintenanceStatus (GCompanyID, StatusTypeCode, StatusCode, StatusTitle, DisplayOrder, IsFinal, IsActive)
                 VALUES (@c, @type, @code, @title, 1, 0, 1)", "@c", company, "@type", type, "@code", code, "@title", title);
 
-        static Guid NewFailureType(Guid company, string title) => Insert(@"INSERT INTO ast.MaintenanceFailureType
-            (GCompanyID, FailureTypeCode, FailureTypeTitle, DisplayOrder, IsActive) OUTPUT INSERTED.GMaintenanceFailureTypeID VALUES (@c, N'F1', @t, 1, 1)", "@c", company, "@t", title);
+        static Guid NewFailureType(Guid company, string title) => Db.Insert(@"INSERT INTO ast.MaintenanceFailureType
+            (GMaintenanceFailureTypeID, GCompanyID, FailureTypeCode, FailureTypeTitle, DisplayOrder, IsActive) VALUES (@id, @c, N'F1', @t, 1, 1)", "@c", company, "@t", title);
 
-        static Guid NewKala(string name) => Insert("INSERT INTO tblKala (KalaNo, KalaName, SerialForce) OUTPUT INSERTED.GKalaID VALUES (N'K-7', @name, 1)", "@name", name);
-
-        static Guid NewChattels(string no, string name, string plaque) => Insert("INSERT INTO ChattelsInfo (ChattelsNo, ChattelsName, PlaqueNo) OUTPUT INSERTED.GChattelsID VALUES (@no, @name, @p)",
-            "@no", no, "@name", name, "@p", plaque);
-
-        static Guid NewSerial(Guid kala, string no) => Insert(@"INSERT INTO KalaSerial (GKalaID, SerialNo, SerialDate, WarrantyDate)
-            OUTPUT INSERTED.GKalaSerialID VALUES (@k, @no, N'1403/01/10', N'1405/01/10')", "@k", kala, "@no", no);
+        static Guid NewSerial(Guid kala, string no) => Db.Serial(kala, no, "1403/01/10", "1405/01/10");
 
         static Guid NewOrder(Guid company, string no, int year = 1403) => Orders.Insert(new MaintenanceRepairOrderModel
             { GCompanyID = company, RepairOrderNo = no, RepairOrderDate = "1403/05/01", FinancialYear = year, StatusCode = 10 });
@@ -47,8 +39,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void RepairOrdersNumbered()
         {
-            Guid company = Guid.NewGuid(), user = Guid.NewGuid();
-            Db.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@id, N'مهدی رضایی')", "@id", user);
+            Guid company = Guid.NewGuid(), user = Db.User("مهدی رضایی");
             using var connection = Db.Open();
             var transaction = connection.BeginTransaction();
             string no = Orders.GetNextRepairOrderNo(company, 1403, "RO", connection, transaction);
@@ -102,7 +93,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void OrderSummaryDescribesItsFirstItem()
         {
-            Guid company = Guid.NewGuid(), kala = NewKala("پمپ آب"), car = NewChattels("901", "خودرو", "12ب345");
+            Guid company = Guid.NewGuid(), kala = Db.Kala("پمپ آب", "K-7", true), car = Db.Chattel("خودرو", "901", "12ب345");
             NewStatus(company, 1, 20, "در انتظار بازرسی");
             NewStatus(company, 2, 20, "وضعیت اعزام");       // another status type
             NewStatus(Guid.NewGuid(), 1, 99, "شرکت دیگر");  // another company
@@ -122,7 +113,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void RepairOrderItemsAndTheirLookups()
         {
-            Guid company = Guid.NewGuid(), kala = NewKala("گیربکس"), serial = NewSerial(kala, "GB-1"), source = NewChattels("907", "لودر", "55د111");
+            Guid company = Guid.NewGuid(), kala = Db.Kala("گیربکس", "K-7", true), serial = NewSerial(kala, "GB-1"), source = Db.Chattel("لودر", "907", "55د111");
             NewStatus(company, 1, 20, "ثبت شده");
             Guid order = NewOrder(company, "RO000001");
             var m = Item(company, order);
@@ -150,8 +141,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ItemListsFilterByCompanyOrderStatusAssetAndSerial()
         {
-            Guid company = Guid.NewGuid(), serial = NewSerial(NewKala("موتور"), "M-1");
-            Guid truck = NewChattels("902", "کامیون", ""), crane = NewChattels("903", "جرثقیل", "");
+            Guid company = Guid.NewGuid(), serial = NewSerial(Db.Kala("موتور", "K-7", true), "M-1");
+            Guid truck = Db.Chattel("کامیون", "902", ""), crane = Db.Chattel("جرثقیل", "903", "");
             Guid order = NewOrder(company, "RO000001");
             var a = Item(company, order); a.GKalaSerialID = serial; a.SerialNo = "M-1"; a.GSourceChattelsID = truck; a.GChattelsID = truck;
             var b = Item(company, order, 30); b.SerialNo = "M-1"; b.GChattelsID = crane;
@@ -178,10 +169,10 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void SerialsOfAPartWithTheirCurrentAsset()
         {
-            Guid company = Guid.NewGuid(), kala = NewKala("باتری");
+            Guid company = Guid.NewGuid(), kala = Db.Kala("باتری", "K-7", true);
             Guid b = NewSerial(kala, "B-2"), a = NewSerial(kala, "A-1");
-            NewSerial(NewKala("تایر"), "A-0");
-            Guid old = NewChattels("904", "بیل", "11"), now = NewChattels("905", "غلتک", "22ج333");
+            NewSerial(Db.Kala("تایر", "K-7", true), "A-0");
+            Guid old = Db.Chattel("بیل", "904", "11"), now = Db.Chattel("غلتک", "905", "22ج333");
             foreach (var (chattels, current) in new[] { (old, false), (now, true), (old, false) })
                 Db.Execute(@"INSERT INTO ast.MaintenanceAssetPartInstallation (GCompanyID, GChattelsID, GKalaID, GKalaSerialID, InstallDate, IsCurrent)
                     VALUES (@c, @ch, @k, @s, N'1403/01/01', @cur)", "@c", company, "@ch", chattels, "@k", kala, "@s", b, "@cur", current);

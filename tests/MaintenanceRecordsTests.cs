@@ -15,13 +15,11 @@ namespace DORSANEX.AssetsDAL.Tests
     /// <summary>L: records of repair items: inspections, costs, used parts, stock and asset-operation links, part installations.</summary>
     public class MaintenanceRecordsTests
     {
-        static string Code() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
         // Parent rows through area K's DALs, as a caller makes them.
         static (Guid order, Guid item) NewItem(Guid company, SqlConnection con = null, SqlTransaction tr = null)
         {
             Guid order = MaintenanceRepairOrderDAL.Insert(new MaintenanceRepairOrderModel
-                { GCompanyID = company, RepairOrderNo = Code(), RepairOrderDate = "1403/05/01", FinancialYear = 1403, StatusCode = 10 }, con, tr);
+                { GCompanyID = company, RepairOrderNo = Db.Tag(), RepairOrderDate = "1403/05/01", FinancialYear = 1403, StatusCode = 10 }, con, tr);
             return (order, MaintenanceRepairOrderItemDAL.Insert(new MaintenanceRepairOrderItemModel
                 { GMaintenanceRepairOrderID = order, GCompanyID = company, MaintenanceSubjectTypeCode = 1, Quantity = 1, CurrentStatusCode = 100 }, con, tr));
         }
@@ -29,20 +27,6 @@ namespace DORSANEX.AssetsDAL.Tests
         static Guid NewAttempt(Guid company, Guid item, int no, Guid workshop = default) =>
             MaintenanceRepairAttemptDAL.Insert(new MaintenanceRepairAttemptModel
                 { GCompanyID = company, GMaintenanceRepairOrderItemID = item, GMaintenanceWorkshopID = workshop, AttemptNo = no, StatusCode = 1, RepairLocationTypeCode = 2 });
-
-        // Rows that these DALs only join.
-        static Guid NewRow(string sql, params object[] args)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute(sql, new object[] { "@id", id }.Concat(args).ToArray());
-            return id;
-        }
-
-        static Guid NewKala(string no, string name) =>
-            NewRow("INSERT INTO tblKala (GKalaID, KalaNo, KalaName, SerialForce) VALUES (@id, @no, @name, 1)", "@no", no, "@name", name);
-
-        static Guid NewSerial(Guid kala, string serialNo) =>
-            NewRow("INSERT INTO KalaSerial (GKalaSerialID, GKalaID, SerialNo) VALUES (@id, @kala, @no)", "@kala", kala, "@no", serialNo);
 
         [Fact]
         public void MaintenanceInspections()
@@ -114,14 +98,14 @@ namespace DORSANEX.AssetsDAL.Tests
         {
             Guid company = Guid.NewGuid(), user = Guid.NewGuid();
             var (_, item) = NewItem(company);
-            string kalaNo = Code(), workshopName = "کارگاه " + kalaNo;
-            Guid workshop = NewRow(@"INSERT INTO ast.MaintenanceWorkshop (GMaintenanceWorkshopID, GCompanyID, WorkshopCode, WorkshopName, WorkshopTypeCode, IsActive)
+            string kalaNo = Db.Tag(), workshopName = "کارگاه " + kalaNo;
+            Guid workshop = Db.Insert(@"INSERT INTO ast.MaintenanceWorkshop (GMaintenanceWorkshopID, GCompanyID, WorkshopCode, WorkshopName, WorkshopTypeCode, IsActive)
                 VALUES (@id, @company, @code, @name, 1, 1)", "@company", company, "@code", kalaNo, "@name", workshopName);
             Guid attempt = NewAttempt(company, item, 2, workshop);
-            Guid kala = NewKala(kalaNo, "بلبرینگ");
-            Guid serial = NewSerial(kala, "S-" + kalaNo);
-            Guid inv = NewRow("INSERT INTO tblInv (GInvID, InvCode, InvName) VALUES (@id, N'12', N'انبار قطعات')");
-            Guid issue = NewRow("INSERT INTO tblOrderStock (GOrderStockID, OrderStockNo, GInvID) VALUES (@id, N'000045', @inv)", "@inv", inv);
+            Guid kala = Db.Kala("بلبرینگ", kalaNo, true);
+            Guid serial = Db.Serial(kala, "S-" + kalaNo);
+            Guid inv = Db.Inv("انبار قطعات", "12");
+            Guid issue = Db.Insert("INSERT INTO tblOrderStock (GOrderStockID, OrderStockNo, GInvID) VALUES (@id, N'000045', @inv)", "@inv", inv);
             // Issued from stock with the serial of KalaSerial; and bought, with its own serial and no attempt or issue.
             var m = new MaintenanceRepairUsedPartModel
             {
@@ -225,9 +209,9 @@ namespace DORSANEX.AssetsDAL.Tests
         public void MaintenanceAssetPartInstallations()
         {
             Guid company = Guid.NewGuid(), truck = Guid.NewGuid(), loader = Guid.NewGuid(), issue = Guid.NewGuid(), receipt = Guid.NewGuid();
-            string serialNo = "M-" + Code();
-            Guid kala = NewKala(Code(), "موتور");
-            Guid serial = NewSerial(kala, serialNo);
+            string serialNo = "M-" + Db.Tag();
+            Guid kala = Db.Kala("موتور", serialForce: true);
+            Guid serial = Db.Serial(kala, serialNo);
             var (_, item) = NewItem(company);
             var m = new MaintenanceAssetPartInstallationModel
             {

@@ -9,24 +9,10 @@ namespace DORSANEX.AssetsDAL.Tests
     /// <summary>J: maintenance setup (settings, statuses, transitions, failure and repair types, workshops, goods settings, machine links).</summary>
     public class MaintenanceSetupTests
     {
-        static string Code() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        /// <summary>Inserts a row of the wider system with a new @id and returns the id.</summary>
-        static Guid Row(string sql, params object[] args)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute(sql, args.Concat(new object[] { "@id", id }).ToArray());
-            return id;
-        }
-
-        static Guid Kala(string no, string name, bool? serialForce = null) =>
-            Row("INSERT INTO tblKala (GKalaID, KalaNo, KalaName, SerialForce) VALUES (@id, @no, @name, @sf)", "@no", no, "@name", name, "@sf", serialForce);
-
-        static Guid Chattels(string no, Guid kala) =>
-            Row("INSERT INTO ChattelsInfo (GChattelsID, ChattelsNo, ChattelsName, PlaqueNo, GKalaID) VALUES (@id, @no, N'لیفتراک', @plaque, @kala)", "@no", no, "@plaque", "P-" + no, "@kala", kala);
+        static Guid Chattels(string no, Guid kala) => Db.Chattel("لیفتراک", no, "P-" + no, kala: kala);
 
         static Guid Machine(string code, string name) =>
-            Row("INSERT INTO Machine (GMachineId, MachineCode, MachineName) VALUES (@id, @code, @name)", "@code", code, "@name", name);
+            Db.Insert("INSERT INTO Machine (GMachineId, MachineCode, MachineName) VALUES (@id, @code, @name)", "@code", code, "@name", name);
 
         static MaintenanceStatusTransitionModel Transition(Guid company, int from, int to, int operation, bool active) =>
             new MaintenanceStatusTransitionModel { GCompanyID = company, StatusTypeCode = 1, FromStatusCode = from, ToStatusCode = to, OperationCode = operation, IsActive = active };
@@ -38,13 +24,9 @@ namespace DORSANEX.AssetsDAL.Tests
         public void CompanyMaintenanceSettingsAndTheirPickers()
         {
             Guid company = Guid.NewGuid();
-            string invCode = "I" + Code();
-            Guid removed = Row("INSERT INTO tblInv (GInvID, InvCode, InvName) VALUES (@id, @code, N'انبار قطعات')", "@code", invCode);
-            Guid workshop = Row("INSERT INTO tblInv (GInvID, InvCode, InvName) VALUES (@id, NULL, N'انبار کارگاه')");
-            int reciveKind = Convert.ToInt32(Db.Scalar("SELECT ISNULL(MAX(ReciveKindCode), 0) + 1 FROM StockReciveKind"));
-            Db.Execute("INSERT INTO StockReciveKind (ReciveKindCode, ReciveKindName) VALUES (@c, NULL)", "@c", reciveKind);
-            int orderKind = Convert.ToInt32(Db.Scalar("SELECT ISNULL(MAX(OrderKindCode), 0) + 1 FROM StockOrderKind"));
-            Db.Execute("INSERT INTO StockOrderKind (OrderKindCode, OrderKindName) VALUES (@c, N'حواله مصرف')", "@c", orderKind);
+            string invCode = "I" + Db.Tag();
+            Guid removed = Db.Inv("انبار قطعات", invCode), workshop = Db.Inv("انبار کارگاه");
+            int reciveKind = Db.ReciveKind(null), orderKind = Db.OrderKind("حواله مصرف");
             var model = new MaintenanceSettingModel
             {
                 GCompanyID = company, GRemovedPartInvID = removed, GWorkshopInvID = workshop, RemovedPartReciveKindCode = reciveKind,
@@ -179,7 +161,7 @@ namespace DORSANEX.AssetsDAL.Tests
         public void Workshops()
         {
             Guid company = Guid.NewGuid();
-            Guid detail = Row("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@id, N'5001', N'تعمیرگاه البرز')");
+            Guid detail = Db.Detail("تعمیرگاه البرز", "5001");
             var model = new MaintenanceWorkshopModel
             {
                 GCompanyID = company, WorkshopCode = "W1", WorkshopName = "کارگاه مرکزی", WorkshopTypeCode = 2, GSubDetailID = detail,
@@ -208,7 +190,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void RepairSettingsOfGoods()
         {
-            Guid company = Guid.NewGuid(), kala = Kala("K" + Code(), "پمپ", true), other = Kala("K" + Code(), "شیر");
+            Guid company = Guid.NewGuid(), kala = Db.Kala("پمپ", "K" + Db.Tag(), true), other = Db.Kala("شیر", "K" + Db.Tag());
             var model = new MaintenanceKalaSettingModel { GCompanyID = company, GKalaID = kala, MaxRepairCount = 3, MaxRepairCost = 25000000m, DefaultWarrantyDays = 30, NeedFinalInspection = true, IsActive = true };
 
             model.GMaintenanceKalaSettingID = MaintenanceKalaSettingDAL.Insert(model);
@@ -235,8 +217,8 @@ namespace DORSANEX.AssetsDAL.Tests
         public void AssetToMachineLinks()
         {
             Guid company = Guid.NewGuid();
-            string no = Db.ChattelsNo(Code()), code = "M" + Code();
-            Guid chattels = Chattels(no, Kala("K" + no, "لیفتراک برقی")), machine = Machine(code, "خط تولید"), other = Machine("M" + Code(), "خط بسته بندی");
+            string no = Db.ChattelsNo(Db.Tag()), code = "M" + Db.Tag();
+            Guid chattels = Chattels(no, Db.Kala("لیفتراک برقی", "K" + no)), machine = Machine(code, "خط تولید"), other = Machine("M" + Db.Tag(), "خط بسته بندی");
             var model = new MaintenanceAssetMachineLinkModel { GCompanyID = company, GChattelsID = chattels, GMachineID = machine, IsActive = true, Description = "نصب" };
 
             model.GMaintenanceAssetMachineLinkID = MaintenanceAssetMachineLinkDAL.Insert(model);
@@ -284,14 +266,14 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.Equal(new[] { "A", "B" }, MaintenanceRepairTypeDAL.SelectAllActive(company).Select(f => f.RepairTypeCode));
             Assert.Equal(new[] { "A", "B" }, MaintenanceWorkshopDAL.SelectAllActive(company).Select(f => f.WorkshopCode));
 
-            string prefix = Code();
-            Guid k2 = Kala(prefix + "2", "ب"), k1 = Kala(prefix + "1", "الف"), k3 = Kala(prefix + "3", "ج");
+            string prefix = Db.Tag();
+            Guid k2 = Db.Kala("ب", prefix + "2"), k1 = Db.Kala("الف", prefix + "1"), k3 = Db.Kala("ج", prefix + "3");
             foreach (var (kala, active) in new[] { (k2, true), (k1, true), (k3, false) })
                 MaintenanceKalaSettingDAL.Insert(new MaintenanceKalaSettingModel { GCompanyID = company, GKalaID = kala, IsActive = active });
             Assert.Equal(new[] { k1, k2 }, MaintenanceKalaSettingDAL.SelectAllActive(company).Select(s => s.GKalaID));
             Assert.Equal(new[] { k1, k2, k3 }, MaintenanceKalaSettingDAL.SelectAll(company).Select(s => s.GKalaID));
 
-            Guid chattels = Chattels(Db.ChattelsNo(Code()), k1), machine = Machine("M" + Code(), "ماشین");
+            Guid chattels = Chattels(Db.ChattelsNo(Db.Tag()), k1), machine = Machine("M" + Db.Tag(), "ماشین");
             MaintenanceAssetMachineLinkDAL.Insert(new MaintenanceAssetMachineLinkModel { GCompanyID = company, GChattelsID = chattels, GMachineID = machine, IsActive = false });
             Assert.Null(MaintenanceAssetMachineLinkDAL.SelectByChattels(company, chattels));
             Assert.NotNull(MaintenanceAssetMachineLinkDAL.SelectByMachine(company, machine));

@@ -14,25 +14,13 @@ namespace DORSANEX.AssetsDAL.Tests
     /// Each test posts in its own company and financial year, so its balances and issue numbers start empty.</summary>
     public class PartOutflowsTests
     {
-        static Guid Insert(string sql, params object[] args) => (Guid)Db.Scalar(sql, args);
-        static int NewYear() => Random.Shared.Next(100000, int.MaxValue);
-        static Guid Kala(string name, bool serialForce = false) =>
-            Insert("INSERT INTO tblKala (KalaNo, KalaName, SerialForce) OUTPUT INSERTED.GKalaID VALUES (N'Q-1', @n, @s)", "@n", name, "@s", serialForce);
-        static Guid Inv(string name) => Insert("INSERT INTO tblInv (InvName) OUTPUT INSERTED.GInvID VALUES (@n)", "@n", name);
-        static Guid Serial(Guid kala, string no) => Insert("INSERT INTO KalaSerial (GKalaID, SerialNo) OUTPUT INSERTED.GKalaSerialID VALUES (@k, @no)", "@k", kala, "@no", no);
-        static Guid Chattels(string name, int status = 0) => Insert("INSERT INTO ChattelsInfo (ChattelsName, AssetsStatusCode) OUTPUT INSERTED.GChattelsID VALUES (@n, @s)", "@n", name, "@s", status);
-        static int OrderKind()
-        {
-            int code = Convert.ToInt32(Db.Scalar("SELECT ISNULL(MAX(OrderKindCode), 0) + 1 FROM StockOrderKind"));
-            Db.Execute("INSERT INTO StockOrderKind (OrderKindCode, OrderKindName) VALUES (@c, N'حواله')", "@c", code);
-            return code;
-        }
+        static Guid Kala(string name, bool serialForce = false) => Db.Kala(name, "Q-1", serialForce);
+        static Guid Chattels(string name, int status = 0) => Db.Chattel(name, status: status);
 
         /// <summary>A receipt into a store: its stock ledger row and, for a serial, its serial ledger row.</summary>
         static void StockIn(Guid company, int fy, Guid inv, Guid kala, decimal qty, decimal total, Guid serial = default)
         {
-            Db.Execute(@"INSERT INTO SanadKala (GSanadKalaID, GCompanyID, GInvID, GKalaID, OperKind, FinancialYear, Varede, Sadere, TotalPrice)
-                VALUES (NEWID(), @c, @i, @k, 133, @fy, @q, 0, @t)", "@c", company, "@i", inv, "@k", kala, "@fy", fy, "@q", qty, "@t", total);
+            Db.StockRow(company, fy, inv, kala, qty, 0, total);
             if (serial != Guid.Empty)
                 Db.Execute("INSERT INTO Serial (GSerialID, GKalaSerialID, GInvID, Varede, Sadere, FinancialYear) VALUES (NEWID(), @s, @i, 1, 0, @fy)", "@s", serial, "@i", inv, "@fy", fy);
         }
@@ -82,8 +70,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void PartInstallationIssue()
         {
-            Guid company = Guid.NewGuid(), user = Guid.NewGuid(); int fy = NewYear(), kind = OrderKind();
-            Guid kala = Kala("پمپ", true), serial = Serial(kala, "S-1"), removed = Inv("قرنطینه"), repaired = Inv("تعمیری"), source = Chattels("لودر"), target = Chattels("بیل");
+            Guid company = Guid.NewGuid(), user = Guid.NewGuid(); int fy = Db.NewYear(), kind = Db.OrderKind("حواله");
+            Guid kala = Kala("پمپ", true), serial = Db.Serial(kala, "S-1"), removed = Db.Inv("قرنطینه"), repaired = Db.Inv("تعمیری"), source = Chattels("لودر"), target = Chattels("بیل");
             var setting = Setting(company, s => { s.GRemovedPartInvID = removed; s.GRepairedPartInvID = repaired; s.InstallOrderKindCode = kind; });
             Status(company, 120, "آماده نصب");
             Guid order = Order(company), item = Item(company, order, 120, kala, serial, i => i.GSourceChattelsID = source), attempt = Attempt(company, item, 1);
@@ -129,8 +117,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void PartScrapping()
         {
-            Guid company = Guid.NewGuid(), user = Guid.NewGuid(); int fy = NewYear(), kind = OrderKind();
-            Guid kala = Kala("گیربکس", true), serial = Serial(kala, "S-1"), quarantine = Inv("قرنطینه"), chattels = Chattels("کامیون");
+            Guid company = Guid.NewGuid(), user = Guid.NewGuid(); int fy = Db.NewYear(), kind = Db.OrderKind("حواله");
+            Guid kala = Kala("گیربکس", true), serial = Db.Serial(kala, "S-1"), quarantine = Db.Inv("قرنطینه"), chattels = Chattels("کامیون");
             Db.Execute(@"INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailName) VALUES (@c, N'مرکز'); INSERT INTO tblCenterBase (GcbID, GSubDetailID) VALUES (@c, @c);
                 INSERT INTO Structures (GstID, stName) VALUES (@c, N'کارگاه'); UPDATE ChattelsInfo SET GcbID = @c, GstID = @c WHERE GChattelsID = @id", "@c", Guid.NewGuid(), "@id", chattels);
             Setting(company, s => { s.GRemovedPartInvID = quarantine; s.ScrapOrderKindCode = kind; });
@@ -166,15 +154,15 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ScrapRefusesAFittedOrMissingSerialAndIssuesTheWholeQuantity()
         {
-            Guid company = Guid.NewGuid(); int fy = NewYear();
-            Guid kala = Kala("سیلندر", true), serial = Serial(kala, "S-1"), inv = Inv("قرنطینه"), oil = Kala("روغن");
+            Guid company = Guid.NewGuid(); int fy = Db.NewYear();
+            Guid kala = Kala("سیلندر", true), serial = Db.Serial(kala, "S-1"), inv = Db.Inv("قرنطینه"), oil = Kala("روغن");
             StockIn(company, fy, inv, kala, 1, 100, serial);
             StockIn(company, fy, inv, oil, 3, 600);
             using var connection = Db.Open();
             var m = new MaintenanceScrapOperationModel { GCompanyID = company, GKalaID = kala, SerialForce = true, GSourceInvID = inv, OrderStockNo = "1", ScrapDate = "1403/07/01" };
             void Post() => Scrap.CreatePartScrapIssue(m, fy, Guid.NewGuid(), connection, null);
             Assert.Throws<InvalidOperationException>(Post);                  // no serial
-            m.GKalaSerialID = Serial(kala, "S-2");
+            m.GKalaSerialID = Db.Serial(kala, "S-2");
             Assert.Throws<InvalidOperationException>(Post);                  // a serial that is not in the store
             m.GKalaSerialID = serial;
             MaintenanceAssetPartInstallationDAL.Insert(new MaintenanceAssetPartInstallationModel
@@ -207,8 +195,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void RepairPartConsumption()
         {
-            Guid company = Guid.NewGuid(), user = Guid.NewGuid(); int fy = NewYear(), kind = OrderKind();
-            Guid oil = Kala("روغن"), filter = Kala("فیلتر", true), serial = Serial(filter, "S-1"), inv = Inv("مصرفی");
+            Guid company = Guid.NewGuid(), user = Guid.NewGuid(); int fy = Db.NewYear(), kind = Db.OrderKind("حواله");
+            Guid oil = Kala("روغن"), filter = Kala("فیلتر", true), serial = Db.Serial(filter, "S-1"), inv = Db.Inv("مصرفی");
             Db.Execute("INSERT INTO InvUser (GInvID, GuCode) VALUES (@i, @u), (@i, @u)", "@i", inv, "@u", user);
             Setting(company, s => s.RepairConsumeOrderKindCode = kind);
             Guid workshop = MaintenanceWorkshopDAL.Insert(new MaintenanceWorkshopModel { GCompanyID = company, WorkshopCode = "W", WorkshopName = "تعمیرگاه", WorkshopTypeCode = 1, IsActive = true });
@@ -257,7 +245,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ConsumptionNeedsTheCurrentAttemptAndThePartInTheStore()
         {
-            Guid company = Guid.NewGuid(); int fy = NewYear();
+            Guid company = Guid.NewGuid(); int fy = Db.NewYear();
             Guid order = Order(company), item = Item(company, order, 90), waiting = Item(company, order, 50);
             Guid old = Attempt(company, item, 1), current = Attempt(company, item, 2);
             using var connection = Db.Open();
@@ -267,9 +255,9 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.Throws<InvalidOperationException>(() => Validate(waiting, Guid.Empty));
             Assert.Throws<InvalidOperationException>(() => Validate(Guid.NewGuid(), current));
 
-            Guid filter = Kala("فیلتر", true), a = Serial(filter, "S-A"), inv = Inv("انبار");
+            Guid filter = Kala("فیلتر", true), a = Db.Serial(filter, "S-A"), inv = Db.Inv("انبار");
             StockIn(company, fy, inv, filter, 2, 50);
-            StockIn(company, fy, Inv("دیگر"), filter, 1, 50, a);
+            StockIn(company, fy, Db.Inv("دیگر"), filter, 1, 50, a);
             var m = new MaintenanceUsedPartOperationModel { GCompanyID = company, GSourceInvID = inv, GKalaID = filter, SerialForce = true, Quantity = 3, UsageDate = "1403/06/10", OrderStockNo = "1" };
             void Post() => Consume.CreateConsumptionIssue(m, fy, Guid.NewGuid(), connection, null);
             Assert.Throws<InvalidOperationException>(Post);                  // more than the store holds
@@ -278,17 +266,17 @@ namespace DORSANEX.AssetsDAL.Tests
             m.Quantity = 1;
             Assert.Throws<InvalidOperationException>(Post);                  // the serial is in another store
             Assert.False(Consume.OrderStockNoExists(fy, "1"));
-            Assert.Equal(0m, Consume.GetCurrentUnitCost(company, fy, Inv("خالی"), filter));
+            Assert.Equal(0m, Consume.GetCurrentUnitCost(company, fy, Db.Inv("خالی"), filter));
         }
 
         [Fact]
         public void SerialsOfAPartWithTheirBalanceInOneStoreOrInAll()
         {
-            Guid company = Guid.NewGuid(); int fy = NewYear();
-            Guid kala = Kala("انژکتور", true), inv = Inv("انبار ۱"), a = Serial(kala, "IN-A"), b = Serial(kala, "IN-B"), d = Serial(kala, "IN-D");
-            Serial(kala, "IN-C");
+            Guid company = Guid.NewGuid(); int fy = Db.NewYear();
+            Guid kala = Kala("انژکتور", true), inv = Db.Inv("انبار ۱"), a = Db.Serial(kala, "IN-A"), b = Db.Serial(kala, "IN-B"), d = Db.Serial(kala, "IN-D");
+            Db.Serial(kala, "IN-C");
             StockIn(company, fy, inv, kala, 1, 10, a);
-            StockIn(company, fy, Inv("انبار ۲"), kala, 1, 10, b);
+            StockIn(company, fy, Db.Inv("انبار ۲"), kala, 1, 10, b);
             StockIn(company, fy - 1, inv, kala, 1, 10, d);
             Db.Execute("INSERT INTO Serial (GSerialID, GKalaSerialID, GInvID, Varede, Sadere, FinancialYear) VALUES (NEWID(), @s, @i, 0, 1, @fy)", "@s", d, "@i", inv, "@fy", fy);
             (string, decimal)[] Serials(Guid store, bool requireStock) =>
@@ -329,15 +317,15 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void RepairCaseFile()
         {
-            Guid company = Guid.NewGuid(), user = Guid.NewGuid(), kala = Kala("کمپرسور"), chattels = Chattels("ژنراتور"), inv = Inv("قطعات"), issue = Guid.NewGuid(), receipt = Guid.NewGuid(), transfer = Guid.NewGuid();
-            Db.Execute(@"INSERT INTO TUA_User (GuCode, uName) VALUES (@u, N'علی'); INSERT INTO tblOrderStock (GOrderStockID, OrderStockNo, OrderStockDate, GInvID) VALUES (@o, N'17', N'1403/05/06', @i);
+            Guid company = Guid.NewGuid(), user = Db.User("علی"), kala = Kala("کمپرسور"), chattels = Chattels("ژنراتور"), inv = Db.Inv("قطعات"), issue = Guid.NewGuid(), receipt = Guid.NewGuid(), transfer = Guid.NewGuid();
+            Db.Execute(@"INSERT INTO tblOrderStock (GOrderStockID, OrderStockNo, OrderStockDate, GInvID) VALUES (@o, N'17', N'1403/05/06', @i);
                 INSERT INTO tblReceiptStock (GReceiptStockID, ReceiptStockNo, ReceiptStockDate, GInvID) VALUES (@r, N'8', N'1403/05/02', @i);
                 INSERT INTO tblTransfer (GTransferID, TransferNo, TransferDate, GFromInvID, GToInvID) VALUES (@t, N'5', N'1403/05/03', @i, @to)",
-                "@u", user, "@o", issue, "@r", receipt, "@t", transfer, "@i", inv, "@to", Inv("کارگاه"));
-            Guid exit = Insert(@"INSERT INTO AssetsExitFromOrgan (AssetsExitFromOrganNo, AssetsExitFromOrganLetterNo, DateRegister, DateLetter, GcbID, ExitStatusCode)
-                OUTPUT INSERTED.GAssetsExitFromOrganID VALUES (N'X-31', N'', '2024-07-01', '2024-07-01', NEWID(), 1)");
-            Guid esghat = Insert(@"INSERT INTO AssetsEsghat (AssetsEsghatNo, AssetsEsghatLetterNo, DateRegister, DateLetter, GcbID)
-                OUTPUT INSERTED.GAssetsEsghatID VALUES (N'E-4', N'', '2024-07-01', '2024-07-01', NEWID())");
+                "@o", issue, "@r", receipt, "@t", transfer, "@i", inv, "@to", Db.Inv("کارگاه"));
+            Guid exit = Db.Insert(@"INSERT INTO AssetsExitFromOrgan (GAssetsExitFromOrganID, AssetsExitFromOrganNo, AssetsExitFromOrganLetterNo, DateRegister, DateLetter, GcbID, ExitStatusCode)
+                VALUES (@id, N'X-31', N'', '2024-07-01', '2024-07-01', NEWID(), 1)");
+            Guid esghat = Db.Insert(@"INSERT INTO AssetsEsghat (GAssetsEsghatID, AssetsEsghatNo, AssetsEsghatLetterNo, DateRegister, DateLetter, GcbID)
+                VALUES (@id, N'E-4', N'', '2024-07-01', '2024-07-01', NEWID())");
             Status(company, 70, "نزد تعمیرگاه");
             Guid workshop = MaintenanceWorkshopDAL.Insert(new MaintenanceWorkshopModel { GCompanyID = company, WorkshopCode = "W", WorkshopName = "تعمیرگاه", IsActive = true });
             Guid order = Order(company, 1, user), item = Item(company, order, 70, kala, set: i => { i.GChattelsID = chattels; i.EstimatedCost = 900; }), bare = Item(company, order, 20);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Threading;
 using DORSANEX.AssetsModel;
 using Xunit;
 
@@ -11,27 +10,14 @@ namespace DORSANEX.AssetsDAL.Tests
     /// <summary>F: receipts, their lines and other costs, reports, print, export and import.</summary>
     public class ReceiptsTests
     {
-        static int lastYear = new Random().Next(10000, 90000) * 10;
         static readonly Guid Company = Guid.NewGuid();
         const string From = "1403/01/01", To = "1403/12/29";
 
-        static int NewYear() => Interlocked.Increment(ref lastYear);
-        static string U() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        /// <summary>Inserts a row keyed @id (a new Guid) with the other parameters given.</summary>
-        static Guid New(string sql, params object[] args)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute(sql, new object[] { "@id", id }.Concat(args).ToArray());
-            return id;
-        }
-
-        static Guid NewInv(string c) => New("INSERT INTO tblInv (GInvID, InvCode, InvName) VALUES (@id, @c, @n)", "@c", c, "@n", "Inv " + c);
-        static Guid NewDetail(string c) => New("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@id, @c, @n)", "@c", c, "@n", "Det " + c);
-        static Guid NewAccount(string c) => New("INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@id, @c, @n)", "@c", c, "@n", "Acc " + c);
-        static Guid NewUser(string name) => New("INSERT INTO TUA_User (GuCode, uName) VALUES (@id, @n)", "@n", name);
-        static Guid NewKala(string no, Guid group = default) =>
-            New("INSERT INTO tblKala (GKalaID, KalaNo, KalaName, vahed1, GGroupID) VALUES (@id, @no, @n, 'pc', @g)", "@no", no, "@n", "Kala " + no, "@g", group);
+        // Rows with the code c and a name made from it.
+        static Guid NewInv(string c) => Db.Inv("Inv " + c, c);
+        static Guid NewDetail(string c) => Db.Detail("Det " + c, c);
+        static Guid NewAccount(string c) => Db.Account("Acc " + c, c);
+        static Guid NewKala(string no, Guid group = default) => Db.Kala("Kala " + no, no, unit: "pc", group: group);
 
         static ReceiptAssetsModel Receipt(int year, string no, Guid inv, Guid cust, int kind = 1, byte status = 1, string date = "1403/05/10") =>
             new ReceiptAssetsModel { ReceiptAssetsNo = no, ReceiptAssetsDate = date, FinancialYear = year, GInvID = inv, GCustID = cust,
@@ -54,9 +40,9 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void RecordAssetReceipts()
         {
-            int year = NewYear();
-            string c = U();
-            Guid clerk = NewUser("clerk"), boss = NewUser("boss"), inv = NewInv(c), cust = NewDetail(c);
+            int year = Db.NewYear();
+            string c = Db.Tag();
+            Guid clerk = Db.User("clerk"), boss = Db.User("boss"), inv = NewInv(c), cust = NewDetail(c);
             Db.Execute("INSERT INTO TUA_ChildUser (GuCode, ParentGuCode) VALUES (@u, @p)", "@u", clerk, "@p", boss);
             var m = Receipt(year, "000041", inv, cust);
             (m.GCreatedBy, m.GMoinId, m.GTafzil5Id, m.IsLegal, m.OtherCost) = (clerk, NewAccount(c), NewDetail(c + "5"), true, 12.5m);
@@ -67,7 +53,7 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.Equal(("000041", year, (byte)1, true, 12.5m), (read.ReceiptAssetsNo, read.FinancialYear, read.FinalStatusCode, read.IsLegal, read.OtherCost));
             Assert.Equal((c, "Det " + c, "Acc " + c, c + "5", "clerk"), (read.InvCode, read.CustName, read.MoinName, read.Tafzil5Code, read.CreateByName));
             Assert.Equal("000042", ReceiptAssetsDAL.GetNextNo(year));
-            Assert.Equal("000001", ReceiptAssetsDAL.GetNextNo(NewYear()));
+            Assert.Equal("000001", ReceiptAssetsDAL.GetNextNo(Db.NewYear()));
             Assert.Equal(new[] { m.GReceiptAssetsID, other }, Ids(ReceiptAssetsDAL.SelectAll(year)));
             // SelectAllFull lists the receipts made by the users under the given one.
             Assert.Equal(new[] { m.GReceiptAssetsID }, Ids(ReceiptAssetsDAL.SelectAllFull(year, boss)));
@@ -87,25 +73,25 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ReceiptCanBeEditedUntilAChattelOfItHasAFact()
         {
-            string c = U();
-            Guid receipt = Add(NewYear(), "1", NewInv(c), NewDetail(c));
+            string c = Db.Tag();
+            Guid receipt = Add(Db.NewYear(), "1", NewInv(c), NewDetail(c));
             Assert.True(ReceiptAssetsDAL.CanEdit(receipt));
-            Guid chattel = New("INSERT INTO ChattelsInfo (GChattelsID, ChattelsNo, ChattelsName, GReceiptAssetsID) VALUES (@id, @c, 'desk', @r)", "@c", Db.ChattelsNo(c), "@r", receipt);
+            Guid chattel = Db.Chattel("desk", Db.ChattelsNo(c), receipt: receipt);
             Assert.True(ReceiptAssetsDAL.CanEdit(receipt));
 
-            Guid act = New("INSERT INTO ChattelsAct (GChattelsActID, ChattelsActName) VALUES (@id, 'sale')");
+            Guid act = Db.Insert("INSERT INTO ChattelsAct (GChattelsActID, ChattelsActName) VALUES (@id, 'sale')");
             Db.Execute(@"INSERT INTO ChangeFact (GChattelsID, FactDate, GCostCenterID, GStructureID, ChattelsActID, GOkPers, SellPrice)
-                SELECT @c, '1403/06/01', @cb, @st, ChattelsActID, @u, 0 FROM ChattelsAct WHERE GChattelsActID = @a", "@c", chattel, "@a", act, "@u", NewUser("keeper"),
-                "@cb", New("INSERT INTO tblCenterBase (GcbID, cbCode, cbName) VALUES (@id, @c, 'center')", "@c", c), "@st", New("INSERT INTO Structures (GstID, stName) VALUES (@id, 'st')"));
+                SELECT @c, '1403/06/01', @cb, @st, ChattelsActID, @u, 0 FROM ChattelsAct WHERE GChattelsActID = @a", "@c", chattel, "@a", act, "@u", Db.User("keeper"),
+                "@cb", Db.Center("center", detail: false, code: c), "@st", Db.Site("st"));
             Assert.False(ReceiptAssetsDAL.CanEdit(receipt));
         }
 
         [Fact]
         public void FindReceipts()
         {
-            int year = NewYear();
-            string c = U();
-            Guid user = NewUser("user"), inv = NewInv(c), otherInv = NewInv(c + "x"), cust = NewDetail(c), bill = Guid.NewGuid();
+            int year = Db.NewYear();
+            string c = Db.Tag();
+            Guid user = Db.User("user"), inv = NewInv(c), otherInv = NewInv(c + "x"), cust = NewDetail(c), bill = Guid.NewGuid();
             Db.Execute("INSERT INTO InvUser (GInvID, GuCode) VALUES (@i, @u)", "@i", inv, "@u", user);
             var first = Receipt(year, "1", inv, cust, date: "1403/02/01");
             first.GBillStockID = bill;
@@ -136,16 +122,16 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ApprovePayAndPostReceipts()
         {
-            int year = NewYear();
-            string c = U();
+            int year = Db.NewYear();
+            string c = Db.Tag();
             Guid inv = NewInv(c), cust = NewDetail(c), id = Add(year, "1", inv, cust), other = Add(year, "2", inv, cust);
             var receipt = new ReceiptAssetsModel { GReceiptAssetsID = id };
 
-            ReceiptAssetsDAL.UpdateOk(id, NewUser("approver"), "1403/05/11");
+            ReceiptAssetsDAL.UpdateOk(id, Db.User("approver"), "1403/05/11");
             var read = ReceiptAssetsDAL.Select(id);
             Assert.Equal(((byte)2, "approver", "1403/05/11"), (read.FinalStatusCode, read.OkByName, read.OkDate));
 
-            Guid sanad = New("INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@id, '77')");
+            Guid sanad = Db.Voucher("77");
             Db.Execute("INSERT INTO tblSanadrad (GSanadID, Debit, Credit) VALUES (@s, 10, 0), (@s, 0, 10); INSERT INTO RecieveSanad (GSanadID) VALUES (@s)", "@s", sanad);
             receipt.GSanadID = sanad;
             ReceiptAssetsDAL.UpdateSanad(receipt);
@@ -176,8 +162,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ReceiptJobsRunInTheCallersTransaction()
         {
-            int year = NewYear();
-            string c = U();
+            int year = Db.NewYear();
+            string c = Db.Tag();
             using var connection = Db.Open();
             var tx = connection.BeginTransaction();
             Guid id = ReceiptAssetsDAL.Insert(Receipt(year, "1", NewInv(c), NewDetail(c)), connection, tx);
@@ -199,8 +185,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void OtherCostReportsOfReceipts()
         {
-            int year = NewYear();
-            string c = U();
+            int year = Db.NewYear();
+            string c = Db.Tag();
             Guid inv = NewInv(c), cust = NewDetail(c), otherCust = NewDetail(c + "x"), moin = NewAccount(c), a = NewKala(c + "A"), b = NewKala(c + "B"), none = Guid.Empty;
             Guid r1 = Add(year, "1", inv, cust, date: "1403/02/10"), r2 = Add(year, "2", inv, otherCust, date: "1403/04/10");
             Line(r1, inv, a, 2, 100, 10);
@@ -231,11 +217,11 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void PrintAndExportReceipts()
         {
-            int year = NewYear();
-            string c = U();
+            int year = Db.NewYear();
+            string c = Db.Tag();
             Guid inv = NewInv(c), cust = NewDetail(c), kala = NewKala(c);
             var m = Receipt(year, "9", inv, cust, status: 2);
-            m.GCreatedBy = NewUser("maker");
+            m.GCreatedBy = Db.User("maker");
             Guid r1 = ReceiptAssetsDAL.Insert(m), r2 = Add(year, "10", inv, cust);
             Line(r1, inv, kala, 2, 100, 0);
             Line(r1, inv, kala, 1, 100, 0);
@@ -258,8 +244,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ImportReceiptsFromSpreadsheet()
         {
-            int year = NewYear();
-            string c = U();
+            int year = Db.NewYear();
+            string c = Db.Tag();
             Guid inv = NewInv(c), cust = NewDetail(c), kala = NewKala(c), moin = NewAccount(c), existing = Add(year, "500", inv, cust);
             Line(existing, inv, kala, 9, 9, 0);
 
@@ -279,7 +265,7 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.Equal((c, 3m), (detail[0].KalaNo, detail[0].VATPrice));
             Assert.Equal(7m, Assert.Single(ReceiptAssetsDAL.SelectFromExcel_OtherCost("501")).Price);
 
-            Assert.True(ReceiptAssetsDAL.FillDataFromReceiptAssetsExcel(year, NewUser("importer")) > 0);
+            Assert.True(ReceiptAssetsDAL.FillDataFromReceiptAssetsExcel(year, Db.User("importer")) > 0);
 
             var made = ReceiptAssetsDAL.SelectAll(year).Single(r => r.ReceiptAssetsNo == "501");
             Assert.Equal(("new", inv, cust, moin, "importer"), (made.ReceiptAssetsDesc, made.GInvID, made.GCustID, made.GMoinId, made.CreateByName));
@@ -295,16 +281,16 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ReceiptLines()
         {
-            string c = U();
-            Guid inv = NewInv(c), receipt = Add(NewYear(), "1", inv, NewDetail(c)), group = Guid.Empty;
+            string c = Db.Tag();
+            Guid inv = NewInv(c), receipt = Add(Db.NewYear(), "1", inv, NewDetail(c)), group = Guid.Empty;
             foreach (var level in new[] { "class", "head", "group", "sub" })
-                group = New("INSERT INTO tblKalaGroup (GGroupID, GroupCode, GroupName, GParentID) VALUES (@id, @n, @n, @p)", "@n", level, "@p", group == Guid.Empty ? (object)DBNull.Value : group);
-            Guid kala = NewKala(c, group), unit = New("INSERT INTO tblSecondaryUnits (GSecUnitID, SecUnitName) VALUES (@id, 'box')");
+                group = Db.Insert("INSERT INTO tblKalaGroup (GGroupID, GroupCode, GroupName, GParentID) VALUES (@id, @n, @n, @p)", "@n", level, "@p", group == Guid.Empty ? (object)DBNull.Value : group);
+            Guid kala = NewKala(c, group), unit = Db.Insert("INSERT INTO tblSecondaryUnits (GSecUnitID, SecUnitName) VALUES (@id, 'box')");
             var item = new ReceiptAssetsItemModel
             {
                 GReceiptAssetsID = receipt, GInvId = inv, GKalaID = kala, Quantityv1 = 2, UnitPrice = 100, DiscountPrice = 20, OtherCost = 5,
                 RowCostPrice = 3, VATOption = 2, VATPrice = 9, GKalaSecUnitID = unit, GAccID = NewAccount(c),
-                GDivisionID = New("INSERT INTO AssetsDivision (GAssetsDivisionID, AssetsDivisionName) VALUES (@id, 'desks')"), IsAward = true, GCompanyID = Company
+                GDivisionID = Db.Insert("INSERT INTO AssetsDivision (GAssetsDivisionID, AssetsDivisionName) VALUES (@id, 'desks')"), IsAward = true, GCompanyID = Company
             };
             Guid first = ReceiptAssetsItemDAL.Insert(item);
             Guid service = ReceiptAssetsItemDAL.Insert(new ReceiptAssetsItemModel { GReceiptAssetsID = receipt, GInvId = inv, KalaName = "setup", GCompanyID = Company });
@@ -333,14 +319,14 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void OtherCostsOfAReceipt()
         {
-            int year = NewYear();
-            string c = U();
+            int year = Db.NewYear();
+            string c = Db.Tag();
             Guid inv = NewInv(c), cust = NewDetail(c), moin = NewAccount(c), r1 = Add(year, "1", inv, cust), r2 = Add(year, "2", inv, cust);
             var model = new OtherCostAssetsModel
             {
                 GRecieptAssetsId = r1, Description = "fare", Price = 1500, GMoinId = moin, GTafzilId = NewDetail(c + "t"), GTafzil5Id = NewDetail(c + "5"),
-                GOtherCostStockTypeID = New("INSERT INTO OtherCostStockType (GOtherCostStockTypeID, OtherCostStockTypeName) VALUES (@id, 'haulage')"),
-                GCurrencyTypeID = New("INSERT INTO CurrencyType (GCurrencyTypeID, CurrencyTypeName) VALUES (@id, 'EUR')"), GCompanyID = Company
+                GOtherCostStockTypeID = Db.Insert("INSERT INTO OtherCostStockType (GOtherCostStockTypeID, OtherCostStockTypeName) VALUES (@id, 'haulage')"),
+                GCurrencyTypeID = Db.Insert("INSERT INTO CurrencyType (GCurrencyTypeID, CurrencyTypeName) VALUES (@id, 'EUR')"), GCompanyID = Company
             };
             Guid id = OtherCostAssetsDAL.Insert(model);
             Cost(r1, 200, moin, "insurance");
@@ -365,7 +351,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void OtherCostTypes()
         {
-            string code = OtherCostAssetsTypeDAL.GetNewCode(), name = "cost " + U();
+            string code = OtherCostAssetsTypeDAL.GetNewCode(), name = "cost " + Db.Tag();
             OtherCostAssetsTypeDAL.Insert(new OtherCostAssetsTypeModel { OtherCostAssetsTypeCode = code, OtherCostAssetsTypeName = name });
             var read = OtherCostAssetsTypeDAL.SelectAll().Single(t => t.OtherCostAssetsTypeName == name);
             Assert.True(read.OtherCostAssetsTypeID > 0);

@@ -9,7 +9,7 @@ namespace DORSANEX.AssetsDAL.Tests
     /// <summary>B: the simple registries (B1-B9).</summary>
     public class RegistriesTests
     {
-        static string Unique(string name) => name + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
+        static string Unique(string name) => name + " " + Db.Tag();
 
         /// <summary>A code from 1 to 255 that no row of the registry has yet.</summary>
         static byte FreeCode(IEnumerable<byte> used)
@@ -195,7 +195,7 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.NotNull(ChattelsDivisionDAL.Select(division, c, t));
             Assert.NotEmpty(ChattelsDivisionDAL.SelectAll(c, t));
             ChattelsDivisionDAL.Update(division, "ب2", c, t);
-            Guid place = ChattelsPlaceDAL.Insert("م", "P" + Guid.NewGuid().ToString("N").Substring(0, 8), Guid.Empty, c, t);
+            Guid place = ChattelsPlaceDAL.Insert("م", "P" + Db.Tag(), Guid.Empty, c, t);
             Assert.NotNull(ChattelsPlaceDAL.Select(place, c, t));
             Assert.NotEmpty(ChattelsPlaceDAL.SelectAll(c, t));
             ChattelsPlaceDAL.Update(place, "م2", "P", Guid.Empty, c, t);

@@ -10,31 +10,9 @@ namespace DORSANEX.AssetsDAL.Tests
     {
         static readonly DateTime Date = new DateTime(2024, 5, 1), LetterDate = new DateTime(2024, 4, 28, 10, 30, 0);
 
-        static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 6);
-
-        static Guid Row(string sql, string name, string code = "1")
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute(sql, "@id", id, "@name", name, "@code", code);
-            return id;
-        }
-
-        static Guid NewCentre(string name) => Row("INSERT INTO tblCenterBase (GcbID, cbName) VALUES (@id, @name)", name);
-        static Guid NewSite(string name) => Row("INSERT INTO Structures (GstID, stName) VALUES (@id, @name)", name);
-        static Guid NewDetailAccount(string name) => Row("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@id, @code, @name)", name, "D" + name);
-
         /// <summary>A chattel of a new kind and goods, with the price given (null for none).</summary>
-        static Guid NewChattel(string name, decimal? price = 7000)
-        {
-            Guid kind = Row("INSERT INTO ChattelsKind (GChattelsKindID, ChattelsKindCode, ChattelsKindName) VALUES (@id, @code, @name)", "نوع " + name, "K");
-            Guid kala = Row("INSERT INTO tblKala (GKalaID, KalaNo, KalaName) VALUES (@id, @code, @name)", "کالا " + name);
-            Guid id = Guid.NewGuid();
-            Db.Execute(@"INSERT INTO ChattelsInfo (GChattelsID, ChattelsNo, ChattelsName, PlaqueNo, GChattelsKindID, GKalaID, BuyPrice, Description, AssetsStatusCode)
-                VALUES (@id, @no, @name, @plaque, @kind, @kala, @price, @description, 1)",
-                "@id", id, "@no", Db.ChattelsNo(name), "@name", name, "@plaque", "P" + name,
-                "@kind", kind, "@kala", kala, "@price", price, "@description", "شرح " + name);
-            return id;
-        }
+        static Guid NewChattel(string name, decimal? price = 7000) => Db.Chattel(name, Db.ChattelsNo(name), "P" + name, 1,
+            Db.Kind("نوع " + name, "K"), Db.Kala("کالا " + name, "1"), price, description: "شرح " + name);
 
         static AssetsUseSurPlusModel NewUse(string no, Guid centre) => new AssetsUseSurPlusModel
         {
@@ -44,8 +22,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void SurplusDeclarations()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u), other = NewCentre("دیگر " + u), site = NewSite("انبار" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false), other = Db.Center("دیگر " + u, detail: false), site = Db.Site("انبار" + u);
 
             Guid id = AssetsSurPlusDAL.Insert("S" + u, "L" + u, Date, LetterDate, centre, site);
 
@@ -68,8 +46,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void SurplusLines()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false);
             Guid first = AssetsSurPlusDAL.Insert("S" + u, "L", Date, LetterDate, centre, Guid.Empty), second = AssetsSurPlusDAL.Insert("S2" + u, "L", Date, LetterDate, centre, Guid.Empty);
             Guid c1 = NewChattel("a" + u), c2 = NewChattel("b" + u);
 
@@ -98,10 +76,10 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void UseOfSurplusNumbered()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u), other = NewCentre("دیگر " + u);
-            Guid branch = Row("INSERT INTO Branches (GBranchID, BranchCode, BranchName) VALUES (@id, @code, @name)", "شعبه " + u, "B" + u);
-            Guid d4 = NewDetailAccount("چهار" + u), d5 = NewDetailAccount("پنج" + u), d6 = NewDetailAccount("شش" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false), other = Db.Center("دیگر " + u, detail: false);
+            Guid branch = Db.Branch("شعبه " + u, "B" + u);
+            Guid d4 = Db.Detail("چهار" + u, "Dچهار" + u), d5 = Db.Detail("پنج" + u, "Dپنج" + u), d6 = Db.Detail("شش" + u, "Dشش" + u);
 
             string code = AssetsUseSurPlusDAL.SelectNewCode();
             int next = int.Parse(code);
@@ -143,8 +121,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void UseOfSurplusLines()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false);
             Guid first = AssetsUseSurPlusDAL.Insert(NewUse(AssetsUseSurPlusDAL.SelectNewCode(), centre));
             Guid second = AssetsUseSurPlusDAL.Insert(NewUse(AssetsUseSurPlusDAL.SelectNewCode(), centre));
             Guid c1 = NewChattel("a" + u), c2 = NewChattel("b" + u);
@@ -168,8 +146,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void RevaluationDocuments()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u), other = NewCentre("دیگر " + u), site = NewSite("انبار" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false), other = Db.Center("دیگر " + u, detail: false), site = Db.Site("انبار" + u);
 
             Guid id = AssetsRevaluationDAL.Insert("R" + u, "L" + u, Date, LetterDate, centre, site);
 
@@ -193,8 +171,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void RevaluationLines()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false);
             Guid first = AssetsRevaluationDAL.Insert("R" + u, "L", Date, LetterDate, centre, Guid.Empty), second = AssetsRevaluationDAL.Insert("R2" + u, "L", Date, LetterDate, centre, Guid.Empty);
             Guid c1 = NewChattel("a" + u), c2 = NewChattel("b" + u, null);
 
@@ -225,8 +203,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void CallerTransactionCarriesReadsAndWritesUntilRollback()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u), chattel = NewChattel("a" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false), chattel = NewChattel("a" + u);
             Guid surplus, surplusLine, use, revaluation, revaluationLine;
             using (var connection = Db.Open())
             {

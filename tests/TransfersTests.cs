@@ -10,31 +10,11 @@ namespace DORSANEX.AssetsDAL.Tests
     {
         static readonly DateTime Date = new DateTime(2024, 5, 1), LetterDate = new DateTime(2024, 4, 28, 10, 30, 0);
 
-        static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 6);
-
-        static Guid Row(string sql, string name, string code = "1")
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute(sql, "@id", id, "@name", name, "@code", code);
-            return id;
-        }
-
-        static Guid NewCentre(string name) => Row("INSERT INTO tblCenterBase (GcbID, cbName) VALUES (@id, @name)", name);
-        static Guid NewSite(string name) => Row("INSERT INTO Structures (GstID, stName) VALUES (@id, @name)", name);
-        static Guid NewDetailAccount(string name) => Row("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@id, @code, @name)", name, "D" + name);
-        static Guid NewAccount(string name) => Row("INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@id, @code, @name)", name, "A" + name);
-
-        /// <summary>A chattel of a new kind and goods, at the centre and site given, in status 1.</summary>
+        /// <summary>A chattel of a new kind and goods, at the centre and site given, in status 1; its receipt key is its kind's.</summary>
         static Guid NewChattel(string name, Guid centre, Guid site)
         {
-            Guid kind = Row("INSERT INTO ChattelsKind (GChattelsKindID, ChattelsKindCode, ChattelsKindName) VALUES (@id, @code, @name)", "نوع " + name, "K");
-            Guid kala = Row("INSERT INTO tblKala (GKalaID, KalaNo, KalaName) VALUES (@id, @code, @name)", "کالا " + name);
-            Guid id = Guid.NewGuid();
-            Db.Execute(@"INSERT INTO ChattelsInfo (GChattelsID, ChattelsNo, ChattelsName, PlaqueNo, GChattelsKindID, GKalaID, BuyPrice, GReceiptAssetsID, AssetsStatusCode, GcbID, GstID)
-                VALUES (@id, @no, @name, @plaque, @kind, @kala, 7000, @kind, 1, @cb, @st)",
-                "@id", id, "@no", Db.ChattelsNo(name), "@name", name, "@plaque", "P" + name,
-                "@kind", kind, "@kala", kala, "@cb", centre, "@st", site);
-            return id;
+            Guid kind = Db.Kind("نوع " + name, "K");
+            return Db.Chattel(name, Db.ChattelsNo(name), "P" + name, 1, kind, Db.Kala("کالا " + name, "1"), 7000, cb: centre, site: site, receipt: kind);
         }
 
         /// <summary>Where a chattel is and its status, read from ChattelsInfo.</summary>
@@ -45,18 +25,18 @@ namespace DORSANEX.AssetsDAL.Tests
         }
 
         static Guid NewTransfer(Guid from, Guid to, SqlConnection connection = null, SqlTransaction transaction = null) =>
-            AssetsTransferDAL.Insert("T" + Unique(), "L", Date, LetterDate, from, to, Guid.Empty, Guid.Empty, 1, Guid.Empty, Guid.Empty, connection, transaction);
+            AssetsTransferDAL.Insert("T" + Db.Tag(), "L", Date, LetterDate, from, to, Guid.Empty, Guid.Empty, 1, Guid.Empty, Guid.Empty, connection, transaction);
 
         static Guid NewExit(Guid centre, SqlConnection connection = null, SqlTransaction transaction = null) =>
-            AssetsExitFromOrganDAL.Insert("E" + Unique(), "L", Date, LetterDate, centre, Guid.Empty, 1, Guid.Empty, false,
+            AssetsExitFromOrganDAL.Insert("E" + Db.Tag(), "L", Date, LetterDate, centre, Guid.Empty, 1, Guid.Empty, false,
                 Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, 1403, connection, transaction);
 
         [Fact]
         public void TransferDocumentsAndMovingTheChattels()
         {
-            string u = Unique();
-            Guid from = NewCentre("مبدا " + u), to = NewCentre("مقصد " + u), site = NewSite("انبار" + u), toSite = NewSite("سالن " + u);
-            Guid d5 = NewDetailAccount("پنج" + u), d6 = NewDetailAccount("شش" + u);
+            string u = Db.Tag();
+            Guid from = Db.Center("مبدا " + u, detail: false), to = Db.Center("مقصد " + u, detail: false), site = Db.Site("انبار" + u), toSite = Db.Site("سالن " + u);
+            Guid d5 = Db.Detail("پنج" + u, "Dپنج" + u), d6 = Db.Detail("شش" + u, "Dشش" + u);
             Guid c1 = NewChattel("a" + u, from, site), c2 = NewChattel("b" + u, from, site), other = NewChattel("c" + u, from, site);
 
             Guid id = AssetsTransferDAL.Insert("T" + u, "L" + u, Date, LetterDate, from, to, site, toSite, 1, d5, Guid.Empty);
@@ -93,8 +73,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void TransferLines()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u), site = NewSite("انبار" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false), site = Db.Site("انبار" + u);
             Guid first = NewTransfer(centre, centre), second = NewTransfer(centre, centre);
             Guid c1 = NewChattel("a" + u, centre, site), c2 = NewChattel("b" + u, centre, site);
 
@@ -123,10 +103,10 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ExitFromOrganDocumentsStatusAndVoucher()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u), site = NewSite("انبار" + u);
-            Guid exitTo = Row("INSERT INTO ExitOfOrganization (GExitOfOrganizationID, ExitOfOrganizationName) VALUES (@id, @name)", "تعمیرگاه " + u);
-            Guid account = NewAccount("حساب" + u), detail = NewDetailAccount("تفصیلی" + u), accountCb = NewAccount("مقابل" + u), detail6Cb = NewDetailAccount("شش" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false), site = Db.Site("انبار" + u);
+            Guid exitTo = Db.Insert("INSERT INTO ExitOfOrganization (GExitOfOrganizationID, ExitOfOrganizationName) VALUES (@id, @name)", "@name", "تعمیرگاه " + u);
+            Guid account = Db.Account("حساب" + u, "Aحساب" + u), detail = Db.Detail("تفصیلی" + u, "Dتفصیلی" + u), accountCb = Db.Account("مقابل" + u, "Aمقابل" + u), detail6Cb = Db.Detail("شش" + u, "Dشش" + u);
 
             Guid id = AssetsExitFromOrganDAL.Insert("E" + u, "L" + u, Date, LetterDate, centre, site, 1, exitTo, true,
                 account, detail, Guid.Empty, Guid.Empty, accountCb, Guid.Empty, Guid.Empty, detail6Cb, Guid.Empty, 1403);
@@ -177,8 +157,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void ExitLines()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u), site = NewSite("انبار" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false), site = Db.Site("انبار" + u);
             Guid first = NewExit(centre), second = NewExit(centre);
             Guid c1 = NewChattel("a" + u, centre, site), c2 = NewChattel("b" + u, centre, site);
 
@@ -210,8 +190,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void SaleDocuments()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u), other = NewCentre("دیگر " + u), site = NewSite("انبار" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false), other = Db.Center("دیگر " + u, detail: false), site = Db.Site("انبار" + u);
 
             Guid id = AssetsSellingDAL.Insert("S" + u, "L" + u, Date, LetterDate, centre, site);
 
@@ -234,8 +214,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void SaleLines()
         {
-            string u = Unique();
-            Guid centre = NewCentre("مرکز" + u), site = NewSite("انبار" + u);
+            string u = Db.Tag();
+            Guid centre = Db.Center("مرکز" + u, detail: false), site = Db.Site("انبار" + u);
             Guid first = AssetsSellingDAL.Insert("S" + u, "L", Date, LetterDate, centre, site), second = AssetsSellingDAL.Insert("S2" + u, "L", Date, LetterDate, centre, site);
             Guid c1 = NewChattel("a" + u, centre, site), c2 = NewChattel("b" + u, centre, site);
             int chattelsId(Guid c) => (int)Db.Scalar("SELECT ChattelsID FROM ChattelsInfo WHERE GChattelsID = @id", "@id", c);
@@ -264,8 +244,8 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void CallerTransactionCarriesReadsWritesAndTheMoveUntilRollback()
         {
-            string u = Unique();
-            Guid from = NewCentre("مبدا " + u), to = NewCentre("مقصد " + u), site = NewSite("انبار" + u);
+            string u = Db.Tag();
+            Guid from = Db.Center("مبدا " + u, detail: false), to = Db.Center("مقصد " + u, detail: false), site = Db.Site("انبار" + u);
             Guid chattel = NewChattel("a" + u, from, site);
             Guid transfer, exit, sale;
             using (var connection = Db.Open())

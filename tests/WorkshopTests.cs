@@ -1,7 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using System.Linq;
-using System.Threading;
 using DORSANEX.AssetsModel;
 using Xunit;
 using Stock = DORSANEX.AssetsDAL.MaintenanceStockOperationDAL;
@@ -14,19 +12,8 @@ namespace DORSANEX.AssetsDAL.Tests
     /// <summary>M1-M4: the workshop round trip of a removed part (receipt, dispatch, return, final inspection).</summary>
     public class WorkshopTests
     {
-        static int lastYear = 1500;
-
-        static Guid Row(string sql, params object[] args)
-        {
-            Guid id = Guid.NewGuid();
-            Db.Execute(sql, args.Concat(new object[] { "@id", id }).ToArray());
-            return id;
-        }
-
-        static Guid Inv(string name) => Row("INSERT INTO tblInv (GInvID, InvCode, InvName) VALUES (@id, N'I1', @n)", "@n", name);
-
-        static Guid Chattels(string name) => Row("INSERT INTO ChattelsInfo (GChattelsID, ChattelsNo, ChattelsName, AssetsStatusCode) VALUES (@id, @no, @n, 3)",
-            "@no", Db.ChattelsNo(Guid.NewGuid().ToString()), "@n", name);
+        /// <summary>An asset out of the organisation (status 3).</summary>
+        static Guid Chattels(string name) => Db.Chattel(name, Db.ChattelsNo(Db.Tag()), status: 3);
 
         static Guid Exit(string no, SqlConnection c = null, SqlTransaction t = null) => AssetsExitFromOrganDAL.Insert(no, "L", DateTime.Today, DateTime.Today,
             Guid.NewGuid(), Guid.Empty, 1, Guid.Empty, false, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, 1403, c, t);
@@ -53,18 +40,16 @@ namespace DORSANEX.AssetsDAL.Tests
         /// <summary>A company with its stores, settings, workshop and one serialised part.</summary>
         sealed class Shop
         {
-            public readonly Guid Company = Guid.NewGuid(), User = Guid.NewGuid(), Removed = Inv("انبار قرنطینه"), Workshop = Inv("انبار تعمیرگاه"),
-                Repaired = Inv("انبار تعمیرشده"), Kala, Serial, WorkshopID, Source = Chattels("لودر");
-            public readonly int Year = Interlocked.Increment(ref lastYear), Kind;
+            public readonly Guid Company = Guid.NewGuid(), User = Guid.NewGuid(), Removed = Db.Inv("انبار قرنطینه", "I1"), Workshop = Db.Inv("انبار تعمیرگاه", "I1"),
+                Repaired = Db.Inv("انبار تعمیرشده", "I1"), Kala, Serial, WorkshopID, Source = Chattels("لودر");
+            public readonly int Year = Db.NewYear(), Kind = Db.ReciveKind("برگشت از تعمیر");
 
             public Shop(bool serialForce = true)
             {
-                Kind = Convert.ToInt32(Db.Scalar("SELECT ISNULL(MAX(ReciveKindCode), 0) + 1 FROM StockReciveKind"));
-                Db.Execute("INSERT INTO StockReciveKind (ReciveKindCode, ReciveKindName) VALUES (@c, N'برگشت از تعمیر')", "@c", Kind);
                 MaintenanceSettingDAL.Insert(new MaintenanceSettingModel { GCompanyID = Company, GRemovedPartInvID = Removed, GWorkshopInvID = Workshop,
                     GRepairedPartInvID = Repaired, RemovedPartReciveKindCode = Kind, RepairOrderPrefix = "RO" });
-                Kala = Row("INSERT INTO tblKala (GKalaID, KalaNo, KalaName, SerialForce) VALUES (@id, N'K-1', N'پمپ هیدرولیک', @sf)", "@sf", serialForce);
-                if (serialForce) Serial = Row("INSERT INTO KalaSerial (GKalaSerialID, GKalaID, SerialNo) VALUES (@id, @k, N'SN-1')", "@k", Kala);
+                Kala = Db.Kala("پمپ هیدرولیک", "K-1", serialForce);
+                if (serialForce) Serial = Db.Serial(Kala, "SN-1");
                 WorkshopID = MaintenanceWorkshopDAL.Insert(new MaintenanceWorkshopModel { GCompanyID = Company, WorkshopCode = "W1", WorkshopName = "تعمیرگاه مرکزی",
                     WorkshopTypeCode = 2, DefaultWarrantyDays = 90, IsActive = true });
             }
@@ -258,8 +243,7 @@ namespace DORSANEX.AssetsDAL.Tests
                 Assert.Throws<InvalidOperationException>(() => Dispatch.CreatePartTransfer(send, s.Year, s.User, c, t));
                 Assert.Throws<InvalidOperationException>(() => Receive.CreatePartReturnTransfer(s.Back("000001"), s.Year, s.User, c, t));
                 // Stock of the goods without this serial in the store is not enough for a serialised part.
-                Db.Execute(@"INSERT INTO SanadKala (GSanadKalaID, GCompanyID, GInvID, GKalaID, OperKind, Varede, Sadere, FinancialYear)
-                    VALUES (NEWID(), @c, @i, @k, 133, 1, 0, @y)", "@c", s.Company, "@i", s.Removed, "@k", s.Kala, "@y", s.Year);
+                Db.StockRow(s.Company, s.Year, s.Removed, s.Kala, 1);
                 Assert.Throws<InvalidOperationException>(() => Dispatch.CreatePartTransfer(send, s.Year, s.User, c, t));
                 Assert.Throws<InvalidOperationException>(() => Final.CreateApprovedPartTransfer(approve, s.Year, s.User, c, t));
                 approve.GRepairedPartInvID = Guid.Empty;
@@ -285,8 +269,7 @@ namespace DORSANEX.AssetsDAL.Tests
         {
             var s = new Shop(serialForce: false);
             foreach (var (inv, inQty, outQty, total) in new[] { (s.Removed, 3m, 0m, 1000000m), (s.Removed, 0m, 1m, 200000m), (s.Workshop, 1m, 0m, 50m) })
-                Db.Execute(@"INSERT INTO SanadKala (GSanadKalaID, GCompanyID, GInvID, GKalaID, OperKind, Varede, Sadere, TotalPrice, FinancialYear)
-                    VALUES (NEWID(), @c, @i, @k, 133, @in, @out, @total, @y)", "@c", s.Company, "@i", inv, "@k", s.Kala, "@in", inQty, "@out", outQty, "@total", total, "@y", s.Year);
+                Db.StockRow(s.Company, s.Year, inv, s.Kala, inQty, outQty, total);
             var send = s.Send("000001");
             InTransaction((c, t) => Dispatch.CreatePartTransfer(send, s.Year, s.User, c, t));
 
@@ -306,7 +289,7 @@ namespace DORSANEX.AssetsDAL.Tests
         [Fact]
         public void DocumentNumbersFollowTheHighestNumericOfTheYear()
         {
-            int year = Interlocked.Increment(ref lastYear), other = Interlocked.Increment(ref lastYear);
+            int year = Db.NewYear(), other = Db.NewYear();
             foreach (var (no, y) in new[] { ("000041", year), ("X9", year), ("000099", other) })
                 Db.Execute("INSERT INTO tblTransfer (GTransferID, TransferNo, FinancialYear) VALUES (NEWID(), @no, @y)", "@no", no, "@y", y);
             foreach (var no in new[] { "12", "A3" })
