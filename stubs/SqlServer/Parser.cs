@@ -1,5 +1,5 @@
 // Part of the SQL Server stand-in (stubs/SqlServer): splits T-SQL tokens into statements and
-// control flow (blocks, IF/ELSE, WHILE, DECLARE, SET, RAISERROR, CREATE PROCEDURE). Every other
+// control flow (blocks, IF/ELSE, DECLARE, SET, RAISERROR, CREATE PROCEDURE/FUNCTION). Every other
 // statement stays a list of tokens that Translator turns into PostgreSQL.
 using System;
 using System.Collections.Generic;
@@ -14,8 +14,6 @@ namespace SqlServerStandIn
     public sealed class BlockStmt : Stmt { public List<Stmt> Body = new List<Stmt>(); }
 
     public sealed class IfStmt : Stmt { public List<Token> Condition; public Stmt Then, Else; }
-
-    public sealed class WhileStmt : Stmt { public List<Token> Condition; public Stmt Body; }
 
     public sealed class DeclareStmt : Stmt { public List<VarDecl> Vars = new List<VarDecl>(); }
 
@@ -54,18 +52,12 @@ namespace SqlServerStandIn
         public List<Stmt> Body;
     }
 
-    public sealed class ExecStmt : Stmt
-    {
-        public string Name;
-        public List<KeyValuePair<string, List<Token>>> Args = new List<KeyValuePair<string, List<Token>>>();
-    }
-
     public sealed class Parser
     {
         static readonly HashSet<string> StatementStarts = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "SELECT", "INSERT", "UPDATE", "DELETE", "DECLARE", "SET", "IF", "ELSE", "BEGIN", "END", "WHILE",
-            "RETURN", "RAISERROR", "EXEC", "EXECUTE", "CREATE", "ALTER", "DROP", "TRUNCATE", "PRINT", "WITH"
+            "SELECT", "INSERT", "UPDATE", "DELETE", "DECLARE", "SET", "IF", "ELSE", "BEGIN", "END",
+            "RETURN", "RAISERROR", "CREATE", "ALTER", "DROP", "TRUNCATE", "WITH"
         };
 
         readonly List<Token> tokens;
@@ -132,14 +124,6 @@ namespace SqlServerStandIn
                 }
                 return stmt;
             }
-            if (t.Is("WHILE"))
-            {
-                pos++;
-                var stmt = new WhileStmt { Condition = ReadUntilBoundary(null) };
-                SkipSemicolons();
-                stmt.Body = ParseStatement();
-                return stmt;
-            }
             if (t.Is("DECLARE"))
             {
                 pos++;
@@ -170,12 +154,6 @@ namespace SqlServerStandIn
                 if (Peek() != null && !IsBoundary(Peek())) stmt.Expr = ReadUntilBoundary(null);
                 return stmt;
             }
-            if (t.Is("PRINT"))
-            {
-                pos++;
-                ReadUntilBoundary(null);
-                return new NoOpStmt();
-            }
             if (t.Is("RAISERROR"))
             {
                 pos++;
@@ -188,8 +166,6 @@ namespace SqlServerStandIn
                 return ParseCreateProc();
             if ((t.Is("CREATE") || t.Is("ALTER")) && PeekIs("FUNCTION", 1))
                 return ParseCreateFunction();
-            if (t.Is("EXEC") || t.Is("EXECUTE"))
-                return ParseExec();
             var sql = new SqlStmt { Tokens = ReadSqlStatement() };
             return AsSelectAssign(sql.Tokens) ?? (Stmt)sql;
         }
@@ -260,24 +236,6 @@ namespace SqlServerStandIn
             stmt.Body = new List<Stmt>();
             while (SkipSemicolons())
                 stmt.Body.Add(ParseStatement());
-            return stmt;
-        }
-
-        Stmt ParseExec()
-        {
-            pos++;
-            var stmt = new ExecStmt { Name = ReadObjectName() };
-            while (Peek() != null && !IsBoundary(Peek()))
-            {
-                string name = null;
-                if (Peek().Kind == TokenKind.Variable && Peek(1)?.IsSymbol("=") == true)
-                {
-                    name = Next().Text;
-                    pos++;
-                }
-                stmt.Args.Add(new KeyValuePair<string, List<Token>>(name, ReadUntilBoundary(",")));
-                if (Peek()?.IsSymbol(",") == true) pos++;
-            }
             return stmt;
         }
 

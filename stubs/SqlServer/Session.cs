@@ -174,9 +174,6 @@ namespace SqlServerStandIn
                     if (Condition(i.Condition, frame)) Execute(i.Then, frame);
                     else if (i.Else != null) Execute(i.Else, frame);
                     break;
-                case WhileStmt wh:
-                    while (Condition(wh.Condition, frame)) Execute(wh.Body, frame);
-                    break;
                 case DeclareStmt d:
                     foreach (var v in d.Vars)
                     {
@@ -205,9 +202,6 @@ namespace SqlServerStandIn
                     break;
                 case CreateFunctionStmt cf:
                     CreateFunction(cf);
-                    break;
-                case ExecStmt ex:
-                    Exec(ex, frame);
                     break;
                 case SqlStmt sql:
                     RunSql(sql.Tokens, frame, true);
@@ -302,27 +296,6 @@ namespace SqlServerStandIn
             string name = Translator.Emit(cf.Name, v => v);
             Exec("CREATE FUNCTION " + name + "(" + signature + ") RETURNS " + TsqlType.Parse(cf.ReturnType).PgName +
                  " LANGUAGE sql STABLE AS $function$ " + select + " $function$");
-        }
-
-        void Exec(ExecStmt ex, Frame frame)
-        {
-            if (!Procedures.TryGetValue(ex.Name, out var proc))
-                throw new SqlError(2812, "Could not find stored procedure '" + ex.Name + "'.");
-            var inner = new Frame { Procedure = proc.Name };
-            for (int i = 0; i < proc.Params.Count; i++)
-            {
-                var p = proc.Params[i];
-                var v = Declare(inner, p.Name, p.Type);
-                var arg = ex.Args.FirstOrDefault(a => p.Name.Equals(a.Key, StringComparison.OrdinalIgnoreCase)).Value
-                          ?? (i < ex.Args.Count && ex.Args[i].Key == null ? ex.Args[i].Value : null);
-                var source = arg != null ? Scalar(arg, frame) : p.Init != null ? Scalar(p.Init, inner) : null;
-                if (source == null)
-                    throw new SqlError(201, "Procedure or function '" + proc.Name + "' expects parameter '" + p.Name + "', which was not supplied.");
-                v.Value = Values.Convert(source, v.Type.Category);
-            }
-            try { ExecuteAll(proc.Body, inner); }
-            catch (ReturnSignal) { }
-            finally { DropTempTables(inner); }
         }
 
         // ---- running SQL in PostgreSQL --------------------------------------------------------
