@@ -232,36 +232,9 @@ CREATE TABLE dbo.ReceiptAssetsExcelOtherCost (
 )
 GO
 
--- Excel staging of receipt supplementary fields; the DAL only empties it. Columns as the sheet
--- that SelectTakmilForExcel exports.
+-- Excel staging of receipt supplementary fields; the DAL only empties it, so it holds just the
+-- receipt number that a staged row belongs to.
 CREATE TABLE dbo.ReceiptAssetsExcelTakmil (
-    [شماره فاکتور] nvarchar(50) NULL,
-    OPERKINDCODE int NULL,
-    C0001 nvarchar(250) NULL,
-    C0002 nvarchar(250) NULL,
-    C0003 nvarchar(250) NULL,
-    C0004 nvarchar(250) NULL,
-    C0005 nvarchar(250) NULL,
-    C0006 nvarchar(250) NULL,
-    C0007 nvarchar(250) NULL,
-    C0008 nvarchar(250) NULL,
-    C0009 nvarchar(250) NULL,
-    C0010 nvarchar(250) NULL,
-    C0011 nvarchar(250) NULL,
-    C0012 nvarchar(250) NULL,
-    C0013 nvarchar(250) NULL,
-    C0014 nvarchar(250) NULL,
-    C0015 nvarchar(250) NULL,
-    C0016 nvarchar(250) NULL,
-    C0017 nvarchar(250) NULL,
-    C0018 nvarchar(250) NULL,
-    C0019 nvarchar(250) NULL,
-    C0020 nvarchar(250) NULL,
-    C0021 nvarchar(250) NULL,
-    C0022 nvarchar(250) NULL,
-    C0023 nvarchar(250) NULL,
-    C0024 nvarchar(250) NULL,
-    C0025 nvarchar(250) NULL,
-    C0026 nvarchar(250) NULL
+    [شماره فاکتور] nvarchar(50) NULL
 )
 GO
