@@ -196,7 +196,8 @@ GO
 -- SelectForExcel) updates that receipt; any other becomes a new receipt, one per receipt number.
 -- As in SelectFromExcel, rows whose store or customer code is unknown are left out, and so are
 -- lines with an unknown goods or store code and cost lines with an unknown account code. The lines
--- and cost lines of every imported receipt are replaced by the staged ones. Returns (as the
+-- and cost lines of every imported receipt are replaced by the staged ones; a line's discount and
+-- other cost, which the sheet does not carry, are 0. Returns (as the
 -- count of rows) the rows written.
 CREATE PROCEDURE dbo.usp_ReceiptAssetsExcel
     @FinancialYear int, @GuCode uniqueidentifier
@@ -252,9 +253,9 @@ BEGIN
 
     DELETE FROM dbo.ReceiptAssetsItem WHERE GReceiptAssetsID IN (SELECT GReceiptAssetsID FROM dbo.ReceiptAssetsExcel)
     INSERT INTO dbo.ReceiptAssetsItem (GReceiptAssetsID, GInvId, GKalaID, Quantityv1, UnitPrice, RadyabiNo, SefareshNo,
-        Descript, VATOption, VATPrice, RowCostPercent, RowCostPrice)
+        Descript, VATOption, VATPrice, RowCostPercent, RowCostPrice, DiscountPrice, OtherCost)
     SELECT rse.GReceiptAssetsID, Inv.GInvID, kla.GKalaID, rse.[مقدار], rse.[مبلغ واحد], rse.[شماره ردیابی],
-        rse.[شماره سفارش], rse.[شرح کالا], rse.VatOption, rse.[مبلغ VAT], rse.[درصد اضافات], rse.[مبلغ اضافات]
+        rse.[شماره سفارش], rse.[شرح کالا], rse.VatOption, rse.[مبلغ VAT], rse.[درصد اضافات], rse.[مبلغ اضافات], 0, 0
     FROM dbo.ReceiptAssetsExcel AS rse
         INNER JOIN dbo.ReceiptAssets AS RA ON rse.GReceiptAssetsID = RA.GReceiptAssetsID
         INNER JOIN dbo.View_KalaService AS kla ON rse.[کد کالا] = kla.KalaNo

@@ -78,6 +78,10 @@ namespace DORSANEX.AssetsDAL
                 temp.GBranchID = new Guid(iDataReader["GBranchID"].ToString());
             temp.BranchCode = iDataReader["BranchCode"].ToString();
             temp.BranchName = iDataReader["BranchName"].ToString();
+            if (iDataReader["GProjectId"] != DBNull.Value)
+                temp.GProjectId = new Guid(iDataReader["GProjectId"].ToString());
+            if (iDataReader["GMahalEsteghrarID"] != DBNull.Value)
+                temp.GMahalEsteghrarID = new Guid(iDataReader["GMahalEsteghrarID"].ToString());
             if (iDataReader["GSubDetailID5"] != DBNull.Value)
                 temp.GSubDetailID5 = new Guid(iDataReader["GSubDetailID5"].ToString());
             temp.SubDetailCode5 = iDataReader["SubDetailCode5"].ToString();

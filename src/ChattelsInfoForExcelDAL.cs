@@ -73,6 +73,8 @@ namespace DORSANEX.AssetsDAL
             if (iDataReader["GBranchID"] != DBNull.Value) o.GBranchID = new Guid(iDataReader["GBranchID"].ToString());
             o.BranchCode = iDataReader["BranchCode"].ToString();
             o.BranchName = iDataReader["BranchName"].ToString();
+            if (iDataReader["GProjectId"] != DBNull.Value) o.GProjectId = new Guid(iDataReader["GProjectId"].ToString());
+            if (iDataReader["GMahalEsteghrarID"] != DBNull.Value) o.GMahalEsteghrarID = new Guid(iDataReader["GMahalEsteghrarID"].ToString());
 
             return o;
         }

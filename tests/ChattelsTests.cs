@@ -44,6 +44,7 @@ namespace DORSANEX.AssetsDAL.Tests
             var model = Db.ChattelModel(kind, cb, 1);
             (model.GKalaID, model.GDivisionID, model.GCreatTypeID, model.GstID, model.GBranchID) = (kala, division, creat, st, branch);
             (model.DemolTypeCode, model.GSubDetailID5, model.GSubDetailID6, model.GReceiptAssetsID) = (demol, sd5, sd6, receipt);
+            (model.GProjectId, model.GMahalEsteghrarID) = (Guid.NewGuid(), Guid.NewGuid());
 
             Guid id = ChattelsInfoDAL.Insert(model);
 
@@ -68,6 +69,7 @@ namespace DORSANEX.AssetsDAL.Tests
             ChattelsInfoDAL.Update(read);
             var updated = ChattelsInfoDAL.Select(id);
             Assert.Equal(("نام تازه", "1401/12/29", (byte)1, kala), (updated.ChattelsName, updated.BuyDate, updated.AssetsStatusCode, updated.GKalaID));
+            Assert.Equal((model.GProjectId, model.GMahalEsteghrarID), (updated.GProjectId, updated.GMahalEsteghrarID));
 
             ChattelsInfoDAL.Delete(id);
             Assert.Null(ChattelsInfoDAL.Select(id));
@@ -222,11 +224,11 @@ namespace DORSANEX.AssetsDAL.Tests
             ChattelsInfoForExcelDAL.CreateExcelTable();
             Guid kind = Db.Kind("وارداتی"), cb = Db.Center("مرکز اکسل");
             Guid kala = Db.Kala("صندلی");
-            Guid branch = Db.Branch("شعبه هفت", "B7");
+            Guid branch = Db.Branch("شعبه هفت", "B7"), project = Guid.NewGuid(), place = Guid.NewGuid();
             ChattelsInfoForExcelModel Item(string barCode)
             {
                 var item = ExcelItem(kind, cb, barCode);
-                (item.GKalaID, item.GBranchID) = (kala, branch);
+                (item.GKalaID, item.GBranchID, item.GProjectId, item.GMahalEsteghrarID) = (kala, branch, project, place);
                 return item;
             }
             Guid batch = Guid.NewGuid(), other = Guid.NewGuid();
@@ -240,6 +242,7 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.NotEqual(Guid.Empty, r1.GChattelsInfoID);
             Assert.Equal(("وارداتی", "صندلی", "مرکز اکسل", "B7", "شعبه هفت", "1401/02/03", 900m, Guid.Empty),
                 (r1.ChattelsKindName, r1.KalaName, r1.cbName, r1.BranchCode, r1.BranchName, r1.BuyDate, r1.BuyPrice, r1.GReceiptAssetsID));
+            Assert.Equal((project, place), (r1.GProjectId, r1.GMahalEsteghrarID));
 
             ChattelsInfoForExcelDAL.Delete(r1.GChattelsInfoID);
             Assert.Equal("ردیف B2", Assert.Single(ChattelsInfoForExcelDAL.SelectAllByGID(batch)).ChattelsName);

@@ -251,7 +251,7 @@ namespace DORSANEX.AssetsDAL.Tests
 
             ReceiptAssetsDAL.EmptyReceiptAssetsExcel();
             const string stage = @"INSERT INTO ReceiptAssetsExcel (GReceiptAssetsID, [شماره], [تاریخ], [شرح], [کد نوع رسید انبار], [کد انبار], [کد مشتری],
-                [کد معین طرف حساب], [کد سطح ششم], [کد کالا], [کد انبار کالا], [مقدار], [مبلغ واحد], [مبلغ VAT]) VALUES (@id, @no, '1403/07/01', @d, 1, @inv, @c, @c, @c, @c, @c, @q, 10, 3)";
+                [کد معین طرف حساب], [کد سطح ششم], [کد کالا], [کد انبار کالا], [مقدار], [مبلغ واحد], [مبلغ VAT], [مبلغ اضافات]) VALUES (@id, @no, '1403/07/01', @d, 1, @inv, @c, @c, @c, @c, @c, @q, 10, 3, 4)";
             foreach (var (id, no, desc, invCode, q) in new (object, string, string, string, int)[] { (DBNull.Value, "501", "new", c, 2), (DBNull.Value, "501", "new", c, 1), (existing, "500", "edited", c, 5), (DBNull.Value, "502", "bad store", "?" + c, 1) })
                 Db.Execute(stage, "@id", id, "@no", no, "@d", desc, "@inv", invCode, "@c", c, "@q", q);
             Db.Execute("INSERT INTO ReceiptAssetsExcelOtherCost ([شماره رسید], [توضیحات], [مبلغ], [کد معین]) VALUES ('501', 'fare', 7, @c), ('501', 'no account', 8, '?')", "@c", c);
@@ -272,6 +272,9 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.Equal(new[] { 1m, 2m }, ReceiptAssetsItemDAL.SelectByGReceiptAssetsID(made.GReceiptAssetsID).Select(i => i.Quantityv1).OrderBy(q => q));
             Assert.Equal(7m, Assert.Single(OtherCostAssetsDAL.SelectByGRecieptAssetsId_OtherCostTypeCode(made.GReceiptAssetsID)).Price);
             Assert.Equal(("edited", 5m), (ReceiptAssetsDAL.Select(existing).ReceiptAssetsDesc, Assert.Single(ReceiptAssetsItemDAL.SelectByGReceiptAssetsID(existing)).Quantityv1));
+            // The sheet carries no discount or other cost: an imported line prints its totals.
+            var printed = Assert.Single(Rows(ReceiptAssetsItemDAL.SelectForPrint(existing, true)));
+            Assert.Equal(new object[] { 50m, 57m }, new[] { printed["مبلغ کالا پس از کسر تخفیف"], printed["مبلغ کل کالا"] });
             Assert.All(ReceiptAssetsDAL.SelectFromExcel(), s => Assert.False(s.ForCreate));
 
             ReceiptAssetsDAL.EmptyReceiptAssetsExcel();
