@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Threading.Tasks;
 using DORSANEX.AssetsModel;
 using Xunit;
 using Install = DORSANEX.AssetsDAL.MaintenancePartInstallationOperationDAL;
@@ -312,6 +313,26 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.Throws<InvalidOperationException>(() => MaintenanceTechnicalInspectionDAL.LockRepairOrderItem(Guid.NewGuid(), connection, transaction));
             transaction.Commit();
             Assert.Throws<ArgumentNullException>(() => MaintenanceTechnicalInspectionDAL.LockRepairOrderItem(a, connection, null));
+        }
+
+        [Fact]
+        public void ALockedRepairItemWaitsUntilTheTransactionHoldingItEnds()
+        {
+            Guid company = Guid.NewGuid(), item = Item(company, Order(company), 30);
+            using var first = Db.Open();
+            var holding = first.BeginTransaction();
+            MaintenanceTechnicalInspectionDAL.LockRepairOrderItem(item, first, holding);
+
+            var second = Task.Run(() =>
+            {
+                using var connection = Db.Open();
+                var transaction = connection.BeginTransaction();
+                MaintenanceTechnicalInspectionDAL.LockRepairOrderItem(item, connection, transaction);
+                transaction.Commit();
+            });
+            Assert.False(second.Wait(1000));
+            holding.Commit();
+            Assert.True(second.Wait(10000));
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // Part of the SQL Server stand-in (stubs/SqlServer): rewrites one T-SQL statement (tokens) into
 // PostgreSQL text by general rules on T-SQL constructs: bracketed and temporary names, N'' strings,
-// TOP, ORDER BY (NULL sorts lowest), table hints, OUTER/CROSS APPLY, CONVERT/TRY_CONVERT and T-SQL
+// TOP, ORDER BY (NULL sorts lowest), table hints (UPDLOCK as FOR UPDATE), OUTER/CROSS APPLY, CONVERT/TRY_CONVERT and T-SQL
 // type names, SELECT ... INTO #temp, OUTPUT INSERTED, UPDATE ... FROM that names its target again,
 // CREATE TABLE with T-SQL types and IDENTITY. Functions such as ISNULL, NEWID and LEN and the '+'
 // on strings are defined in PostgreSQL by Compat.sql.
@@ -129,15 +129,48 @@ namespace SqlServerStandIn
             return Emit(list, variable);
         }
 
+        /// <summary>
+        /// Table hints are dropped; an UPDLOCK or XLOCK hint on a table of a SELECT locks that
+        /// table's rows until the transaction ends: the query gets FOR UPDATE OF the alias or name
+        /// that stands before the hint.
+        /// </summary>
         static void RemoveHints(List<Token> list)
         {
             for (int i = 0; i + 2 < list.Count; i++)
                 if (list[i].Is("WITH") && list[i + 1].IsSymbol("(") && list[i + 2].Kind == TokenKind.Word && Hints.Contains(list[i + 2].Text))
                 {
                     int close = MatchParen(list, i + 1);
+                    bool locks = list.GetRange(i + 2, close - i - 2).Any(t => t.Is("UPDLOCK") || t.Is("XLOCK"));
                     list.RemoveRange(i, close - i + 1);
+                    if (locks && list[StartOfQuery(list, i)].Is("SELECT"))
+                        list.InsertRange(EndOfQuery(list, i), new[] { Raw("FOR"), Raw("UPDATE"), Raw("OF"), list[i - 1] });
                     i--;
                 }
+        }
+
+        /// <summary>The first token of the query (or statement) that holds index at.</summary>
+        static int StartOfQuery(List<Token> list, int at)
+        {
+            int depth = 0;
+            for (; at > 0; at--)
+            {
+                if (list[at - 1].IsSymbol(")")) depth++;
+                else if (list[at - 1].IsSymbol("(") && depth-- == 0) break;
+            }
+            return at;
+        }
+
+        /// <summary>The end of the query that holds index at: the ')' closing its level, a set operator or the end.</summary>
+        static int EndOfQuery(List<Token> list, int at)
+        {
+            int depth = 0;
+            for (; at < list.Count; at++)
+            {
+                if (list[at].IsSymbol("(")) depth++;
+                else if (list[at].IsSymbol(")") && depth-- == 0) break;
+                else if (depth == 0 && (list[at].Is("UNION") || list[at].Is("EXCEPT") || list[at].Is("INTERSECT"))) break;
+            }
+            return at;
         }
 
         /// <summary>CONVERT(type, expr) -> CAST(expr AS type); TRY_CONVERT(int, expr) -> try_int(expr).</summary>
@@ -243,14 +276,7 @@ namespace SqlServerStandIn
                     count = new List<Token> { list[at + 1] };
                     list.RemoveRange(at, 2);
                 }
-                // The end of this query: the ')' closing its level, a set operator or the end.
-                int depth = 0, stop = list.Count;
-                for (int j = at; j < list.Count; j++)
-                {
-                    if (list[j].IsSymbol("(")) depth++;
-                    else if (list[j].IsSymbol(")") && depth-- == 0) { stop = j; break; }
-                    else if (depth == 0 && (list[j].Is("UNION") || list[j].Is("EXCEPT") || list[j].Is("INTERSECT"))) { stop = j; break; }
-                }
+                int stop = EndOfQuery(list, at);
                 list.Insert(stop, Raw("LIMIT"));
                 list.InsertRange(stop + 1, count);
             }
