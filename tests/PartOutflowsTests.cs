@@ -323,16 +323,13 @@ namespace DORSANEX.AssetsDAL.Tests
             var holding = first.BeginTransaction();
             MaintenanceTechnicalInspectionDAL.LockRepairOrderItem(item, first, holding);
 
-            var second = Task.Run(() =>
-            {
-                using var connection = Db.Open();
-                var transaction = connection.BeginTransaction();
-                MaintenanceTechnicalInspectionDAL.LockRepairOrderItem(item, connection, transaction);
-                transaction.Commit();
-            });
+            using var other = Db.Open();
+            var waiting = other.BeginTransaction();
+            var second = Task.Run(() => MaintenanceTechnicalInspectionDAL.LockRepairOrderItem(item, other, waiting));
             Assert.False(second.Wait(1000));
             holding.Commit();
             Assert.True(second.Wait(10000));
+            waiting.Commit();
         }
 
         [Fact]
