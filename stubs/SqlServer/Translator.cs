@@ -1,8 +1,8 @@
 // Part of the SQL Server stand-in (stubs/SqlServer): rewrites one T-SQL statement (tokens) into
 // PostgreSQL text by general rules on T-SQL constructs: bracketed and temporary names, N'' strings,
-// TOP, ORDER BY (NULL sorts lowest), table hints (UPDLOCK as FOR UPDATE), OUTER/CROSS APPLY, CONVERT/TRY_CONVERT and T-SQL
-// type names, SELECT ... INTO #temp, OUTPUT INSERTED, UPDATE ... FROM that names its target again,
-// CREATE TABLE with T-SQL types and IDENTITY. Functions such as ISNULL, NEWID and LEN and the '+'
+// TOP, ORDER BY (NULL sorts lowest), table hints (UPDLOCK as FOR UPDATE), OUTER/CROSS APPLY,
+// CONVERT/TRY_CONVERT and T-SQL type names, SELECT ... INTO #temp, OUTPUT INSERTED, UPDATE ... FROM
+// that names its target again, CREATE TABLE with T-SQL types and IDENTITY. Functions such as ISNULL, NEWID and LEN and the '+'
 // on strings are defined in PostgreSQL by Compat.sql.
 using System;
 using System.Collections.Generic;
