@@ -96,12 +96,18 @@ namespace DORSANEX.AssetsDAL
 			MaintenanceDalCommon.AddParameter(cmd, "@GOkBy", model.GOkBy, true);
 			MaintenanceDalCommon.AddParameter(cmd, "@OkDate", model.OkDate, 10, true);
 			// ExecuteScalar returns the first column of the first row, which is the OUTPUT key. If
-			// no row comes back it returns null, and ToString throws here before the connection is
-			// closed.
-			Guid id = new Guid(cmd.ExecuteScalar().ToString());
-			// sqlTran is passed on so the connection helper can tell a caller-owned transaction
-			// from one it opened itself.
-			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			// no row comes back it returns null, and ToString throws here.
+			Guid id;
+			try
+			{
+				id = new Guid(cmd.ExecuteScalar().ToString());
+			}
+			finally
+			{
+				// sqlTran is passed on so the connection helper can tell a caller-owned transaction
+				// from one it opened itself.
+				DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			}
 			return id;
 		}
 
@@ -119,13 +125,19 @@ namespace DORSANEX.AssetsDAL
 			cmd.CommandText = "SELECT [MaintenanceAssetOperationLinkID], [GMaintenanceAssetOperationLinkID], [GCompanyID], [GMaintenanceRepairOrderID], [GMaintenanceRepairOrderItemID], [GMaintenanceRepairAttemptID], [GChattelsID], [AssetOperationTypeCode], [GAssetOperationID], [Description], [GCreatedBy], [CreatedDate], [GLastUpdatedBy], [LastUpdatedDate], [GOkBy], [OkDate] FROM [ast].[MaintenanceAssetOperationLink] WHERE [GMaintenanceAssetOperationLinkID] = @GMaintenanceAssetOperationLinkID";
 			cmd.CommandType = CommandType.Text;
 			MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceAssetOperationLinkID", GMaintenanceAssetOperationLinkID,false);	//special case: guid is not null
-			IDataReader iDataReader = cmd.ExecuteReader();
-			// The key is meant to be unique, so only the first row is read.
-			if(iDataReader.Read())
-				model = ConvertDataRowToObject(iDataReader);
-			// The reader is closed before the connection helper runs.
-			iDataReader.Close();
-			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			try
+			{
+				IDataReader iDataReader = cmd.ExecuteReader();
+				// The key is meant to be unique, so only the first row is read.
+				if(iDataReader.Read())
+					model = ConvertDataRowToObject(iDataReader);
+				// The reader is closed before the connection helper runs.
+				iDataReader.Close();
+			}
+			finally
+			{
+				DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			}
 			return model;
 		}
 
@@ -142,11 +154,17 @@ namespace DORSANEX.AssetsDAL
 			cmd.CommandType = CommandType.Text;
 			MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
 			List<MaintenanceAssetOperationLinkModel> retVal = new List<MaintenanceAssetOperationLinkModel>();
-			IDataReader iDataReader = cmd.ExecuteReader();
-			while(iDataReader.Read())
-				retVal.Add(ConvertDataRowToObject(iDataReader));
-			iDataReader.Close();
-			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			try
+			{
+				IDataReader iDataReader = cmd.ExecuteReader();
+				while(iDataReader.Read())
+					retVal.Add(ConvertDataRowToObject(iDataReader));
+				iDataReader.Close();
+			}
+			finally
+			{
+				DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			}
 			return retVal;
 		}
 
@@ -162,8 +180,14 @@ namespace DORSANEX.AssetsDAL
 			// The parameter names added in AddUpdateParameters must match the @names in the UPDATE
 			// text above.
 			AddUpdateParameters(cmd, model);
-			cmd.ExecuteNonQuery();
-			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			}
 		}
 
 		/// <summary>
@@ -176,8 +200,14 @@ namespace DORSANEX.AssetsDAL
 			cmd.CommandText = "DELETE FROM [ast].[MaintenanceAssetOperationLink] WHERE [GMaintenanceAssetOperationLinkID] = @GMaintenanceAssetOperationLinkID";
 			cmd.CommandType = CommandType.Text;
 			MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceAssetOperationLinkID", GMaintenanceAssetOperationLinkID,false);	//special case: guid is not null
-			cmd.ExecuteNonQuery();
-			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			}
 		}
 
 		/// <summary>
@@ -192,11 +222,17 @@ namespace DORSANEX.AssetsDAL
 			cmd.CommandType = CommandType.Text;
 			MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
 			MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderID", GMaintenanceRepairOrderID, false);
-			IDataReader iDataReader = cmd.ExecuteReader();
-			while(iDataReader.Read())
-				retVal.Add(ConvertDataRowToObject(iDataReader));
-			iDataReader.Close();
-			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			try
+			{
+				IDataReader iDataReader = cmd.ExecuteReader();
+				while(iDataReader.Read())
+					retVal.Add(ConvertDataRowToObject(iDataReader));
+				iDataReader.Close();
+			}
+			finally
+			{
+				DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			}
 			return retVal;
 		}
 
@@ -212,11 +248,17 @@ namespace DORSANEX.AssetsDAL
 			cmd.CommandType = CommandType.Text;
 			MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
 			MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderItemID", GMaintenanceRepairOrderItemID, false);
-			IDataReader iDataReader = cmd.ExecuteReader();
-			while(iDataReader.Read())
-				retVal.Add(ConvertDataRowToObject(iDataReader));
-			iDataReader.Close();
-			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			try
+			{
+				IDataReader iDataReader = cmd.ExecuteReader();
+				while(iDataReader.Read())
+					retVal.Add(ConvertDataRowToObject(iDataReader));
+				iDataReader.Close();
+			}
+			finally
+			{
+				DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			}
 			return retVal;
 		}
 	}
