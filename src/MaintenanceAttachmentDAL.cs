@@ -97,9 +97,16 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderID, @GMaintenanceRepairOrderItemID,
             MaintenanceDalCommon.AddParameter(cmd, "@GOkBy", model.GOkBy, true);
             MaintenanceDalCommon.AddParameter(cmd, "@OkDate", model.OkDate, 10, true);
             // The key comes back through ToString and is parsed into a Guid. CloseConnection runs
-            // only after the scalar has been read, and it is skipped if ExecuteScalar throws.
-            Guid result = new Guid(cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            // after the scalar has been read, and also if ExecuteScalar throws.
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -116,10 +123,17 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderID, @GMaintenanceRepairOrderItemID,
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceAttachmentID", GMaintenanceAttachmentID, false);
             // The reader must be closed before CloseConnection. An open reader would keep the
             // connection busy for a caller who shares it within a transaction.
-            IDataReader iDataReader = cmd.ExecuteReader();
-            if (iDataReader.Read()) model = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            IDataReader iDataReader = null;
+            try
+            {
+                iDataReader = cmd.ExecuteReader();
+                if (iDataReader.Read()) model = ConvertDataRowToObject(iDataReader);
+            }
+            finally
+            {
+                if (iDataReader != null) iDataReader.Close();
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -135,10 +149,17 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderID, @GMaintenanceRepairOrderItemID,
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
             List<MaintenanceAttachmentModel> list = new List<MaintenanceAttachmentModel>();
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            IDataReader iDataReader = null;
+            try
+            {
+                iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
+            }
+            finally
+            {
+                if (iDataReader != null) iDataReader.Close();
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -153,8 +174,14 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderID, @GMaintenanceRepairOrderItemID,
             cmd.CommandText = "UPDATE [ast].[MaintenanceAttachment] SET [GMaintenanceRepairOrderID] = @GMaintenanceRepairOrderID, [GMaintenanceRepairOrderItemID] = @GMaintenanceRepairOrderItemID, [GMaintenanceRepairAttemptID] = @GMaintenanceRepairAttemptID, [AttachmentTypeCode] = @AttachmentTypeCode, [FileName] = @FileName, [FilePath] = @FilePath, [Description] = @Description, [GLastUpdatedBy] = @GLastUpdatedBy, [LastUpdatedDate] = @LastUpdatedDate, [GOkBy] = @GOkBy, [OkDate] = @OkDate WHERE [GMaintenanceAttachmentID] = @GMaintenanceAttachmentID";
             cmd.CommandType = CommandType.Text;
             AddUpdateParameters(cmd, model);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -167,8 +194,14 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderID, @GMaintenanceRepairOrderItemID,
             cmd.CommandText = "DELETE FROM [ast].[MaintenanceAttachment] WHERE [GMaintenanceAttachmentID] = @GMaintenanceAttachmentID";
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceAttachmentID", GMaintenanceAttachmentID, false);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -183,10 +216,16 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderID, @GMaintenanceRepairOrderItemID,
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderID", GMaintenanceRepairOrderID, false);
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -200,10 +239,16 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderID, @GMaintenanceRepairOrderItemID,
             // This parameter is not nullable, so Guid.Empty matches nothing. The comparison in SQL
             // is an equality check, and an equality check never matches NULL columns.
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderItemID", GMaintenanceRepairOrderItemID, false);
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -216,10 +261,16 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderID, @GMaintenanceRepairOrderItemID,
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
             // As above, passing Guid.Empty does not find attachments that have no repair attempt.
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairAttemptID", GMaintenanceRepairAttemptID, false);
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
     }
