@@ -91,11 +91,17 @@ namespace DORSANEX.AssetsDAL
             // OUTPUT INSERTED returns the key the database generated; the model's own
             // GMaintenanceFailureTypeID is not sent, so callers must use this return value to
             // refer to the new row.
-            Guid id = new Guid(cmd.ExecuteScalar().ToString());
-            // The transaction is passed so that a connection enlisted in a caller's transaction is
-            // left for the caller to commit and close; on the exception path this line is never
-            // reached.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid id;
+            try
+            {
+                id = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // The transaction is passed so that a connection enlisted in a caller's transaction is
+                // left for the caller to commit and close; this also runs on the exception path.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return id;
         }
 
@@ -107,15 +113,20 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
 
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceFailureTypeID", GMaintenanceFailureTypeID, false);
-            IDataReader iDataReader = cmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
 
-            // An unknown ID gives null rather than an exception, so callers must check the result.
-            if (iDataReader.Read())
-                model = ConvertDataRowToObject(iDataReader);
+                // An unknown ID gives null rather than an exception, so callers must check the result.
+                if (iDataReader.Read())
+                    model = ConvertDataRowToObject(iDataReader);
 
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -129,15 +140,20 @@ namespace DORSANEX.AssetsDAL
 
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
             List<MaintenanceFailureTypeModel> items = new List<MaintenanceFailureTypeModel>();
-            IDataReader iDataReader = cmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
 
-            // A company with no entries yields an empty list, never null.
-            while (iDataReader.Read())
-                items.Add(ConvertDataRowToObject(iDataReader));
+                // A company with no entries yields an empty list, never null.
+                while (iDataReader.Read())
+                    items.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return items;
         }
 
@@ -147,8 +163,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "UPDATE [ast].[MaintenanceFailureType] SET [FailureTypeCode] = @FailureTypeCode, [FailureTypeTitle] = @FailureTypeTitle, [Description] = @Description, [DisplayOrder] = @DisplayOrder, [IsActive] = @IsActive, [GLastUpdatedBy] = @GLastUpdatedBy, [LastUpdatedDate] = @LastUpdatedDate, [GOkBy] = @GOkBy, [OkDate] = @OkDate WHERE [GMaintenanceFailureTypeID] = @GMaintenanceFailureTypeID";
             cmd.CommandType = CommandType.Text;
             AddUpdateParameters(cmd, model);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -162,9 +184,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
 
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceFailureTypeID", GMaintenanceFailureTypeID, false);
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         public static List<MaintenanceFailureTypeModel> SelectAllActive(Guid GCompanyID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -177,14 +204,19 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
 
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
-            IDataReader iDataReader = cmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
 
-            while (iDataReader.Read())
-                items.Add(ConvertDataRowToObject(iDataReader));
+                while (iDataReader.Read())
+                    items.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return items;
         }
     }
