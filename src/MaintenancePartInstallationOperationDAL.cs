@@ -106,7 +106,7 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
         public static string GetNextOrderStockNo(int FinancialYear, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
             var cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran);
-            cmd.CommandText = @"SELECT ISNULL(MAX(CASE WHEN ISNUMERIC(OrderStockNo)=1 THEN CONVERT(INT,OrderStockNo) ELSE 0 END),0)+1
+            cmd.CommandText = @"SELECT ISNULL(MAX(CASE WHEN OrderStockNo<>N'' AND OrderStockNo NOT LIKE N'%[^0-9]%' THEN CONVERT(BIGINT,OrderStockNo) ELSE 0 END),0)+1
 FROM dbo.tblOrderStock WHERE FinancialYear=@FY";
             MaintenanceDalCommon.AddParameter(cmd, "@FY", FinancialYear, false);
             string r = Convert.ToString(cmd.ExecuteScalar());

@@ -101,9 +101,7 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
         public static string GetNextOrderStockNo(int FinancialYear, SqlConnection con = null, SqlTransaction tr = null)
         {
             SqlCommand c = DorsanexConnectionManager.ConfigureCommand(con, tr);
-            // CONVERT(INT) can fail on text that ISNUMERIC accepts but INT does not, such as "1.5"
-            // or "1e3", and the whole query then errors.
-            c.CommandText = "SELECT ISNULL(MAX(CASE WHEN ISNUMERIC(OrderStockNo)=1 THEN CONVERT(INT,OrderStockNo) ELSE 0 END),0)+1 FROM dbo.tblOrderStock WHERE FinancialYear=@FY";
+            c.CommandText = "SELECT ISNULL(MAX(CASE WHEN OrderStockNo<>N'' AND OrderStockNo NOT LIKE N'%[^0-9]%' THEN CONVERT(BIGINT,OrderStockNo) ELSE 0 END),0)+1 FROM dbo.tblOrderStock WHERE FinancialYear=@FY";
             MaintenanceDalCommon.AddParameter(c, "@FY", FinancialYear);
             string r = Convert.ToString(c.ExecuteScalar());
             DorsanexConnectionManager.CloseConnection(c.Connection, tr);
@@ -126,7 +124,7 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
         public static string GetNextAssetsEsghatNo(SqlConnection con = null, SqlTransaction tr = null)
         {
             SqlCommand c = DorsanexConnectionManager.ConfigureCommand(con, tr);
-            c.CommandText = "SELECT ISNULL(MAX(CASE WHEN ISNUMERIC(AssetsEsghatNo)=1 THEN CONVERT(INT,AssetsEsghatNo) ELSE 0 END),0)+1 FROM dbo.AssetsEsghat";
+            c.CommandText = "SELECT ISNULL(MAX(CASE WHEN AssetsEsghatNo<>N'' AND AssetsEsghatNo NOT LIKE N'%[^0-9]%' THEN CONVERT(BIGINT,AssetsEsghatNo) ELSE 0 END),0)+1 FROM dbo.AssetsEsghat";
             string s = Convert.ToString(c.ExecuteScalar());
             DorsanexConnectionManager.CloseConnection(c.Connection, tr);
             int n;

@@ -95,7 +95,7 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
         public static string GetNextReceiptStockNo(Guid GCompanyID, int FinancialYear, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
             SqlCommand command = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
-            command.CommandText = @"SELECT ISNULL(MAX(CASE WHEN ISNUMERIC(ReceiptStockNo)=1 THEN CONVERT(INT,ReceiptStockNo) ELSE 0 END),0)+1
+            command.CommandText = @"SELECT ISNULL(MAX(CASE WHEN ReceiptStockNo<>N'' AND ReceiptStockNo NOT LIKE N'%[^0-9]%' THEN CONVERT(BIGINT,ReceiptStockNo) ELSE 0 END),0)+1
 FROM dbo.tblReceiptStock WHERE FinancialYear=@FinancialYear";
             MaintenanceDalCommon.AddParameter(command, "@FinancialYear", FinancialYear);
             // Two callers reading at the same time without a shared lock can get the same number;

@@ -104,7 +104,7 @@ ORDER BY KS.SerialNo";
             // Non-numeric order numbers count as 0. If the year has none, the result is 1. Numbers
             // 9 and A12 give 10. The value is only a suggestion; two callers can receive the same
             // number, which is why OrderStockNoExists is there.
-            cmd.CommandText = "SELECT ISNULL(MAX(CASE WHEN ISNUMERIC(OrderStockNo)=1 THEN CONVERT(INT,OrderStockNo) ELSE 0 END),0)+1 FROM dbo.tblOrderStock WHERE FinancialYear=@FY";
+            cmd.CommandText = "SELECT ISNULL(MAX(CASE WHEN OrderStockNo<>N'' AND OrderStockNo NOT LIKE N'%[^0-9]%' THEN CONVERT(BIGINT,OrderStockNo) ELSE 0 END),0)+1 FROM dbo.tblOrderStock WHERE FinancialYear=@FY";
             MaintenanceDalCommon.AddParameter(cmd, "@FY", fy, false);
             string value = Convert.ToString(cmd.ExecuteScalar());
             DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);

@@ -97,7 +97,7 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             // Non-numeric numbers count as 0, and an empty year starts at 1. For example, a
             // highest number of 41 gives "000042". The number is not reserved; it exists only once
             // the transfer row is inserted.
-            com.CommandText = @"SELECT ISNULL(MAX(CASE WHEN ISNUMERIC(TransferNo)=1 THEN CONVERT(INT,TransferNo) ELSE 0 END),0)+1
+            com.CommandText = @"SELECT ISNULL(MAX(CASE WHEN TransferNo<>N'' AND TransferNo NOT LIKE N'%[^0-9]%' THEN CONVERT(BIGINT,TransferNo) ELSE 0 END),0)+1
 FROM dbo.tblTransfer WHERE FinancialYear=@FinancialYear";
             MaintenanceDalCommon.AddParameter(com, "@FinancialYear", FinancialYear, false);
             object result = com.ExecuteScalar();
@@ -344,8 +344,8 @@ VALUES(NEWID(),@KS,135,@Transfer,@ToInv,@SN,1,0,NULL,0,@Dt,@FY);";
             SqlCommand com = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
             // This numbering runs over the whole table, with no company or year filter.
             // Non-numeric values count as 0.
-            com.CommandText = @"SELECT ISNULL(MAX(CASE WHEN ISNUMERIC(AssetsExitFromOrganNo)=1
-THEN CONVERT(INT,AssetsExitFromOrganNo) ELSE 0 END),0)+1 FROM dbo.AssetsExitFromOrgan";
+            com.CommandText = @"SELECT ISNULL(MAX(CASE WHEN AssetsExitFromOrganNo<>N'' AND AssetsExitFromOrganNo NOT LIKE N'%[^0-9]%'
+THEN CONVERT(BIGINT,AssetsExitFromOrganNo) ELSE 0 END),0)+1 FROM dbo.AssetsExitFromOrgan";
             // The number is padded to four digits, for example 7 gives "0007". From 10000 on it is
             // simply longer.
             string result = Convert.ToString(com.ExecuteScalar()).PadLeft(4, '0');

@@ -112,6 +112,9 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.Equal((2m, 0m), (Install.GetStockBalance(company, fy, repaired, kala, connection, null), Install.GetSerialBalance(serial, repaired, fy, connection, null)));
             Assert.True(Install.HasInstallationStockLink(company, item, connection, null));
             Assert.Equal((true, "2"), (Install.OrderStockNoExists(fy, "1"), Install.GetNextOrderStockNo(fy)));
+            // A number with a decimal point is not a whole number: it counts as 0.
+            Db.Execute("INSERT INTO tblOrderStock (GOrderStockID, OrderStockNo, FinancialYear) VALUES (NEWID(), @no, @y)", "@no", "1.5", "@y", fy);
+            Assert.Equal("2", Install.GetNextOrderStockNo(fy));
             Assert.Equal(new object[] { "1", kind, (short)2, "", "بیل", repaired, m.GOrderStockItemID, 300m, "S-1", 1m, 300m }, Issue(m.GOrderStockID));
         }
 

@@ -292,7 +292,7 @@ namespace DORSANEX.AssetsDAL.Tests
             int year = Db.NewYear(), other = Db.NewYear();
             foreach (var (no, y) in new[] { ("000041", year), ("X9", year), ("000099", other) })
                 Db.Execute("INSERT INTO tblTransfer (GTransferID, TransferNo, FinancialYear) VALUES (NEWID(), @no, @y)", "@no", no, "@y", y);
-            foreach (var no in new[] { "12", "A3" })
+            foreach (var no in new[] { "12", "A3", "1.5" })
                 Db.Execute("INSERT INTO tblReceiptStock (GReceiptStockID, ReceiptStockNo, FinancialYear) VALUES (NEWID(), @no, @y)", "@no", no, "@y", year);
 
             Assert.Equal(("000042", "000100"), (Dispatch.GetNextTransferNo(Guid.Empty, year), Dispatch.GetNextTransferNo(Guid.Empty, other)));

@@ -1,9 +1,10 @@
 // Part of the SQL Server stand-in (stubs/SqlServer): rewrites one T-SQL statement (tokens) into
 // PostgreSQL text by general rules on T-SQL constructs: bracketed and temporary names, N'' strings,
 // TOP, ORDER BY (NULL sorts lowest), table hints (UPDLOCK as FOR UPDATE), OUTER/CROSS APPLY,
-// CONVERT/TRY_CONVERT and T-SQL type names, SELECT ... INTO #temp, OUTPUT INSERTED, UPDATE ... FROM
-// that names its target again, CREATE TABLE with T-SQL types and IDENTITY. Functions such as ISNULL, NEWID and LEN and the '+'
-// on strings are defined in PostgreSQL by Compat.sql.
+// LIKE with [...] classes (as SIMILAR TO), CONVERT/TRY_CONVERT and T-SQL type names,
+// SELECT ... INTO #temp, OUTPUT INSERTED, UPDATE ... FROM that names its target again, CREATE TABLE
+// with T-SQL types and IDENTITY. Functions such as ISNULL, NEWID and LEN and the '+' on strings
+// are defined in PostgreSQL by Compat.sql.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -125,6 +126,7 @@ namespace SqlServerStandIn
             RewriteSelectInto(list);
             RewriteOutput(list);
             RewriteUpdateFrom(list);
+            RewriteLikeClasses(list);
             if (list[0].Is("CREATE") && list.Count > 1 && list[1].Is("TABLE")) RewriteCreateTable(list);
             return Emit(list, variable);
         }
@@ -145,6 +147,37 @@ namespace SqlServerStandIn
                     if (locks && list[StartOfQuery(list, i)].Is("SELECT"))
                         list.InsertRange(EndOfQuery(list, i), new[] { Raw("FOR"), Raw("UPDATE"), Raw("OF"), list[i - 1] });
                     i--;
+                }
+        }
+
+        /// <summary>
+        /// LIKE with a literal pattern that holds a [...] character class becomes SIMILAR TO, which
+        /// has such classes; outside a class the characters SIMILAR TO reads as operators are escaped.
+        /// As in SQL Server, trailing blanks of the matched value do not count: a column it names is
+        /// wrapped in rtrim.
+        /// </summary>
+        static void RewriteLikeClasses(List<Token> list)
+        {
+            for (int i = 0; i + 1 < list.Count; i++)
+                if (list[i].Is("LIKE") && list[i + 1].Kind == TokenKind.String && list[i + 1].Text.Contains('['))
+                {
+                    var pattern = new StringBuilder();
+                    bool inClass = false;
+                    foreach (char c in list[i + 1].Text)
+                    {
+                        if (c == '[') inClass = true;
+                        else if (c == ']') inClass = false;
+                        else if (!inClass && "|*+?{}()\\".IndexOf(c) >= 0) pattern.Append('\\');
+                        pattern.Append(c);
+                    }
+                    list[i] = Raw("SIMILAR TO");
+                    list[i + 1] = new Token(TokenKind.String, pattern.ToString());
+                    int end = list[i - 1].Is("NOT") ? i - 1 : i, start = end - 1;
+                    if (!list[start].IsName) continue;
+                    while (start >= 2 && list[start - 1].IsSymbol(".") && list[start - 2].IsName) start -= 2;
+                    list.Insert(end, new Token(TokenKind.Symbol, ")"));
+                    list.InsertRange(start, new[] { Raw("rtrim"), new Token(TokenKind.Symbol, "(") });
+                    i += 3;
                 }
         }
 
