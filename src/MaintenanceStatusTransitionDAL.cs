@@ -86,8 +86,15 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmd, "@GOkBy",           model.GOkBy,           true);
             MaintenanceDalCommon.AddParameter(cmd, "@OkDate",          model.OkDate,          10, true);
 
-            Guid result = new Guid(cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -107,11 +114,17 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceStatusTransitionID", GMaintenanceStatusTransitionID, false);
 
-            IDataReader reader = cmd.ExecuteReader();
-            if (reader.Read())
-                model = ConvertDataRowToObject(reader);
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = cmd.ExecuteReader();
+                if (reader.Read())
+                    model = ConvertDataRowToObject(reader);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -133,11 +146,17 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
 
             List<MaintenanceStatusTransitionModel> list = new List<MaintenanceStatusTransitionModel>();
-            IDataReader reader = cmd.ExecuteReader();
-            while (reader.Read())
-                list.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = cmd.ExecuteReader();
+                while (reader.Read())
+                    list.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -160,8 +179,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             AddUpdateParameters(cmd, model);
 
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -175,8 +200,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceStatusTransitionID", GMaintenanceStatusTransitionID, false);
 
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -199,11 +230,17 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmd, "@StatusTypeCode",  StatusTypeCode,  false);
             MaintenanceDalCommon.AddParameter(cmd, "@FromStatusCode",  FromStatusCode,  false);
 
-            IDataReader reader = cmd.ExecuteReader();
-            while (reader.Read())
-                list.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = cmd.ExecuteReader();
+                while (reader.Read())
+                    list.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -230,10 +267,17 @@ namespace DORSANEX.AssetsDAL
 
             // No matching row makes ExecuteScalar return null; the DBNull check also covers a NULL
             // in the first column.
-            object result = cmd.ExecuteScalar();
-            // The connection is released before the result is tested, since the scalar has already
-            // been read into memory.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            object result;
+            try
+            {
+                result = cmd.ExecuteScalar();
+            }
+            finally
+            {
+                // The connection is released before the result is tested, since the scalar has already
+                // been read into memory.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result != null && result != DBNull.Value;
         }
     }
