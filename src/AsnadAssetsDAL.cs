@@ -32,13 +32,20 @@ WHERE OperKind = 252
 ORDER BY MonthCode";
             Cmd.Parameters.AddWithValue("@FinancialYear", FinancialYear);
 
-            IDataReader iDataReader = Cmd.ExecuteReader();
-            List<AsnadAssetsModel> AsnadModelList = new List<AsnadAssetsModel>();
-            while (iDataReader.Read())
-                AsnadModelList.Add(ConvertDataRowToObject(iDataReader));
+            List<AsnadAssetsModel> AsnadModelList;
+            try
+            {
+                IDataReader iDataReader = Cmd.ExecuteReader();
+                AsnadModelList = new List<AsnadAssetsModel>();
+                while (iDataReader.Read())
+                    AsnadModelList.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
 
             return AsnadModelList;
         }

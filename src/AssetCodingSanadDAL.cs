@@ -99,8 +99,15 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@TafzilID6", AssetCodingSanad.TafzilID6);
             // Convert.ToString turns a null scalar into an empty string, and new Guid then throws
             // on it, so a procedure that returns nothing fails here.
-            var guidAssetCodingSanadId = new Guid(Convert.ToString(cmd.ExecuteScalar()));
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid guidAssetCodingSanadId;
+            try
+            {
+                guidAssetCodingSanadId = new Guid(Convert.ToString(cmd.ExecuteScalar()));
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return guidAssetCodingSanadId;
         }
 
@@ -114,12 +121,19 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "usp_AssetCodingSanadSelect";
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@AssetCodingSanadId", AssetCodingSanadId);
-            IDataReader irdr = cmd.ExecuteReader();
-            AssetCodingSanadModel AssetCodingSanad = null;
-            if (irdr.Read())
-                AssetCodingSanad = ConvertDataRowToObject(irdr);
-            irdr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            AssetCodingSanadModel AssetCodingSanad;
+            try
+            {
+                IDataReader irdr = cmd.ExecuteReader();
+                AssetCodingSanad = null;
+                if (irdr.Read())
+                    AssetCodingSanad = ConvertDataRowToObject(irdr);
+                irdr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return AssetCodingSanad;
         }
 
@@ -135,12 +149,19 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@AssetAccKindCode", AssetAccKindCode);
             cmd.Parameters.AddWithValue("@AssetIntroTypeCode", AssetIntroTypeCode);
-            IDataReader irdr = cmd.ExecuteReader();
-            var AssetCodingSanads = new List<AssetCodingSanadModel>();
-            while (irdr.Read())
-                AssetCodingSanads.Add(ConvertDataRowToObject(irdr));
-            irdr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            List<AssetCodingSanadModel> AssetCodingSanads;
+            try
+            {
+                IDataReader irdr = cmd.ExecuteReader();
+                AssetCodingSanads = new List<AssetCodingSanadModel>();
+                while (irdr.Read())
+                    AssetCodingSanads.Add(ConvertDataRowToObject(irdr));
+                irdr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return AssetCodingSanads;
         }
 
@@ -156,19 +177,26 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@AssetAccKindCode", AssetAccKindCode);
             cmd.Parameters.AddWithValue("@AssetIntroTypeCode", AssetIntroTypeCode);
-            IDataReader irdr = cmd.ExecuteReader();
-            var AssetCodingSanads = new List<AssetCodingSanadModel>();
-
-            while (irdr.Read())
+            List<AssetCodingSanadModel> AssetCodingSanads;
+            try
             {
-                var AssetCodingSanad = ConvertDataRowToObject(irdr);
-                // Read without a DBNull check; a null kindName becomes an empty string.
-                AssetCodingSanad.KindName = irdr["kindName"].ToString();
+                IDataReader irdr = cmd.ExecuteReader();
+                AssetCodingSanads = new List<AssetCodingSanadModel>();
 
-                AssetCodingSanads.Add(AssetCodingSanad);
+                while (irdr.Read())
+                {
+                    var AssetCodingSanad = ConvertDataRowToObject(irdr);
+                    // Read without a DBNull check; a null kindName becomes an empty string.
+                    AssetCodingSanad.KindName = irdr["kindName"].ToString();
+
+                    AssetCodingSanads.Add(AssetCodingSanad);
+                }
+                irdr.Close();
             }
-            irdr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return AssetCodingSanads;
         }
 
@@ -177,12 +205,19 @@ namespace DORSANEX.AssetsDAL
             var cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
             cmd.CommandText = "usp_AssetCodingSanadSelectAll";
             cmd.CommandType = CommandType.StoredProcedure;
-            IDataReader irdr = cmd.ExecuteReader();
-            var AssetCodingSanads = new List<AssetCodingSanadModel>();
-            while (irdr.Read())
-                AssetCodingSanads.Add(ConvertDataRowToObject(irdr));
-            irdr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            List<AssetCodingSanadModel> AssetCodingSanads;
+            try
+            {
+                IDataReader irdr = cmd.ExecuteReader();
+                AssetCodingSanads = new List<AssetCodingSanadModel>();
+                while (irdr.Read())
+                    AssetCodingSanads.Add(ConvertDataRowToObject(irdr));
+                irdr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return AssetCodingSanads;
         }
 
@@ -196,8 +231,15 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "usp_AssetCodingSanadSelectAll";
             cmd.CommandType = CommandType.StoredProcedure;
 
-            var ds = DorsanexConnectionManager.ExecuteDataset(cmd);
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            DataSet ds;
+            try
+            {
+                ds = DorsanexConnectionManager.ExecuteDataset(cmd);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return ds;
         }
 
@@ -222,8 +264,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@TafzilID4", AssetCodingSanad.TafzilID4);
             cmd.Parameters.AddWithValue("@TafzilID5", AssetCodingSanad.TafzilID5);
             cmd.Parameters.AddWithValue("@TafzilID6", AssetCodingSanad.TafzilID6);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -236,8 +284,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.StoredProcedure;
 
             cmd.Parameters.AddWithValue("@AssetCodingSanadId", assetCodingSanadId);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
     }
 }

@@ -31,17 +31,24 @@ namespace DORSANEX.AssetsDAL
         {
             var sqlCommand = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
             sqlCommand.CommandText = "SELECT * FROM AssetIntroType";
-            IDataReader irdr = sqlCommand.ExecuteReader();
-            var listOfAssets = new List<AssetIntroTypeModel>();
-
-            while (irdr.Read())
+            List<AssetIntroTypeModel> listOfAssets;
+            try
             {
-                listOfAssets.Add(ConvertDataRowToObject(irdr));
+                IDataReader irdr = sqlCommand.ExecuteReader();
+                listOfAssets = new List<AssetIntroTypeModel>();
+
+                while (irdr.Read())
+                {
+                    listOfAssets.Add(ConvertDataRowToObject(irdr));
+                }
+                irdr.Close();
             }
-            irdr.Close();
-            // The transaction is passed along so the connection manager can tell a caller's
-            // connection and transaction apart from one it opened itself.
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            finally
+            {
+                // The transaction is passed along so the connection manager can tell a caller's
+                // connection and transaction apart from one it opened itself.
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
             return listOfAssets;
         }
     }

@@ -64,8 +64,15 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@Description", description);
             cmd.Parameters.AddWithValue("@Cost", cost);
 
-            var result = new Guid(cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -81,11 +88,17 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@GAssetsBasicRepairID", GassetsBasicRepairID);
 
-            IDataReader irdr = cmd.ExecuteReader();
-            if (irdr.Read())
-                AssetsBasicRepair = ConvertDataRowToObject(irdr);
-            irdr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader irdr = cmd.ExecuteReader();
+                if (irdr.Read())
+                    AssetsBasicRepair = ConvertDataRowToObject(irdr);
+                irdr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return AssetsBasicRepair;
         }
 
@@ -95,11 +108,17 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "usp_AssetsBasicRepairSelectAll";
             cmd.CommandType = CommandType.StoredProcedure;
             var AssetsBasicRepairs = new List<AssetsBasicRepairModel>();
-            IDataReader irdr = cmd.ExecuteReader();
-            while (irdr.Read())
-                AssetsBasicRepairs.Add(ConvertDataRowToObject(irdr));
-            irdr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader irdr = cmd.ExecuteReader();
+                while (irdr.Read())
+                    AssetsBasicRepairs.Add(ConvertDataRowToObject(irdr));
+                irdr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return AssetsBasicRepairs;
         }
 
@@ -123,8 +142,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GChattelsID", GchattelsID);
             cmd.Parameters.AddWithValue("@Description", description);
             cmd.Parameters.AddWithValue("@Cost", cost);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -137,8 +162,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "usp_AssetsBasicRepairDelete";
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@GAssetsBasicRepairID", GassetsBasicRepairID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
     }
 }

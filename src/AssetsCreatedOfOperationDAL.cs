@@ -51,8 +51,15 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@AssetsCreatedOfOperationAmount", assetsCreatedOfOperationAmount);
             cmd.Parameters.AddWithValue("@GAssetsOperationTypeID", GassetsOperationTypeID);
             cmd.Parameters.AddWithValue("@GKalaID", GkalaID);
-            var result = new Guid(cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -68,11 +75,17 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@GAssetsCreatedOfOperationID", GassetsCreatedOfOperationID);
 
-            IDataReader irdr = cmd.ExecuteReader();
-            if (irdr.Read())
-                AssetsCreatedOfOperation = ConvertDataRowToObject(irdr);
-            irdr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader irdr = cmd.ExecuteReader();
+                if (irdr.Read())
+                    AssetsCreatedOfOperation = ConvertDataRowToObject(irdr);
+                irdr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return AssetsCreatedOfOperation;
         }
 
@@ -87,12 +100,18 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "usp_AssetsCreatedOfOperationSelectAll";
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@OrderKindCode", orderKindCode);
-            IDataReader irdr = cmd.ExecuteReader();
             var AssetsCreatedOfOperations = new List<AssetsCreatedOfOperationModel>();
-            while (irdr.Read())
-                AssetsCreatedOfOperations.Add(ConvertDataRowToObject(irdr));
-            irdr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader irdr = cmd.ExecuteReader();
+                while (irdr.Read())
+                    AssetsCreatedOfOperations.Add(ConvertDataRowToObject(irdr));
+                irdr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return AssetsCreatedOfOperations;
         }
 
@@ -112,9 +131,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@AssetsCreatedOfOperationAmount", assetsCreatedOfOperationAmount);
             cmd.Parameters.AddWithValue("@GAssetsOperationTypeID", GassetsOperationTypeID);
             cmd.Parameters.AddWithValue("@GKalaID", GkalaID);
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -128,8 +152,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "usp_AssetsCreatedOfOperationDelete";
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@GAssetsCreatedOfOperationID", GassetsCreatedOfOperationID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
     }
 }

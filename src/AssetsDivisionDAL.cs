@@ -48,11 +48,18 @@ namespace DORSANEX.AssetsDAL
             sqlCommand.Parameters.AddWithValue("@GChattelsKindID", Asd.GChattelsKindID);
 
             // The procedure must return the new Guid as the first column of the first row; a null
-            // result makes ToString() throw before the connection is handed back.
-            Guid genId = new Guid(sqlCommand.ExecuteScalar().ToString());
-            // The transaction goes along with the connection, so that CloseConnection can tell
-            // whether the caller still owns an open transaction.
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            // result makes ToString() throw; the connection is still handed back in finally.
+            Guid genId;
+            try
+            {
+                genId = new Guid(sqlCommand.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // The transaction goes along with the connection, so that CloseConnection can tell
+                // whether the caller still owns an open transaction.
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
             return genId;
         }
         /// <summary>
@@ -68,15 +75,21 @@ namespace DORSANEX.AssetsDAL
             sqlCommand.CommandType = CommandType.StoredProcedure;
             sqlCommand.Parameters.AddWithValue("@GAssetsDivisionID", GassetsDivisionID);
             
-            IDataReader iDataReader = sqlCommand.ExecuteReader();
-            // Only the first row is read; any further matches are ignored.
-            if (iDataReader.Read())
-                assetsDivision = ConvertDataRowToObject(iDataReader);
+            try
+            {
+                IDataReader iDataReader = sqlCommand.ExecuteReader();
+                // Only the first row is read; any further matches are ignored.
+                if (iDataReader.Read())
+                    assetsDivision = ConvertDataRowToObject(iDataReader);
 
-            // The reader is closed before the connection is released, because a connection cannot
-            // run another command while a reader is open on it.
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+                // The reader is closed before the connection is released, because a connection cannot
+                // run another command while a reader is open on it.
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
             return assetsDivision;
         }
 
@@ -90,12 +103,18 @@ namespace DORSANEX.AssetsDAL
             sqlCommand.CommandType = CommandType.StoredProcedure;
             List<AssetsDivisionModel> assetsDivisionCollection = new List<AssetsDivisionModel>();
             
-            IDataReader iDataReader = sqlCommand.ExecuteReader();
-            while (iDataReader.Read())
-                assetsDivisionCollection.Add(ConvertDataRowToObject(iDataReader));
+            try
+            {
+                IDataReader iDataReader = sqlCommand.ExecuteReader();
+                while (iDataReader.Read())
+                    assetsDivisionCollection.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
             return assetsDivisionCollection;
         }
         /// <summary>
@@ -115,8 +134,14 @@ namespace DORSANEX.AssetsDAL
           
 
             // The affected row count is not checked, so updating a missing row passes silently.
-            sqlCommand.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            try
+            {
+                sqlCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -130,8 +155,14 @@ namespace DORSANEX.AssetsDAL
             sqlCommand.Parameters.AddWithValue("@GAssetsDivisionID", GassetsDivisionID);
 
             // As with Update, deleting a missing Guid raises no error here.
-            sqlCommand.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            try
+            {
+                sqlCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -144,13 +175,20 @@ namespace DORSANEX.AssetsDAL
             sqlCommand.CommandType = CommandType.StoredProcedure;
 
             sqlCommand.Parameters.AddWithValue("@GChattelsKindID", GChattelsKindID);
-            IDataReader iDataReader = sqlCommand.ExecuteReader();
-            List<AssetsDivisionModel> assetsDivisionCollection = new List<AssetsDivisionModel>();
-            while (iDataReader.Read())
-                assetsDivisionCollection.Add(ConvertDataRowToObject(iDataReader));
+            List<AssetsDivisionModel> assetsDivisionCollection;
+            try
+            {
+                IDataReader iDataReader = sqlCommand.ExecuteReader();
+                assetsDivisionCollection = new List<AssetsDivisionModel>();
+                while (iDataReader.Read())
+                    assetsDivisionCollection.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
             return assetsDivisionCollection;
         }
     }

@@ -43,10 +43,17 @@ namespace DORSANEX.AssetsDAL
         sqlCommand.Parameters.AddWithValue("@GKalaID", GkalaID);
         sqlCommand.Parameters.AddWithValue("@GAssetsDivisionID", GassetsDivisionID);
       
-        // The procedure must return the new link's Guid as a scalar; a null result throws before
-        // the connection is handed back.
-        Guid genId = new Guid(sqlCommand.ExecuteScalar().ToString());
-        DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+        // The procedure must return the new link's Guid as a scalar; a null result throws, and
+        // the connection is still handed back.
+        Guid genId;
+        try
+        {
+            genId = new Guid(sqlCommand.ExecuteScalar().ToString());
+        }
+        finally
+        {
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+        }
         return genId;
         }
         /// <summary>
@@ -61,12 +68,18 @@ namespace DORSANEX.AssetsDAL
         sqlCommand.CommandType = CommandType.StoredProcedure;
         sqlCommand.Parameters.AddWithValue("@GAssetsDivisionToKalaID", GassetsDivisionToKalaID);
 
-        IDataReader iDataReader = sqlCommand.ExecuteReader();
-        // Only the first matching row is read, and null is returned when there is none.
-        if (iDataReader.Read()) assetsDivisionToKala = ConvertDataRowToObject(iDataReader);
+        try
+        {
+            IDataReader iDataReader = sqlCommand.ExecuteReader();
+            // Only the first matching row is read, and null is returned when there is none.
+            if (iDataReader.Read()) assetsDivisionToKala = ConvertDataRowToObject(iDataReader);
 
-        iDataReader.Close();
-        DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            iDataReader.Close();
+        }
+        finally
+        {
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+        }
             return assetsDivisionToKala;
         }
         /// <summary>
@@ -83,12 +96,18 @@ namespace DORSANEX.AssetsDAL
 
             sqlCommand.Parameters.AddWithValue("@GAssetsDivisionID", GassetsDivisionID);
 
-            IDataReader iDataReader = sqlCommand.ExecuteReader();
-            while (iDataReader.Read())
-                assetsDivisionToKalaCollection.Add(ConvertDataRowToObject(iDataReader));
+            try
+            {
+                IDataReader iDataReader = sqlCommand.ExecuteReader();
+                while (iDataReader.Read())
+                    assetsDivisionToKalaCollection.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
             return assetsDivisionToKalaCollection;
         }
 
@@ -106,8 +125,15 @@ namespace DORSANEX.AssetsDAL
 
             // The query is run through DorsanexConnectionManager.ExecuteDataset, not through a
             // reader.
-            DataSet ds = DorsanexConnectionManager.ExecuteDataset(sqlCommand);
-           DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            DataSet ds;
+            try
+            {
+                ds = DorsanexConnectionManager.ExecuteDataset(sqlCommand);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
            return ds;
         }
         /// <summary>
@@ -121,8 +147,15 @@ namespace DORSANEX.AssetsDAL
             sqlCommand.CommandType = CommandType.StoredProcedure;
 
             sqlCommand.Parameters.AddWithValue("@GAssetsDivisionID", GassetsDivisionID);
-            object result= sqlCommand.ExecuteScalar();
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            object result;
+            try
+            {
+                result= sqlCommand.ExecuteScalar();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
             return result;
         }
         /// <summary>
@@ -135,12 +168,18 @@ namespace DORSANEX.AssetsDAL
             sqlCommand.CommandType = CommandType.StoredProcedure;
             List<AssetsDivisionToKalaModel> assetsDivisionToKalaCollection = new List<AssetsDivisionToKalaModel>();
             
-            IDataReader iDataReader = sqlCommand.ExecuteReader();
-            while (iDataReader.Read())
-                assetsDivisionToKalaCollection.Add(ConvertDataRowToObject(iDataReader));
+            try
+            {
+                IDataReader iDataReader = sqlCommand.ExecuteReader();
+                while (iDataReader.Read())
+                    assetsDivisionToKalaCollection.Add(ConvertDataRowToObject(iDataReader));
 
-           iDataReader.Close();
-           DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
            return assetsDivisionToKalaCollection;
         }
         /// <summary>
@@ -157,8 +196,14 @@ namespace DORSANEX.AssetsDAL
         sqlCommand.Parameters.AddWithValue("@GKalaID", GkalaID);
         sqlCommand.Parameters.AddWithValue("@GAssetsDivisionID", GassetsDivisionID);
         
-        sqlCommand.ExecuteNonQuery();
-        DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+        try
+        {
+            sqlCommand.ExecuteNonQuery();
+        }
+        finally
+        {
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+        }
         }
         /// <summary>
         /// Deletes a row from the AssetsDivisionToKala table.
@@ -170,8 +215,14 @@ namespace DORSANEX.AssetsDAL
         sqlCommand.CommandType = CommandType.StoredProcedure;
         sqlCommand.Parameters.AddWithValue("@GAssetsDivisionToKalaID", GassetsDivisionToKalaID);
 
-        sqlCommand.ExecuteNonQuery();
-        DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+        try
+        {
+            sqlCommand.ExecuteNonQuery();
+        }
+        finally
+        {
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+        }
         }
         /// <summary>
         /// Removes every link of the given division in one procedure call; run it inside the
@@ -184,8 +235,14 @@ namespace DORSANEX.AssetsDAL
             sqlCommand.CommandType = CommandType.StoredProcedure;
             sqlCommand.Parameters.AddWithValue("@GAssetsDivisionID", GassetsDivisionID);
 
-            sqlCommand.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            try
+            {
+                sqlCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
         }
     }
 }

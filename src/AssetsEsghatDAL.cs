@@ -73,9 +73,15 @@ namespace DORSANEX.AssetsDAL
             // NULL, so the LEFT JOIN to Structures finds no match for it.
             sqlComm.Parameters.AddWithValue("@GstID", GstID);
 
-            Guid Gid = new Guid(sqlComm.ExecuteScalar().ToString());
-
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            Guid Gid;
+            try
+            {
+                Gid = new Guid(sqlComm.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
             return Gid;
         }
 
@@ -98,14 +104,20 @@ namespace DORSANEX.AssetsDAL
 
             // The reader is closed before CloseConnection, so a caller-supplied transaction can run
             // the next command on that connection.
-            IDataReader iDataReader = sqlComm.ExecuteReader();
             AssetsEsghatModel model = null;
-            if (iDataReader.Read())
+            try
             {
-                model = ConvertDataRowToObject(iDataReader);
+                IDataReader iDataReader = sqlComm.ExecuteReader();
+                if (iDataReader.Read())
+                {
+                    model = ConvertDataRowToObject(iDataReader);
+                }
+                iDataReader.Close();
             }
-            iDataReader.Close();
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -123,15 +135,20 @@ namespace DORSANEX.AssetsDAL
 "    dbo.Structures ON dbo.AssetsEsghat.GstID = dbo.Structures.GstID LEFT OUTER JOIN \r\n" +
 "    dbo.tblSanad ON dbo.AssetsEsghat.GSanadId = tblSanad.GSanadId ";
 
-            IDataReader iDataReader = sqlComm.ExecuteReader();
             List<AssetsEsghatModel> results = new List<AssetsEsghatModel>();
-            while (iDataReader.Read())
+            try
             {
-                results.Add(ConvertDataRowToObject(iDataReader));
+                IDataReader iDataReader = sqlComm.ExecuteReader();
+                while (iDataReader.Read())
+                {
+                    results.Add(ConvertDataRowToObject(iDataReader));
+                }
+                iDataReader.Close();
             }
-            iDataReader.Close();
-
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
             return results;
         }
 
@@ -154,8 +171,14 @@ namespace DORSANEX.AssetsDAL
             sqlComm.Parameters.AddWithValue("@GcbID", GcbID);
             sqlComm.Parameters.AddWithValue("@GstID", GstID);
 
-            sqlComm.ExecuteNonQuery();
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            try
+            {
+                sqlComm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid GAssetsEsghatID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
@@ -165,8 +188,14 @@ namespace DORSANEX.AssetsDAL
 
             sqlComm.Parameters.AddWithValue("@GAssetsEsghatID", GAssetsEsghatID);
 
-            sqlComm.ExecuteNonQuery();
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            try
+            {
+                sqlComm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
         }
         /// <summary>
         /// Links the record to an accounting voucher in tblSanad. Only GSanadId is touched.
@@ -179,8 +208,14 @@ namespace DORSANEX.AssetsDAL
             sqlComm.Parameters.AddWithValue("@GAssetsEsghatID", GAssetsEsghatID);
             sqlComm.Parameters.AddWithValue("@GSanadId", GSanadId);
 
-            sqlComm.ExecuteNonQuery();
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            try
+            {
+                sqlComm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
         }
     }
 }

@@ -73,10 +73,17 @@ SELECT @GAssetsEsghatDetailID AS GAssetsEsghatDetailID";
             cmd.Parameters.AddWithValue("@GChattelsID", GChattelsID);
             // ExecuteScalar reads the single SELECT at the end of the batch; if it returns no row
             // the call throws rather than returning an empty Guid.
-            Guid result = new Guid(cmd.ExecuteScalar().ToString());
-            // CloseConnection receives the transaction so that a connection the caller still needs
-            // inside that transaction can stay open.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // CloseConnection receives the transaction so that a connection the caller still needs
+                // inside that transaction can stay open.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -105,14 +112,20 @@ WHERE AED.GAssetsEsghatID = @GAssetsEsghatID";
 
             // The reader has to be read to the end before the connection is closed, because every
             // row is materialised into the list first.
-            IDataReader iDataReader = cmd.ExecuteReader();
+            List<AssetsEsghatDetailModel> assetsEsghatDetailModelCollection;
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
 
-            List<AssetsEsghatDetailModel> assetsEsghatDetailModelCollection = new List<AssetsEsghatDetailModel>();
-            while (iDataReader.Read()) assetsEsghatDetailModelCollection.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-
-            // With no matching rows the list is returned empty, never null.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                assetsEsghatDetailModelCollection = new List<AssetsEsghatDetailModel>();
+                while (iDataReader.Read()) assetsEsghatDetailModelCollection.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                // With no matching rows the list is returned empty, never null.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return assetsEsghatDetailModelCollection;
         }
@@ -131,8 +144,14 @@ WHERE AED.GAssetsEsghatID = @GAssetsEsghatID";
 @"DELETE FROM [AssetsEsghatDetail] WHERE [GAssetsEsghatID] = @GAssetsEsghatID";
 
             cmd.Parameters.AddWithValue("@GAssetsEsghatID", GassetsEsghatID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
     }
 }

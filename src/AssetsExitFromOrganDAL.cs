@@ -165,8 +165,15 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GExitOfOrganizationID", GExitOfOrganizationID);
             sqlCmd.Parameters.AddWithValue("@forSale", forSale);
             sqlCmd.Parameters.AddWithValue("@ExitStatusCode", exitStatusCode);
-            Guid result = new Guid(sqlCmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(sqlCmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -181,11 +188,17 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.CommandText = "usp_AssetsExitFromOrganSelect";
             sqlCmd.CommandType = CommandType.StoredProcedure;
             sqlCmd.Parameters.AddWithValue("@GAssetsExitFromOrganID", GAssetsExitFromOrganID);
-            IDataReader dataReader = sqlCmd.ExecuteReader();
-            if (dataReader.Read())
-                result = ConvertDataRowToObject(dataReader);
-            dataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                IDataReader dataReader = sqlCmd.ExecuteReader();
+                if (dataReader.Read())
+                    result = ConvertDataRowToObject(dataReader);
+                dataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -198,11 +211,17 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.CommandText = "usp_AssetsExitFromOrganSelectAll";
             sqlCmd.CommandType = CommandType.StoredProcedure;
             List<AssetsExitFromOrganModel> list = new List<AssetsExitFromOrganModel>();
-            IDataReader dataReader = sqlCmd.ExecuteReader();
-            while (dataReader.Read())
-            { list.Add(ConvertDataRowToObject(dataReader)); }
-            dataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                IDataReader dataReader = sqlCmd.ExecuteReader();
+                while (dataReader.Read())
+                { list.Add(ConvertDataRowToObject(dataReader)); }
+                dataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return list;
         }
@@ -267,8 +286,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GExitOfOrganizationID", GExitOfOrganizationID);
             sqlCmd.Parameters.AddWithValue("@forSale", forSale);
             sqlCmd.Parameters.AddWithValue("@ExitStatusCode", exitStatusCode);
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
 
@@ -282,8 +307,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.CommandText = "usp_AssetsExitFromOrganDelete";
             sqlCmd.CommandType = CommandType.StoredProcedure;
             sqlCmd.Parameters.AddWithValue("@GAssetsExitFromOrganID", GassetsExitFromOrganID);
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -305,8 +336,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.CommandText = query;
             sqlCmd.Parameters.AddWithValue("@GAssetsExitFromOrganID", CurrentAssetsExitFromOrgan.GAssetsExitFromOrganID);
             sqlCmd.Parameters.AddWithValue("@ExitStatusCode", exitStatusCode);
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -321,8 +358,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GAssetsExitFromOrganID", assetsExitFrom.GAssetsExitFromOrganID);
             // Unlike Insert and Update, Guid.Empty is written as is rather than converted to NULL.
             sqlCmd.Parameters.AddWithValue("@GSanadID", assetsExitFrom.GSanadID);
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
     }
 }

@@ -53,8 +53,15 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GAssetsExitFromOrganID", GassetsExitFromOrganID);
             sqlCmd.Parameters.AddWithValue("@GChattelsID", GchattelsID);
             sqlCmd.Parameters.AddWithValue("@AssetsExitPrice", exitPrice);
-            Guid result = new Guid(sqlCmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(sqlCmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -68,12 +75,19 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.CommandText = "usp_AssetsExitFromOrganDetailSelect";
             sqlCmd.CommandType = CommandType.StoredProcedure;
             sqlCmd.Parameters.AddWithValue("@GAssetsExitFromOrganDetailID", GassetsExitFromOrganDetailID);
-            IDataReader dataReader = sqlCmd.ExecuteReader();
-            AssetsExitFromOrganDetailModel result = null;
-            if (dataReader.Read())
-                result = ConvertDataRowToObject(dataReader);
-            dataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            AssetsExitFromOrganDetailModel result;
+            try
+            {
+                IDataReader dataReader = sqlCmd.ExecuteReader();
+                result = null;
+                if (dataReader.Read())
+                    result = ConvertDataRowToObject(dataReader);
+                dataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -88,23 +102,30 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.CommandText = "usp_AssetsExitFromOrganDetailSelectAllByAssetsExitFromOrganID";
             sqlCmd.CommandType = CommandType.StoredProcedure;
             sqlCmd.Parameters.AddWithValue("@GAssetsExitFromOrganID", GassetsExitFromOrganID);
-            IDataReader dataReader = sqlCmd.ExecuteReader();
-            List<AssetsExitFromOrganDetailModel> list = new List<AssetsExitFromOrganDetailModel>();
-            while (dataReader.Read())
+            List<AssetsExitFromOrganDetailModel> list;
+            try
             {
-                AssetsExitFromOrganDetailModel model = ConvertDataRowToObject(dataReader);
-                // Unlike ExitPrice, BuyPrice uses decimal.Parse, so a non-numeric value throws
-                // instead of defaulting to zero. A NULL is skipped and leaves the model default.
-                if (dataReader["BuyPrice"] != DBNull.Value)
-                    model.BuyPrice = decimal.Parse(dataReader["BuyPrice"].ToString());
-                if (dataReader["GReceiptAssetsID"] != DBNull.Value)
-                    model.GReceiptAssetsID = Guid.Parse(dataReader["GReceiptAssetsID"].ToString());
-                if (dataReader["GChattelsKindID"] != DBNull.Value)
-                    model.GChattelsKindID = Guid.Parse(dataReader["GChattelsKindID"].ToString());
-                list.Add(model);
+                IDataReader dataReader = sqlCmd.ExecuteReader();
+                list = new List<AssetsExitFromOrganDetailModel>();
+                while (dataReader.Read())
+                {
+                    AssetsExitFromOrganDetailModel model = ConvertDataRowToObject(dataReader);
+                    // Unlike ExitPrice, BuyPrice uses decimal.Parse, so a non-numeric value throws
+                    // instead of defaulting to zero. A NULL is skipped and leaves the model default.
+                    if (dataReader["BuyPrice"] != DBNull.Value)
+                        model.BuyPrice = decimal.Parse(dataReader["BuyPrice"].ToString());
+                    if (dataReader["GReceiptAssetsID"] != DBNull.Value)
+                        model.GReceiptAssetsID = Guid.Parse(dataReader["GReceiptAssetsID"].ToString());
+                    if (dataReader["GChattelsKindID"] != DBNull.Value)
+                        model.GChattelsKindID = Guid.Parse(dataReader["GChattelsKindID"].ToString());
+                    list.Add(model);
+                }
+                dataReader.Close();
             }
-            dataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -117,12 +138,19 @@ namespace DORSANEX.AssetsDAL
             SqlCommand sqlCmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran);
             sqlCmd.CommandText = "usp_AssetsExitFromOrganDetailSelectAll";
             sqlCmd.CommandType = CommandType.StoredProcedure;
-            IDataReader dataReader = sqlCmd.ExecuteReader();
-            List<AssetsExitFromOrganDetailModel> list = new List<AssetsExitFromOrganDetailModel>();
-            while (dataReader.Read())
-            { list.Add(ConvertDataRowToObject(dataReader)); }
-            dataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            List<AssetsExitFromOrganDetailModel> list;
+            try
+            {
+                IDataReader dataReader = sqlCmd.ExecuteReader();
+                list = new List<AssetsExitFromOrganDetailModel>();
+                while (dataReader.Read())
+                { list.Add(ConvertDataRowToObject(dataReader)); }
+                dataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return list;
         }
@@ -140,8 +168,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GAssetsExitFromOrganID", GassetsExitFromOrganID);
             sqlCmd.Parameters.AddWithValue("@AssetsExitPrice", exitPrice);
             sqlCmd.Parameters.AddWithValue("@GChattelsID", GchattelsID);
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid GassetsExitFromOrganDetailID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -150,8 +184,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.CommandText = "usp_AssetsExitFromOrganDetailDelete";
             sqlCmd.CommandType = CommandType.StoredProcedure;
             sqlCmd.Parameters.AddWithValue("@GAssetsExitFromOrganDetailID", GassetsExitFromOrganDetailID);
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -164,8 +204,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.CommandText = "usp_AssetsExitFromOrganDetailDeleteByAssetsExitFromOrganID";
             sqlCmd.CommandType = CommandType.StoredProcedure;
             sqlCmd.Parameters.AddWithValue("@GAssetsExitFromOrganID", GassetsExitFromOrganID);
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
     }

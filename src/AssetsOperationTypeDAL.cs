@@ -37,16 +37,22 @@ namespace DORSANEX.AssetsDAL
 
             List<AssetsOperationTypeModel> theList = new List<AssetsOperationTypeModel>();
 
-            // The reader is not closed here, so with a shared connection the caller must not run
-            // another command on it before this returns.
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            while (iDataReader.Read())
-                theList.Add(ConvertDataRowToObject(iDataReader));
+            try
+            {
+                // The reader is not closed here, so with a shared connection the caller must not run
+                // another command on it before this returns.
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                while (iDataReader.Read())
+                    theList.Add(ConvertDataRowToObject(iDataReader));
 
-            // Passing sqlTran lets the manager leave a caller's transaction connection open; the
-            // list is built before this point.
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+                // Passing sqlTran lets the manager leave a caller's transaction connection open; the
+                // list is built before this point.
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return theList;
         }

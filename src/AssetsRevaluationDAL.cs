@@ -77,9 +77,15 @@ namespace DORSANEX.AssetsDAL
 
             // ExecuteScalar reads only the first column of the first row; any other output from
             // the procedure is ignored.
-            Guid GassetsRevaluationID = new Guid(sqlCmd.ExecuteScalar().ToString());
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            Guid GassetsRevaluationID;
+            try
+            {
+                GassetsRevaluationID = new Guid(sqlCmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return GassetsRevaluationID;
         }
@@ -100,12 +106,17 @@ namespace DORSANEX.AssetsDAL
 
             // The reader is closed before CloseConnection, so a caller's connection can run the
             // next command.
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            if (iDataReader.Read())
-                assetsRevaluationModel = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                if (iDataReader.Read())
+                    assetsRevaluationModel = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return assetsRevaluationModel;
         }
@@ -118,12 +129,17 @@ namespace DORSANEX.AssetsDAL
 
             List<AssetsRevaluationModel> theList = new List<AssetsRevaluationModel>();
 
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            while (iDataReader.Read())
-                theList.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                while (iDataReader.Read())
+                    theList.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return theList;
         }
@@ -146,9 +162,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GcbID", GcbID);
             sqlCmd.Parameters.AddWithValue("@GstID", GstID);
 
-            sqlCmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -163,9 +184,14 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@GAssetsRevaluationID", GassetsRevaluationID);
 
-            sqlCmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
     }

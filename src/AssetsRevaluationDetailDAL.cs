@@ -78,9 +78,15 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GChattelsID", GchattelsID);
             sqlCmd.Parameters.AddWithValue("@BuyPrice", buyPrice);
 
-            Guid GassetsRevaluationDetailID = new Guid(sqlCmd.ExecuteScalar().ToString());
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            Guid GassetsRevaluationDetailID;
+            try
+            {
+                GassetsRevaluationDetailID = new Guid(sqlCmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return GassetsRevaluationDetailID;
         }
@@ -98,12 +104,17 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@GAssetsRevaluationDetailID", GassetsRevaluationDetailID);
 
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            if (iDataReader.Read())
-                assetsRevaluationDetailModel = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                if (iDataReader.Read())
+                    assetsRevaluationDetailModel = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return assetsRevaluationDetailModel;
         }
@@ -124,12 +135,17 @@ namespace DORSANEX.AssetsDAL
 
             // The reader is closed before CloseConnection, so a shared connection can run the
             // next command.
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            while (iDataReader.Read())
-                theList.Add(ConvertDataRowToObjectNew(iDataReader));
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                while (iDataReader.Read())
+                    theList.Add(ConvertDataRowToObjectNew(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return theList;
         }
@@ -145,12 +161,17 @@ namespace DORSANEX.AssetsDAL
 
             List<AssetsRevaluationDetailModel> theList = new List<AssetsRevaluationDetailModel>();
 
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            while (iDataReader.Read())
-                theList.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                while (iDataReader.Read())
+                    theList.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return theList;
         }
@@ -170,9 +191,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GChattelsID", GchattelsID);
             sqlCmd.Parameters.AddWithValue("@BuyPrice", buyPrice);
 
-            sqlCmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid GassetsRevaluationDetailID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -183,9 +209,14 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@GAssetsRevaluationDetailID", GassetsRevaluationDetailID);
 
-            sqlCmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
         /// <summary>
         /// Removes all items of one revaluation; run it inside the same transaction as the header
@@ -199,9 +230,14 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@GAssetsRevaluationID", GassetsRevaluationID);
 
-            sqlCmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
     }
 }

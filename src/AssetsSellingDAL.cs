@@ -70,9 +70,15 @@ namespace DORSANEX.AssetsDAL
             // An empty GstID is sent as the all-zero Guid, not as a database null.
             sqlCmd.Parameters.AddWithValue("@GstID", GstID);
 
-            Guid GassetsSellingID = new Guid(sqlCmd.ExecuteScalar().ToString());
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            Guid GassetsSellingID;
+            try
+            {
+                GassetsSellingID = new Guid(sqlCmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return GassetsSellingID;
         }
@@ -92,12 +98,17 @@ namespace DORSANEX.AssetsDAL
 
             // The reader is closed before CloseConnection, so a shared connection can run the
             // next command.
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            if (iDataReader.Read())
-                assetsSellingModel = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                if (iDataReader.Read())
+                    assetsSellingModel = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return assetsSellingModel;
         }
@@ -110,12 +121,17 @@ namespace DORSANEX.AssetsDAL
 
             List<AssetsSellingModel> theList = new List<AssetsSellingModel>();
 
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            while (iDataReader.Read())
-                theList.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                while (iDataReader.Read())
+                    theList.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return theList;
         }
@@ -137,9 +153,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GcbID", GcbID);
             sqlCmd.Parameters.AddWithValue("@GstID", GstID);
 
-            sqlCmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid GassetsSellingID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -150,9 +171,14 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@GAssetsSellingID", GassetsSellingID);
 
-            sqlCmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
     }

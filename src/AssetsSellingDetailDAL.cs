@@ -54,12 +54,18 @@ namespace DORSANEX.AssetsDAL
             sqlComm.Parameters.AddWithValue("@GChattelsID", GchattelsID);
 
             // A procedure that returns no row makes ExecuteScalar return null, and ToString then
-            // throws NullReferenceException before the connection is closed.
-            Guid Gid = new Guid(sqlComm.ExecuteScalar().ToString());
-
-            // CloseConnection is passed the transaction, so a connection enlisted in the caller's
-            // transaction can be left open for the caller's further work.
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            // throws NullReferenceException; the connection is still closed on that path.
+            Guid Gid;
+            try
+            {
+                Gid = new Guid(sqlComm.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // CloseConnection is passed the transaction, so a connection enlisted in the caller's
+                // transaction can be left open for the caller's further work.
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
             return Gid;
         }
 
@@ -78,14 +84,20 @@ namespace DORSANEX.AssetsDAL
 
             // The reader is disposed before CloseConnection is called, because a connection with
             // an open reader cannot run another command inside the same transaction.
-            using (IDataReader iDataReader = sqlComm.ExecuteReader())
+            try
             {
-                if (iDataReader.Read())
+                using (IDataReader iDataReader = sqlComm.ExecuteReader())
                 {
-                    model = ConvertDataRowToObject(iDataReader);
+                    if (iDataReader.Read())
+                    {
+                        model = ConvertDataRowToObject(iDataReader);
+                    }
                 }
             }
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -102,14 +114,20 @@ namespace DORSANEX.AssetsDAL
 
             sqlComm.Parameters.AddWithValue("@GAssetsSellingID", GassetsSellingID);
 
-            using (IDataReader iDataReader = sqlComm.ExecuteReader())
+            try
             {
-                while (iDataReader.Read())
+                using (IDataReader iDataReader = sqlComm.ExecuteReader())
                 {
-                    results.Add(ConvertDataRowToObject(iDataReader));
+                    while (iDataReader.Read())
+                    {
+                        results.Add(ConvertDataRowToObject(iDataReader));
+                    }
                 }
             }
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
             return results;
         }
 
@@ -120,14 +138,20 @@ namespace DORSANEX.AssetsDAL
             sqlComm.CommandType = CommandType.StoredProcedure;
             List<AssetsSellingDetailModel> results = new List<AssetsSellingDetailModel>();
 
-            using (IDataReader iDataReader = sqlComm.ExecuteReader())
+            try
             {
-                while (iDataReader.Read())
+                using (IDataReader iDataReader = sqlComm.ExecuteReader())
                 {
-                    results.Add(ConvertDataRowToObject(iDataReader));
+                    while (iDataReader.Read())
+                    {
+                        results.Add(ConvertDataRowToObject(iDataReader));
+                    }
                 }
             }
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
             return results;
         }
 
@@ -144,8 +168,14 @@ namespace DORSANEX.AssetsDAL
             sqlComm.Parameters.AddWithValue("@GAssetsSellingID", GassetsSellingID);
             sqlComm.Parameters.AddWithValue("@GChattelsID", GchattelsID);
 
-            sqlComm.ExecuteNonQuery();
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            try
+            {
+                sqlComm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid GassetsSellingDetailID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -156,8 +186,14 @@ namespace DORSANEX.AssetsDAL
 
             sqlComm.Parameters.AddWithValue("@GAssetsSellingDetailID", GassetsSellingDetailID);
 
-            sqlComm.ExecuteNonQuery();
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            try
+            {
+                sqlComm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
         }
         /// <summary>
         /// Removes every line item of a sale in a single call, so it must run before the parent
@@ -171,8 +207,14 @@ namespace DORSANEX.AssetsDAL
 
             sqlComm.Parameters.AddWithValue("@GAssetsSellingID", GassetsSellingID);
 
-            sqlComm.ExecuteNonQuery();
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            try
+            {
+                sqlComm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
         }
 
     }

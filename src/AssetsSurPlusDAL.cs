@@ -68,9 +68,15 @@ namespace DORSANEX.AssetsDAL
             sqlComm.Parameters.AddWithValue("@GcbID", GcbID);
             sqlComm.Parameters.AddWithValue("@GstID", GstID);
 
-            Guid Gid = new Guid(sqlComm.ExecuteScalar().ToString());
-
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            Guid Gid;
+            try
+            {
+                Gid = new Guid(sqlComm.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
             return Gid;
         }
 
@@ -88,14 +94,20 @@ namespace DORSANEX.AssetsDAL
 
             // The reader is disposed before CloseConnection is called, so a connection shared
             // through a transaction is free for the next command.
-            using (IDataReader iDataReader = sqlComm.ExecuteReader())
+            try
             {
-                if (iDataReader.Read())
+                using (IDataReader iDataReader = sqlComm.ExecuteReader())
                 {
-                    model = ConvertDataRowToObject(iDataReader);
+                    if (iDataReader.Read())
+                    {
+                        model = ConvertDataRowToObject(iDataReader);
+                    }
                 }
             }
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -106,14 +118,20 @@ namespace DORSANEX.AssetsDAL
             sqlComm.CommandType = CommandType.StoredProcedure;
             List<AssetsSurPlusModel> results = new List<AssetsSurPlusModel>();
 
-            using (IDataReader iDataReader = sqlComm.ExecuteReader())
+            try
             {
-                while (iDataReader.Read())
+                using (IDataReader iDataReader = sqlComm.ExecuteReader())
                 {
-                    results.Add(ConvertDataRowToObject(iDataReader));
+                    while (iDataReader.Read())
+                    {
+                        results.Add(ConvertDataRowToObject(iDataReader));
+                    }
                 }
             }
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
             return results;
         }
 
@@ -135,8 +153,14 @@ namespace DORSANEX.AssetsDAL
             sqlComm.Parameters.AddWithValue("@GcbID", GcbID);
             sqlComm.Parameters.AddWithValue("@GstID", GstID);
 
-            sqlComm.ExecuteNonQuery();
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            try
+            {
+                sqlComm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid GassetsSurPlusID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -147,8 +171,14 @@ namespace DORSANEX.AssetsDAL
 
             sqlComm.Parameters.AddWithValue("@GAssetsSurPlusID", GassetsSurPlusID);
 
-            sqlComm.ExecuteNonQuery();
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            try
+            {
+                sqlComm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
+            }
         }
 
     }

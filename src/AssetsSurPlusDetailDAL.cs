@@ -63,8 +63,15 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GChattelsID", GchattelsID);
             // A NULL or missing scalar from the procedure makes this line throw instead of
             // returning Guid.Empty.
-            Guid result = new Guid(cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -85,12 +92,17 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GAssetsSurPlusDetailID", GassetsSurPlusDetailID);
 
             // Only the first row is mapped; any further rows from the procedure are ignored.
-            IDataReader iDataReader = cmd.ExecuteReader();
-            //if any records found set data to model object
-            if (iDataReader.Read()) assetsSurPlusDetailModel = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                //if any records found set data to model object
+                if (iDataReader.Read()) assetsSurPlusDetailModel = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return assetsSurPlusDetailModel;
         }
@@ -111,12 +123,17 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@GAssetsSurPlusID", GassetsSurPlusID);
 
-            IDataReader iDataReader = cmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
 
-            while (iDataReader.Read()) assets_SurPlus_DetailModelCollection.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                while (iDataReader.Read()) assets_SurPlus_DetailModelCollection.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return assets_SurPlus_DetailModelCollection;
         }
@@ -136,12 +153,17 @@ namespace DORSANEX.AssetsDAL
 
             List<AssetsSurPlusDetailModel> assets_SurPlus_DetailModelCollection = new List<AssetsSurPlusDetailModel>();
 
-            IDataReader iDataReader = cmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
 
-            while (iDataReader.Read()) assets_SurPlus_DetailModelCollection.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                while (iDataReader.Read()) assets_SurPlus_DetailModelCollection.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return assets_SurPlus_DetailModelCollection;
         }
@@ -162,8 +184,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GAssetsSurPlusDetailID", GassetsSurPlusDetailID);
             cmd.Parameters.AddWithValue("@GAssetsSurPlusID", GassetsSurPlusID);
             cmd.Parameters.AddWithValue("@GChattelsID", GchattelsID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -180,8 +208,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.StoredProcedure;
 
             cmd.Parameters.AddWithValue("@GAssetsSurPlusDetailID", GassetsSurPlusDetailID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -200,8 +234,14 @@ namespace DORSANEX.AssetsDAL
             // The parameter name must match the procedure's declaration exactly, because
             // stored-procedure parameters are bound by name.
             cmd.Parameters.AddWithValue("@GAssetsSurPlusID", GassetsSurPlusID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
     }
 }

@@ -106,8 +106,15 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GSubDetailID6", GSubDetailID6);            
             // The procedure must return the new transfer id as its first column, or this line
             // throws.
-            Guid result = new Guid(cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -128,14 +135,20 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@GAssetsTransferID", GassetsTransferID);
 
-            IDataReader iDataReader = cmd.ExecuteReader();
-            // Stays null when no transfer has the given id.
-            AssetsTransferModel assetsTransferModel = null;
-            //if any records found set data to model object
-            if (iDataReader.Read()) assetsTransferModel = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            AssetsTransferModel assetsTransferModel;
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                // Stays null when no transfer has the given id.
+                assetsTransferModel = null;
+                //if any records found set data to model object
+                if (iDataReader.Read()) assetsTransferModel = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return assetsTransferModel;
         }
@@ -153,13 +166,19 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "usp_AssetsTransferSelectAll";
             cmd.CommandType = CommandType.StoredProcedure;
 
-            IDataReader iDataReader = cmd.ExecuteReader();
+            List<AssetsTransferModel> assetsTransferModelCollection;
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
 
-            List<AssetsTransferModel> assetsTransferModelCollection = new List<AssetsTransferModel>();
-            while (iDataReader.Read()) assetsTransferModelCollection.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                assetsTransferModelCollection = new List<AssetsTransferModel>();
+                while (iDataReader.Read()) assetsTransferModelCollection.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return assetsTransferModelCollection;
         }
@@ -204,8 +223,14 @@ namespace DORSANEX.AssetsDAL
             else cmd.Parameters.AddWithValue("@GTostID", GtostID);
             cmd.Parameters.AddWithValue("@GSubDetailID5", GSubDetailID5);
             cmd.Parameters.AddWithValue("@GSubDetailID6", GSubDetailID6);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
         }
 
@@ -223,8 +248,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.StoredProcedure;
 
             cmd.Parameters.AddWithValue("@GAssetsTransferID", GAssetsTransferID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -250,10 +281,16 @@ Where dbo.AssetsTransfer.GAssetsTransferID = @GAssetsTransferID";
             // stored in the database, not the model's in-memory values.
             cmd.Parameters.AddWithValue("@GAssetsTransferID", CurrentAssetsTransfer.GAssetsTransferID);
             cmd.Parameters.AddWithValue("@TransferStatusCode", transferStatusCode);
-            // Running the call twice is harmless, since it only re-applies the same destination to
-            // the same items.
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                // Running the call twice is harmless, since it only re-applies the same destination to
+                // the same items.
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
     }
 }

@@ -61,11 +61,18 @@ namespace DORSANEX.AssetsDAL
 
 
             // The procedure must return the new detail GUID as the first column of the first row;
-            // a null result makes ToString throw before the connection is closed.
-            Guid newid = new Guid(sqlCmd.ExecuteScalar().ToString());
-            // Passing sqlTran lets the manager leave a caller's transactional connection open; an
-            // exception in ExecuteScalar skips this call entirely.
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            // a null result makes ToString throw.
+            Guid newid;
+            try
+            {
+                newid = new Guid(sqlCmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // Passing sqlTran lets the manager leave a caller's transactional connection open; this
+                // also runs when ExecuteScalar throws.
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return newid;
         }
 
@@ -85,15 +92,21 @@ namespace DORSANEX.AssetsDAL
 
             // The reader is closed before CloseConnection, so a shared connection can run the
             // next command.
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            // Only the first row is mapped; any further rows returned by the procedure are
-            // ignored.
-            if (iDataReader.Read())
+            try
             {
-                model = ConvertDataRowToObject(iDataReader);
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                // Only the first row is mapped; any further rows returned by the procedure are
+                // ignored.
+                if (iDataReader.Read())
+                {
+                    model = ConvertDataRowToObject(iDataReader);
+                }
+                iDataReader.Close();
             }
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -109,13 +122,19 @@ namespace DORSANEX.AssetsDAL
             // An unknown or empty transfer ID yields an empty list, not null.
             List<AssetsTransferDetailModel> list = new List<AssetsTransferDetailModel>();
             sqlCmd.Parameters.AddWithValue("@GAssetsTransferID", GassetsTransferID);
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            while (iDataReader.Read())
+            try
             {
-                list.Add(ConvertDataRowToObject(iDataReader));
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                while (iDataReader.Read())
+                {
+                    list.Add(ConvertDataRowToObject(iDataReader));
+                }
+                iDataReader.Close();
             }
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -129,13 +148,19 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.CommandType = CommandType.StoredProcedure;
 
             List<AssetsTransferDetailModel> list = new List<AssetsTransferDetailModel>();
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            while (iDataReader.Read())
+            try
             {
-                list.Add(ConvertDataRowToObject(iDataReader));
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                while (iDataReader.Read())
+                {
+                    list.Add(ConvertDataRowToObject(iDataReader));
+                }
+                iDataReader.Close();
             }
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -153,8 +178,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GChattelsID", GchattelsID);
             sqlCmd.Parameters.AddWithValue("@PlaqueNo", plaqueNo);
 
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -169,8 +200,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GAssetsTransferDetailID", GassetsTransferDetailID);
 
             // No rows-affected check is made, so deleting an absent ID completes silently.
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
         /// <summary>
         /// 从数据库中删除主单id对应的记录。
@@ -185,8 +222,14 @@ namespace DORSANEX.AssetsDAL
             // transfer's lines inside the caller's transaction.
             sqlCmd.Parameters.AddWithValue("@GAssetsTransferID", GassetsTransferID);
 
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         #endregion

@@ -67,9 +67,16 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GDepreciationFullMoinID", GdepreciationFullMoinID);
 
             // The procedure must return the new category GUID as its scalar result; a null result
-            // throws before the connection is closed.
-            Guid newid = new Guid(sqlCmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            // throws, and the connection is still closed.
+            Guid newid;
+            try
+            {
+                newid = new Guid(sqlCmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return newid;
         }
 
@@ -86,14 +93,20 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@GAssetsTypeID", GassetsTypeID);
 
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            // Only the first matching row is mapped.
-            if (iDataReader.Read())
+            try
             {
-                model = ConvertDataRowToObject(iDataReader);
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                // Only the first matching row is mapped.
+                if (iDataReader.Read())
+                {
+                    model = ConvertDataRowToObject(iDataReader);
+                }
+                iDataReader.Close();
             }
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -108,13 +121,19 @@ namespace DORSANEX.AssetsDAL
 
             // An empty table yields an empty list, not null.
             List<AssetsTypeModel> list = new List<AssetsTypeModel>();
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
-            while (iDataReader.Read())
+            try
             {
-                list.Add(ConvertDataRowToObject(iDataReader));
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
+                while (iDataReader.Read())
+                {
+                    list.Add(ConvertDataRowToObject(iDataReader));
+                }
+                iDataReader.Close();
             }
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -134,8 +153,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GDepreciationFullMoinID", GdepreciationFullMoinID);
 
             // The rows-affected count is ignored, so updating an absent ID completes silently.
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -150,9 +175,15 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@GAssetsTypeID", GassetsTypeID);
 
             // Any foreign-key failure from categories still in use surfaces as a SqlException, and
-            // CloseConnection is then skipped.
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            // CloseConnection still runs.
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
         #endregion
     }

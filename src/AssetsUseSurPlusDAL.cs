@@ -64,11 +64,17 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "SELECT ISNULL(MAX(CAST(AssetsUseSurPlusNo AS int)), 0) + 1 FROM AssetsUseSurPlus";
             // Pads the result to six digits: a maximum of 41 gives "000042". Values of seven or
             // more digits are left as they are, because PadLeft never truncates.
-            var iCode = cmd.ExecuteScalar().ToString().PadLeft(6, '0');
-
-            // The transaction is passed along so the connection manager can tell whether this call
-            // is part of a larger transaction.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            string iCode;
+            try
+            {
+                iCode = cmd.ExecuteScalar().ToString().PadLeft(6, '0');
+            }
+            finally
+            {
+                // The transaction is passed along so the connection manager can tell whether this call
+                // is part of a larger transaction.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return iCode;
         }
@@ -95,8 +101,15 @@ namespace DORSANEX.AssetsDAL
 
             // usp_AssetsUseSurPlusInsert must return the new GUID as the first column of its first
             // row. A NULL or non-GUID value throws here, after the insert has already run.
-            var retVal = Guid.Parse(cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid retVal;
+            try
+            {
+                retVal = Guid.Parse(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return retVal;
         }
         /// <summary>
@@ -111,16 +124,22 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "SELECT * FROM View_AssetsUseSurPlus WHERE GAssetsUseSurPlusID = @GAssetsUseSurPlusID";
             cmd.Parameters.AddWithValue("@GAssetsUseSurPlusID", GAssetsUseSurPlusID);
 
-            IDataReader reader = cmd.ExecuteReader();
-            AssetsUseSurPlusModel retVal = null;
+            AssetsUseSurPlusModel retVal;
+            try
+            {
+                IDataReader reader = cmd.ExecuteReader();
+                retVal = null;
 
-            if (reader.Read())
-                retVal = ConvertDataRowToObject(reader);
-            // The reader is closed before the connection is handed back, so the command's
-            // connection is free again.
-            reader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                if (reader.Read())
+                    retVal = ConvertDataRowToObject(reader);
+                // The reader is closed before the connection is handed back, so the command's
+                // connection is free again.
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return retVal;
         }
         /// <summary>
@@ -133,14 +152,20 @@ namespace DORSANEX.AssetsDAL
 
             cmd.CommandText = "SELECT * FROM View_AssetsUseSurPlus";
 
-            IDataReader reader = cmd.ExecuteReader();
-            List<AssetsUseSurPlusModel> retVal = new List<AssetsUseSurPlusModel>();
+            List<AssetsUseSurPlusModel> retVal;
+            try
+            {
+                IDataReader reader = cmd.ExecuteReader();
+                retVal = new List<AssetsUseSurPlusModel>();
 
-            while (reader.Read())
-                retVal.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                while (reader.Read())
+                    retVal.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return retVal;
         }
@@ -166,8 +191,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GSubDetailID5", AssetsUseSurPlus.GSubDetailID5);
             cmd.Parameters.AddWithValue("@GSubDetailID6", AssetsUseSurPlus.GSubDetailID6);
 
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
         /// <summary>
         /// Deletes only the header row. Detail rows are removed separately through
@@ -182,8 +213,14 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@GAssetsUseSurPlusID", GAssetsUseSurPlusID);
 
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
     }
 

@@ -50,8 +50,15 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GAssetsUseSurPlusID", AssetsUseSurPlusDetail.GAssetsUseSurPlusID);
             cmd.Parameters.AddWithValue("@GChattelsID", AssetsUseSurPlusDetail.GChattelsID);
 
-            var retVal = Guid.Parse(cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid retVal;
+            try
+            {
+                retVal = Guid.Parse(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return retVal;
         }
         /// <summary>
@@ -66,14 +73,20 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@GAssetsUseSurPlusDetailID", GAssetsUseSurPlusDetailID);
 
-            IDataReader reader = cmd.ExecuteReader();
-            AssetsUseSurPlusDetailModel retVal = null;
+            AssetsUseSurPlusDetailModel retVal;
+            try
+            {
+                IDataReader reader = cmd.ExecuteReader();
+                retVal = null;
 
-            if (reader.Read())
-                retVal = ConvertDataRowToObject(reader);
-            reader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                if (reader.Read())
+                    retVal = ConvertDataRowToObject(reader);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return retVal;
         }
         /// <summary>
@@ -88,14 +101,20 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@GAssetsUseSurPlusID", GAssetsUseSurPlusID);
 
-            IDataReader reader = cmd.ExecuteReader();
-            List<AssetsUseSurPlusDetailModel> retVal = new List<AssetsUseSurPlusDetailModel>();
+            List<AssetsUseSurPlusDetailModel> retVal;
+            try
+            {
+                IDataReader reader = cmd.ExecuteReader();
+                retVal = new List<AssetsUseSurPlusDetailModel>();
 
-            while (reader.Read())
-                retVal.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                while (reader.Read())
+                    retVal.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return retVal;
         }
@@ -112,8 +131,14 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@GAssetsUseSurPlusID", GAssetsUseSurPlusID);
 
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
     }
 

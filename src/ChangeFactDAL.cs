@@ -64,11 +64,17 @@ namespace DORSANEX.AssetsDAL
 
             // The insert procedure must return the new row's Guid as its first column. If it
             // returns no row, ExecuteScalar yields null and the ToString call throws.
-            Guid GchangeFactID = new Guid(cmd.ExecuteScalar().ToString());
-
-            // The shared connection manager decides, based on sqlTran, whether this connection
-            // gets closed. A caller that passes a transaction keeps control of its own connection.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid GchangeFactID;
+            try
+            {
+                GchangeFactID = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // The shared connection manager decides, based on sqlTran, whether this connection
+                // gets closed. A caller that passes a transaction keeps control of its own connection.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return GchangeFactID;
         }
 
@@ -84,12 +90,17 @@ namespace DORSANEX.AssetsDAL
 
             // Only the first row is read. If nothing matches, the method returns null rather than
             // throwing.
-            IDataReader iDataReader = cmd.ExecuteReader();
-            if (iDataReader.Read())
-                changeFact = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                if (iDataReader.Read())
+                    changeFact = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return changeFact;
         }
 
@@ -103,12 +114,17 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@GChattelsInfoID", GchattelsInfoID);
 
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                changeFacts.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    changeFacts.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return changeFacts;
         }
 
@@ -132,9 +148,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@Description", description);
             cmd.Parameters.AddWithValue("@SellPrice", sellPrice);
             
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid GchangeFactID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -145,9 +166,14 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@GChangeFactID", GchangeFactID);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         
@@ -159,12 +185,19 @@ namespace DORSANEX.AssetsDAL
             // ChattelsActName and OkPersName, which the view joins to each fact.
             com.CommandText = @"SELECT * FROM View_ChangeFact WHERE GChattelsID = @GChattelsID";
             com.Parameters.AddWithValue("@GChattelsID", GchattelsID);
-            IDataReader dataReader = com.ExecuteReader();
-            List<ChangeFactModel> changeFacts = new List<ChangeFactModel>();
-            while (dataReader.Read())
-                changeFacts.Add(ConvertDataRowToObject(dataReader));
-            dataReader.Close();
-            DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            List<ChangeFactModel> changeFacts;
+            try
+            {
+                IDataReader dataReader = com.ExecuteReader();
+                changeFacts = new List<ChangeFactModel>();
+                while (dataReader.Read())
+                    changeFacts.Add(ConvertDataRowToObject(dataReader));
+                dataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            }
             return changeFacts;
         }
 
@@ -194,89 +227,92 @@ ORDER BY FactDate DESC, ChattelsActID DESC";
             com.Parameters.AddWithValue("@FromDate", FromDate);
 
             IDataReader dataReader;
-            dataReader = com.ExecuteReader();
-            List<ChangeFactModel> changeFacts = new List<ChangeFactModel>();
-            if (dataReader.Read())
+            List<ChangeFactModel> changeFacts;
+            try
             {
-                ChangeFactModel changeFact = new ChangeFactModel();
-                if (dataReader["GChattelsID"] != DBNull.Value)
-                    changeFact.GChattelsID = new Guid(dataReader["GChattelsID"].ToString());
-                if (dataReader["ChattelsActID"] != DBNull.Value)
-                    changeFact.ChattelsActID = int.Parse(dataReader["ChattelsActID"].ToString());
-                changeFact.ChattelsActName = dataReader["ChattelsActName"].ToString();
-                // The carried-in row is stamped with the first day of the month, not its own fact
-                // date, so it reads as the opening entry of this month.
-                changeFact.FactDate = FromDate;
-                if (!string.IsNullOrEmpty(FromDate))
-                    changeFact.MiladiFactDate = AHelper.ToMiladi(FromDate);
-                if (dataReader["PayPrice"] != DBNull.Value)
-                    changeFact.PayPrice = decimal.Parse(dataReader["PayPrice"].ToString());
-                if (dataReader["GCostCenterID"] != DBNull.Value)
-                    changeFact.GCostCenterID = new Guid(dataReader["GCostCenterID"].ToString());
-                changeFact.CostCenterName = dataReader["CostCenterName"].ToString();
-                if (dataReader["AssetsStatusCode"] != DBNull.Value)
-                    changeFact.AssetsStatusCode = int.Parse(dataReader["AssetsStatusCode"].ToString());
-                if (dataReader["GSubDetailID5"] != DBNull.Value)
-                    changeFact.GSubDetailID5 = new Guid(dataReader["GSubDetailID5"].ToString());
-                changeFact.SubDetailName5 = dataReader["SubDetailName5"].ToString();
-                if (dataReader["GSubDetailID6"] != DBNull.Value)
-                    changeFact.GSubDetailID6 = new Guid(dataReader["GSubDetailID6"].ToString());
-                changeFact.SubDetailName6 = dataReader["SubDetailName6"].ToString();
-                changeFacts.Add(changeFact);
-            }
-            // The reader has to be closed before the same command runs again. Otherwise
-            // ExecuteReader fails while a reader is still open on the connection.
-            dataReader.Close();
+                dataReader = com.ExecuteReader();
+                changeFacts = new List<ChangeFactModel>();
+                if (dataReader.Read())
+                {
+                    ChangeFactModel changeFact = new ChangeFactModel();
+                    if (dataReader["GChattelsID"] != DBNull.Value)
+                        changeFact.GChattelsID = new Guid(dataReader["GChattelsID"].ToString());
+                    if (dataReader["ChattelsActID"] != DBNull.Value)
+                        changeFact.ChattelsActID = int.Parse(dataReader["ChattelsActID"].ToString());
+                    changeFact.ChattelsActName = dataReader["ChattelsActName"].ToString();
+                    // The carried-in row is stamped with the first day of the month, not its own fact
+                    // date, so it reads as the opening entry of this month.
+                    changeFact.FactDate = FromDate;
+                    if (!string.IsNullOrEmpty(FromDate))
+                        changeFact.MiladiFactDate = AHelper.ToMiladi(FromDate);
+                    if (dataReader["PayPrice"] != DBNull.Value)
+                        changeFact.PayPrice = decimal.Parse(dataReader["PayPrice"].ToString());
+                    if (dataReader["GCostCenterID"] != DBNull.Value)
+                        changeFact.GCostCenterID = new Guid(dataReader["GCostCenterID"].ToString());
+                    changeFact.CostCenterName = dataReader["CostCenterName"].ToString();
+                    if (dataReader["AssetsStatusCode"] != DBNull.Value)
+                        changeFact.AssetsStatusCode = int.Parse(dataReader["AssetsStatusCode"].ToString());
+                    if (dataReader["GSubDetailID5"] != DBNull.Value)
+                        changeFact.GSubDetailID5 = new Guid(dataReader["GSubDetailID5"].ToString());
+                    changeFact.SubDetailName5 = dataReader["SubDetailName5"].ToString();
+                    if (dataReader["GSubDetailID6"] != DBNull.Value)
+                        changeFact.GSubDetailID6 = new Guid(dataReader["GSubDetailID6"].ToString());
+                    changeFact.SubDetailName6 = dataReader["SubDetailName6"].ToString();
+                    changeFacts.Add(changeFact);
+                }
+                // The reader has to be closed before the same command runs again. Otherwise
+                // ExecuteReader fails while a reader is still open on the connection.
+                dataReader.Close();
 
-            // The second query adds every fact dated inside the month, in date order. These rows
-            // follow the carried-in row in the list.
-            com.CommandText = @"SELECT cf.*, Sdtl5.SubDetailName AS SubDetailName5, Sdtl6.SubDetailName AS SubDetailName6
+                // The second query adds every fact dated inside the month, in date order. These rows
+                // follow the carried-in row in the list.
+                com.CommandText = @"SELECT cf.*, Sdtl5.SubDetailName AS SubDetailName5, Sdtl6.SubDetailName AS SubDetailName6
 FROM View_ChattelsFact cf LEFT OUTER JOIN 
 	tblSubDetailGroup AS Sdtl5 ON cf.GSubDetailID5 = Sdtl5.GSubDetailID LEFT OUTER JOIN 
 	tblSubDetailGroup AS Sdtl6 ON cf.GSubDetailID6 = Sdtl6.GSubDetailID
 WHERE (GChattelsID = @GChattelsID) AND (FactDate Between @FromDate and @ToDate)
 ORDER BY FactDate";
-            // Parameters are cleared before each re-run because this query also uses @ToDate.
-            // Adding @FromDate again without clearing would give a duplicate parameter name.
-            com.Parameters.Clear();
-            com.Parameters.AddWithValue("@GChattelsID", GchattelsID);
-            com.Parameters.AddWithValue("@FromDate", FromDate);
-            com.Parameters.AddWithValue("@ToDate", ToDate);
+                // Parameters are cleared before each re-run because this query also uses @ToDate.
+                // Adding @FromDate again without clearing would give a duplicate parameter name.
+                com.Parameters.Clear();
+                com.Parameters.AddWithValue("@GChattelsID", GchattelsID);
+                com.Parameters.AddWithValue("@FromDate", FromDate);
+                com.Parameters.AddWithValue("@ToDate", ToDate);
             
-            dataReader = com.ExecuteReader();
-            while (dataReader.Read())
-            {
-                ChangeFactModel changeFact = new ChangeFactModel();
-                if (dataReader["GChattelsID"] != DBNull.Value)
-                    changeFact.GChattelsID = new Guid(dataReader["GChattelsID"].ToString());
-                if (dataReader["ChattelsActID"] != DBNull.Value)
-                    changeFact.ChattelsActID = int.Parse(dataReader["ChattelsActID"].ToString());
-                changeFact.ChattelsActName = dataReader["ChattelsActName"].ToString();
-                changeFact.FactDate = dataReader["FactDate"].ToString();
-                if (!string.IsNullOrEmpty(changeFact.FactDate))
-                    changeFact.MiladiFactDate = AHelper.ToMiladi(changeFact.FactDate);
-                if (dataReader["PayPrice"] != DBNull.Value)
-                    changeFact.PayPrice = decimal.Parse(dataReader["PayPrice"].ToString());
-                if (dataReader["GCostCenterID"] != DBNull.Value)
-                    changeFact.GCostCenterID = new Guid(dataReader["GCostCenterID"].ToString());
-                changeFact.CostCenterName = dataReader["CostCenterName"].ToString();
-                if (dataReader["AssetsStatusCode"] != DBNull.Value)
-                    changeFact.AssetsStatusCode = int.Parse(dataReader["AssetsStatusCode"].ToString());
-                if (dataReader["GSubDetailID5"] != DBNull.Value)
-                    changeFact.GSubDetailID5 = new Guid(dataReader["GSubDetailID5"].ToString());
-                changeFact.SubDetailName5 = dataReader["SubDetailName5"].ToString();
-                if (dataReader["GSubDetailID6"] != DBNull.Value)
-                    changeFact.GSubDetailID6 = new Guid(dataReader["GSubDetailID6"].ToString());
-                changeFact.SubDetailName6 = dataReader["SubDetailName6"].ToString();
-                changeFacts.Add(changeFact);
-            }
-            dataReader.Close();
+                dataReader = com.ExecuteReader();
+                while (dataReader.Read())
+                {
+                    ChangeFactModel changeFact = new ChangeFactModel();
+                    if (dataReader["GChattelsID"] != DBNull.Value)
+                        changeFact.GChattelsID = new Guid(dataReader["GChattelsID"].ToString());
+                    if (dataReader["ChattelsActID"] != DBNull.Value)
+                        changeFact.ChattelsActID = int.Parse(dataReader["ChattelsActID"].ToString());
+                    changeFact.ChattelsActName = dataReader["ChattelsActName"].ToString();
+                    changeFact.FactDate = dataReader["FactDate"].ToString();
+                    if (!string.IsNullOrEmpty(changeFact.FactDate))
+                        changeFact.MiladiFactDate = AHelper.ToMiladi(changeFact.FactDate);
+                    if (dataReader["PayPrice"] != DBNull.Value)
+                        changeFact.PayPrice = decimal.Parse(dataReader["PayPrice"].ToString());
+                    if (dataReader["GCostCenterID"] != DBNull.Value)
+                        changeFact.GCostCenterID = new Guid(dataReader["GCostCenterID"].ToString());
+                    changeFact.CostCenterName = dataReader["CostCenterName"].ToString();
+                    if (dataReader["AssetsStatusCode"] != DBNull.Value)
+                        changeFact.AssetsStatusCode = int.Parse(dataReader["AssetsStatusCode"].ToString());
+                    if (dataReader["GSubDetailID5"] != DBNull.Value)
+                        changeFact.GSubDetailID5 = new Guid(dataReader["GSubDetailID5"].ToString());
+                    changeFact.SubDetailName5 = dataReader["SubDetailName5"].ToString();
+                    if (dataReader["GSubDetailID6"] != DBNull.Value)
+                        changeFact.GSubDetailID6 = new Guid(dataReader["GSubDetailID6"].ToString());
+                    changeFact.SubDetailName6 = dataReader["SubDetailName6"].ToString();
+                    changeFacts.Add(changeFact);
+                }
+                dataReader.Close();
 
-            // This is the book value before the month: the sum of PayPrice for facts before
-            // FirstDate, minus the demolition amounts dated before it. DemolDate is converted with
-            // MiladiTOShamsi so both sides compare as the same kind of string. For example,
-            // payments of 1000 and 200 with demolitions of 150 give 1050.
-            com.CommandText = @"SELECT ISNULL(SUM(PayPrice),0) - ISNULL(SUM([DemolPrice]),0) AS PayPrice
+                // This is the book value before the month: the sum of PayPrice for facts before
+                // FirstDate, minus the demolition amounts dated before it. DemolDate is converted with
+                // MiladiTOShamsi so both sides compare as the same kind of string. For example,
+                // payments of 1000 and 200 with demolitions of 150 give 1050.
+                com.CommandText = @"SELECT ISNULL(SUM(PayPrice),0) - ISNULL(SUM([DemolPrice]),0) AS PayPrice
 FROM (SELECT PayPrice, 0 AS [DemolPrice] FROM View_ChattelsFact 
 	  WHERE View_ChattelsFact.GChattelsID = @GChattelsID
 			AND View_ChattelsFact.FactDate < @FirstDate
@@ -287,25 +323,28 @@ SELECT 0 AS PayPrice, DemolPrice FROM [AssetsDemolitionDetail]
 WHERE [AssetsDemolitionDetail].GChattelsID = @GChattelsID 
 	AND dbo.MiladiTOShamsi(DemolDate) < @FirstDate
 ) T1";
-            com.Parameters.Clear();
-            com.Parameters.AddWithValue("@GChattelsID", GchattelsID);
-            com.Parameters.AddWithValue("@FirstDate", FromDate);
-            object scalarObj = com.ExecuteScalar();
-            // The value goes only on the first list entry. That entry is the carried-in row when
-            // one exists, and otherwise the earliest fact in the month. If the list is empty, the
-            // value is dropped.
-            if (scalarObj != null)
-            {
-                if (changeFacts.Count > 0)
-                    changeFacts[0].PayPrice = decimal.Parse(scalarObj.ToString());
+                com.Parameters.Clear();
+                com.Parameters.AddWithValue("@GChattelsID", GchattelsID);
+                com.Parameters.AddWithValue("@FirstDate", FromDate);
+                object scalarObj = com.ExecuteScalar();
+                // The value goes only on the first list entry. That entry is the carried-in row when
+                // one exists, and otherwise the earliest fact in the month. If the list is empty, the
+                // value is dropped.
+                if (scalarObj != null)
+                {
+                    if (changeFacts.Count > 0)
+                        changeFacts[0].PayPrice = decimal.Parse(scalarObj.ToString());
+                }
+                else
+                {
+                    if (changeFacts.Count > 0)
+                        changeFacts[0].PayPrice = decimal.Zero;
+                }
             }
-            else
+            finally
             {
-                if (changeFacts.Count > 0)
-                    changeFacts[0].PayPrice = decimal.Zero;
+                DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
             }
-
-            DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
             return changeFacts;
         }
 
@@ -315,19 +354,26 @@ WHERE [AssetsDemolitionDetail].GChattelsID = @GChattelsID
             // Only the four display columns are copied. No id values are filled on these models.
             com.CommandText = @"SELECT * FROM View_ChattelsFact WHERE GChattelsID = @GChattelsID";
             com.Parameters.AddWithValue("@GChattelsID", GchattelsID);
-            IDataReader dataReader = com.ExecuteReader();
-            List<ViewChangeFactModel> changeFacts = new List<ViewChangeFactModel>();
-            while (dataReader.Read())
+            List<ViewChangeFactModel> changeFacts;
+            try
             {
-                ViewChangeFactModel changeFact = new ViewChangeFactModel();
-                changeFact.ChattelsActName = dataReader["ChattelsActName"].ToString();
-                changeFact.CostCenterName = dataReader["CostCenterName"].ToString();
-                changeFact.FactDate = dataReader["FactDate"].ToString();
-                changeFact.TahvilGirande = dataReader["TahvilGirande"].ToString();
-                changeFacts.Add(changeFact);
+                IDataReader dataReader = com.ExecuteReader();
+                changeFacts = new List<ViewChangeFactModel>();
+                while (dataReader.Read())
+                {
+                    ViewChangeFactModel changeFact = new ViewChangeFactModel();
+                    changeFact.ChattelsActName = dataReader["ChattelsActName"].ToString();
+                    changeFact.CostCenterName = dataReader["CostCenterName"].ToString();
+                    changeFact.FactDate = dataReader["FactDate"].ToString();
+                    changeFact.TahvilGirande = dataReader["TahvilGirande"].ToString();
+                    changeFacts.Add(changeFact);
+                }
+                dataReader.Close();
             }
-            dataReader.Close();
-            DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            }
             return changeFacts;
         }
                 

@@ -68,11 +68,17 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GOkPers", GOkPers);
             cmd.Parameters.AddWithValue("@Description", Description);
 
-            // The insert procedure must return the new Guid. A missing result makes the call fail
-            // before the connection is released.
-            Guid GchangePayID = new Guid(cmd.ExecuteScalar().ToString());
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            // The insert procedure must return the new Guid. A missing result makes the call fail,
+            // and the connection is still released on that path.
+            Guid GchangePayID;
+            try
+            {
+                GchangePayID = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return GchangePayID;
         }
         public static ChangePayModel Select(Guid GchangePayID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -85,13 +91,18 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@GChangePayID", GchangePayID);
 
-            IDataReader iDataReader = cmd.ExecuteReader();
-            // Only the first row is used. A missing code or id returns null.
-            if (iDataReader.Read())
-                changePay = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                // Only the first row is used. A missing code or id returns null.
+                if (iDataReader.Read())
+                    changePay = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return changePay;
         }
         public static List<ChangePayModel> SelectAll(Guid GchattelsInfoID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -104,12 +115,17 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@GChattelsInfoID", GchattelsInfoID);
 
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                changePays.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    changePays.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return changePays;
         }
         public static void Update(Guid GchangePayID, string changePayName, Guid GchattelsID, byte changePayTypeCode, string changePayDate, decimal changePayPrice,
@@ -132,9 +148,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GOkPers", GOkPers);
             cmd.Parameters.AddWithValue("@Description", Description);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
         public static void Delete(Guid GchangePayID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
@@ -144,9 +165,14 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@GChangePayID", GchangePayID);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
     }
 }

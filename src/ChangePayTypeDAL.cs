@@ -41,9 +41,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@ChangePayTypeCode", changePayTypeCode);
             cmd.Parameters.AddWithValue("@ChangePayTypeName", changePayTypeName);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
         public static ChangePayTypeModel Select(byte changePayTypeCode, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
@@ -55,13 +60,19 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@ChangePayTypeCode", changePayTypeCode);
 
-            IDataReader iDataReader = cmd.ExecuteReader();
-            // The lookup returns null when no row has this code.
-            if (iDataReader.Read())
-                changePayType = ConvertDataRowToObject(iDataReader);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                // The lookup returns null when no row has this code.
+                if (iDataReader.Read())
+                    changePayType = ConvertDataRowToObject(iDataReader);
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return changePayType;
         }
         public static List<ChangePayTypeModel> SelectAll(SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -72,12 +83,18 @@ namespace DORSANEX.AssetsDAL
 
             List<ChangePayTypeModel> changePayTypes = new List<ChangePayTypeModel>();
 
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                changePayTypes.Add(ConvertDataRowToObject(iDataReader));
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    changePayTypes.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return changePayTypes;
         }
         public static void Update(byte changePayTypeCode, string changePayTypeName, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -89,9 +106,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@ChangePayTypeCode", changePayTypeCode);
             cmd.Parameters.AddWithValue("@ChangePayTypeName", changePayTypeName);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
         public static void Delete(byte changePayTypeCode, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
@@ -101,9 +123,14 @@ namespace DORSANEX.AssetsDAL
 
             cmd.Parameters.AddWithValue("@ChangePayTypeCode", changePayTypeCode);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
     }
 }

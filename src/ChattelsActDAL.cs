@@ -52,11 +52,18 @@ namespace DORSANEX.AssetsDAL
             Mysqlcmd.Parameters.AddWithValue("@ChattelsActName", chattelsActName);
 
             // The procedure's first returned value is parsed as a Guid; an empty result or a
-            // non-Guid value throws before the connection is closed.
-            Guid inity = new Guid(Mysqlcmd.ExecuteScalar().ToString());
-            // The transaction is passed along so closing can take into account a caller's open
-            // transaction.
-            DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            // non-Guid value throws; the connection is still closed in finally.
+            Guid inity;
+            try
+            {
+                inity = new Guid(Mysqlcmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // The transaction is passed along so closing can take into account a caller's open
+                // transaction.
+                DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            }
 
             return inity;
         }
@@ -76,15 +83,21 @@ namespace DORSANEX.AssetsDAL
 
             Mysqlcmd.Parameters.AddWithValue("@ChattelsActID", ChattelsActID);
 
-            IDataReader iDataReader = Mysqlcmd.ExecuteReader();
-            // Only the first row is mapped; any further rows from the procedure are ignored.
-            if (iDataReader.Read())
-                chattelsAct = ConvertDataRowToObject(iDataReader);
+            try
+            {
+                IDataReader iDataReader = Mysqlcmd.ExecuteReader();
+                // Only the first row is mapped; any further rows from the procedure are ignored.
+                if (iDataReader.Read())
+                    chattelsAct = ConvertDataRowToObject(iDataReader);
 
-            // An exception while reading skips this close, leaving the reader and connection to
-            // the caller or finalizer.
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+                // An exception while reading skips this close, leaving the reader to the caller or
+                // finalizer; the connection is still closed in finally.
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            }
 
             return chattelsAct;
         }
@@ -101,12 +114,18 @@ namespace DORSANEX.AssetsDAL
             // An empty table gives an empty list, never null.
             List<ChattelsActModel> chattelsActList = new List<ChattelsActModel>();
 
-            IDataReader iDataReader = Mysqlcmd.ExecuteReader();
-            while (iDataReader.Read())
-                chattelsActList.Add(ConvertDataRowToObject(iDataReader));
+            try
+            {
+                IDataReader iDataReader = Mysqlcmd.ExecuteReader();
+                while (iDataReader.Read())
+                    chattelsActList.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            }
 
             return chattelsActList;
         }
@@ -127,8 +146,14 @@ namespace DORSANEX.AssetsDAL
 
             // The affected row count is discarded, so updating an unknown id completes without
             // error.
-            Mysqlcmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            try
+            {
+                Mysqlcmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -143,8 +168,14 @@ namespace DORSANEX.AssetsDAL
             Mysqlcmd.Parameters.AddWithValue("@ChattelsActID", ChattelsActID);
 
             // Deleting an id that does not exist is silent, as the row count is not checked.
-            Mysqlcmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            try
+            {
+                Mysqlcmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            }
         }
         #endregion
     }

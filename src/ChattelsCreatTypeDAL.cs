@@ -49,10 +49,17 @@ namespace DORSANEX.AssetsDAL
             Mysqlcmd.Parameters.AddWithValue("@CreatTypeName", creatTypeName);
 
             // The first returned value must be a Guid in text form; a null result fails on
-            // ToString and the connection is left open.
-            Guid inity = new Guid(Mysqlcmd.ExecuteScalar().ToString());
-            // Closing comes after ExecuteScalar, so a failed insert never reaches it.
-            DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            // ToString, and the connection is still closed.
+            Guid inity;
+            try
+            {
+                inity = new Guid(Mysqlcmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // Closing comes after ExecuteScalar, and also runs when a failed insert throws.
+                DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            }
 
             return inity;
         }
@@ -73,13 +80,19 @@ namespace DORSANEX.AssetsDAL
             // Lookup is by the Guid column, not the integer id.
             Mysqlcmd.Parameters.AddWithValue("@GCreatTypeID", GcreatTypeID);
 
-            IDataReader iDataReader = Mysqlcmd.ExecuteReader();
-            // Only the first row is read even if several share the Guid.
-            if (iDataReader.Read())
-                chattelsCreatType = ConvertDataRowToObject(iDataReader);
+            try
+            {
+                IDataReader iDataReader = Mysqlcmd.ExecuteReader();
+                // Only the first row is read even if several share the Guid.
+                if (iDataReader.Read())
+                    chattelsCreatType = ConvertDataRowToObject(iDataReader);
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            }
 
             return chattelsCreatType;
         }
@@ -95,13 +108,19 @@ namespace DORSANEX.AssetsDAL
 
             List<ChattelsCreatTypeModel> chattelsCreatTypeList = new List<ChattelsCreatTypeModel>();
 
-            IDataReader iDataReader = Mysqlcmd.ExecuteReader();
-            // The reader is read to the end and closed, so a caller's connection is free afterwards.
-            while (iDataReader.Read())
-                chattelsCreatTypeList.Add(ConvertDataRowToObject(iDataReader));
+            try
+            {
+                IDataReader iDataReader = Mysqlcmd.ExecuteReader();
+                // The reader is read to the end and closed, so a caller's connection is free afterwards.
+                while (iDataReader.Read())
+                    chattelsCreatTypeList.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            }
 
             return chattelsCreatTypeList;
         }
@@ -122,8 +141,14 @@ namespace DORSANEX.AssetsDAL
 
             // The row count is ignored, so an unmatched Guid updates nothing without raising an
             // error.
-            Mysqlcmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            try
+            {
+                Mysqlcmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -139,8 +164,14 @@ namespace DORSANEX.AssetsDAL
 
             // Removing a missing Guid succeeds quietly, because the affected count is not
             // examined.
-            Mysqlcmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            try
+            {
+                Mysqlcmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Mysqlcmd.Connection, sqlTran);
+            }
         }
         #endregion
     }

@@ -38,8 +38,15 @@ namespace DORSANEX.AssetsDAL
             command.Parameters.AddWithValue("@DivisionName", divisionName);
             // If the procedure returns no row, ExecuteScalar gives null and ToString throws. Text
             // that is not a GUID throws FormatException.
-            Guid guid = new Guid(command.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            Guid guid;
+            try
+            {
+                guid = new Guid(command.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return guid;
         }
 
@@ -54,10 +61,16 @@ namespace DORSANEX.AssetsDAL
             command.CommandText = "usp_ChattelsDivisionSelect";
             command.CommandType = CommandType.StoredProcedure;
             command.Parameters.AddWithValue("@GDivisionID", GdivisionID);
-            IDataReader iDataReader = command.ExecuteReader();
-            if (iDataReader.Read()) chattelsDivisionModel = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = command.ExecuteReader();
+                if (iDataReader.Read()) chattelsDivisionModel = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return chattelsDivisionModel;
         }
 
@@ -70,10 +83,16 @@ namespace DORSANEX.AssetsDAL
             sqlCommand.CommandText = "usp_ChattelsDivisionSelectAll";
             sqlCommand.CommandType = CommandType.StoredProcedure;
             var chattelsDivisionModelList = new List<ChattelsDivisionModel>();
-            IDataReader iDataReader = sqlCommand.ExecuteReader();
-            while (iDataReader.Read()) chattelsDivisionModelList.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = sqlCommand.ExecuteReader();
+                while (iDataReader.Read()) chattelsDivisionModelList.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
             return chattelsDivisionModelList;
         }
 
@@ -87,8 +106,14 @@ namespace DORSANEX.AssetsDAL
             command.CommandType = CommandType.StoredProcedure;
             command.Parameters.AddWithValue("@GDivisionID", GdivisionID);
             command.Parameters.AddWithValue("@DivisionName", divisionName);
-            command.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                command.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -100,8 +125,14 @@ namespace DORSANEX.AssetsDAL
             command.CommandText = "usp_ChattelsDivisionDelete";
             command.CommandType = CommandType.StoredProcedure;
             command.Parameters.AddWithValue("@GDivisionID", GdivisionID);
-            command.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                command.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
         }
     }
 }

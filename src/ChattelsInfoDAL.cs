@@ -104,13 +104,19 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@GChattelsID", GchattelsID);
 
-            IDataReader dr = cmd.ExecuteReader();
-            ChattelsInfoModel RetVal = null;
-            if (dr.Read())
-                RetVal = ConvertDataRowToObject(dr);
-            dr.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            ChattelsInfoModel RetVal;
+            try
+            {
+                IDataReader dr = cmd.ExecuteReader();
+                RetVal = null;
+                if (dr.Read())
+                    RetVal = ConvertDataRowToObject(dr);
+                dr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return RetVal;
         }
         public static List<ChattelsInfoModel> SelectAll(SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -119,13 +125,19 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "usp_ChattelsInfoSelectAll";
             cmd.CommandType = CommandType.StoredProcedure;
 
-            IDataReader dr = cmd.ExecuteReader();
-            List<ChattelsInfoModel> RetVal = new List<ChattelsInfoModel>();
-            while (dr.Read())
-                RetVal.Add(ConvertDataRowToObject(dr));
-            dr.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            List<ChattelsInfoModel> RetVal;
+            try
+            {
+                IDataReader dr = cmd.ExecuteReader();
+                RetVal = new List<ChattelsInfoModel>();
+                while (dr.Read())
+                    RetVal.Add(ConvertDataRowToObject(dr));
+                dr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return RetVal;
         }
         public static List<ChattelsInfoModel> SelectAllBycbID(Guid GcbID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -134,13 +146,19 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "usp_ChattelsInfoSelectAllBycbID";
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@GcbID", GcbID);
-            IDataReader dr = cmd.ExecuteReader();
-            List<ChattelsInfoModel> RetVal = new List<ChattelsInfoModel>();
-            while (dr.Read())
-                RetVal.Add(ConvertDataRowToObject(dr));
-            dr.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            List<ChattelsInfoModel> RetVal;
+            try
+            {
+                IDataReader dr = cmd.ExecuteReader();
+                RetVal = new List<ChattelsInfoModel>();
+                while (dr.Read())
+                    RetVal.Add(ConvertDataRowToObject(dr));
+                dr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return RetVal;
         }
         /// <summary>
@@ -189,8 +207,15 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GReceiptAssetsID", Item.GReceiptAssetsID);
             cmd.Parameters.AddWithValue("@GSubDetailID5", Item.GSubDetailID5);
             cmd.Parameters.AddWithValue("@GSubDetailID6", Item.GSubDetailID6);
-            Guid RetVal = new Guid(cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid RetVal;
+            try
+            {
+                RetVal = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return RetVal;
         }
         /// <summary>
@@ -237,8 +262,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GSubDetailID5", Item.GSubDetailID5);
             cmd.Parameters.AddWithValue("@GSubDetailID6", Item.GSubDetailID6);
             
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid GchattelsID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -247,8 +278,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "usp_ChattelsInfoDelete";
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@GChattelsID", GchattelsID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         public static List<ChattelsInfoModel> SelectByKind(Guid GchattelsKindID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -257,13 +294,19 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "usp_ChattelsInfoSelectByKind";
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@GChattelsKindID", GchattelsKindID);
-            IDataReader dr = cmd.ExecuteReader();
-            List<ChattelsInfoModel> RetVal = new List<ChattelsInfoModel>();
-            while (dr.Read())
-                RetVal.Add(ConvertDataRowToObject(dr));
-            dr.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            List<ChattelsInfoModel> RetVal;
+            try
+            {
+                IDataReader dr = cmd.ExecuteReader();
+                RetVal = new List<ChattelsInfoModel>();
+                while (dr.Read())
+                    RetVal.Add(ConvertDataRowToObject(dr));
+                dr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return RetVal;
         }
 
@@ -320,13 +363,19 @@ WHERE
                 cmd.Parameters.AddWithValue("@GKalaId", DBNull.Value);
             else
                 cmd.Parameters.AddWithValue("@GKalaId", GKalaId);
-            IDataReader dr = cmd.ExecuteReader();
-            List<ChattelsReport> RetVal = new List<ChattelsReport>();
-            while (dr.Read())
-                RetVal.Add(ConvertDRToObjectReport(dr));
-            dr.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            List<ChattelsReport> RetVal;
+            try
+            {
+                IDataReader dr = cmd.ExecuteReader();
+                RetVal = new List<ChattelsReport>();
+                while (dr.Read())
+                    RetVal.Add(ConvertDRToObjectReport(dr));
+                dr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return RetVal;
         }
         /// <summary>
@@ -346,21 +395,27 @@ WHERE tsdg.GTahvilGirandeID = @GSubDetailID OR @GSubDetailID IS NULL";
                 cmd.Parameters.AddWithValue("@GSubDetailID", DBNull.Value);
             else
                 cmd.Parameters.AddWithValue("@GSubDetailID", GSubDetailID);
-            IDataReader dr = cmd.ExecuteReader();
-            List<ChattelsReport> RetVal = new List<ChattelsReport>();
-            while (dr.Read())
+            List<ChattelsReport> RetVal;
+            try
             {
-                ChattelsReport TMP = new ChattelsReport();
-                TMP = ConvertDRToObjectReport(dr);
-                // TahvilGirande is not a column ConvertDRToObjectReport reads. It comes from the
-                // OUTER APPLY and has to be copied separately. It is empty for assets with no
-                // fact.
-                TMP.TahvilGirande = dr["TahvilGirande"].ToString();
-                RetVal.Add(TMP);
+                IDataReader dr = cmd.ExecuteReader();
+                RetVal = new List<ChattelsReport>();
+                while (dr.Read())
+                {
+                    ChattelsReport TMP = new ChattelsReport();
+                    TMP = ConvertDRToObjectReport(dr);
+                    // TahvilGirande is not a column ConvertDRToObjectReport reads. It comes from the
+                    // OUTER APPLY and has to be copied separately. It is empty for assets with no
+                    // fact.
+                    TMP.TahvilGirande = dr["TahvilGirande"].ToString();
+                    RetVal.Add(TMP);
+                }
+                dr.Close();
             }
-            dr.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return RetVal;
         }
         /// <summary>
@@ -415,8 +470,15 @@ WHERE tsdg.GTahvilGirandeID = @GSubDetailID OR @GSubDetailID IS NULL";
             // The cast to BIGINT makes "10" rank above "9", which plain text ordering would not.
             // It also means every stored ChattelsNo has to be numeric, or the query fails.
             cmd.CommandText = "SELECT ISNULL(MAX(CAST(ChattelsNo AS BIGINT)), 0) + 1 FROM ChattelsInfo";
-            string tmp = cmd.ExecuteScalar().ToString().PadLeft(6, '0');
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            string tmp;
+            try
+            {
+                tmp = cmd.ExecuteScalar().ToString().PadLeft(6, '0');
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return tmp;
         }
 
@@ -437,8 +499,14 @@ WHERE GChattelsID = @GChattelsID";
             cmd.Parameters.AddWithValue("@GChattelsID", GChattelsID);
             cmd.Parameters.AddWithValue("@GCbId", GCbId);
             cmd.Parameters.AddWithValue("@GBranchId", GBranchId);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -451,8 +519,14 @@ WHERE GChattelsID = @GChattelsID";
             cmd.CommandText = "UPDATE ChattelsInfo SET AssetsStatusCode = @AssetsStatusCode WHERE GChattelsID = @GChattelsID";
             cmd.Parameters.AddWithValue("@AssetsStatusCode", AssetsStatusCode);
             cmd.Parameters.AddWithValue("@GChattelsID", GChattelsID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
         /// <summary>
         /// برگرداندن مجدد ارزش دارایی
@@ -463,8 +537,14 @@ WHERE GChattelsID = @GChattelsID";
             cmd.CommandText = "UPDATE ChattelsInfo SET BuyPrice=@BuyPrice WHERE GChattelsID=@GChattelsID";
             cmd.Parameters.AddWithValue("@BuyPrice", BuyPrice);
             cmd.Parameters.AddWithValue("@GChattelsID", GChattelsID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -476,8 +556,14 @@ WHERE GChattelsID = @GChattelsID";
             cmd.CommandText = "UPDATE ChattelsInfo SET PlaqueNo=@PlaqueNo WHERE GChattelsID=@GChattelsID";
             cmd.Parameters.AddWithValue("@PlaqueNo", PlaqueNo);
             cmd.Parameters.AddWithValue("@GChattelsID", GChattelsID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -503,8 +589,15 @@ WHERE GChattelsID = @GChattelsID";
                                 From View_ChattelsFact 
                                 Where GChattelsID = @GChattelsID ";
             cmd.Parameters.AddWithValue("@GChattelsID", GChattelsID);
-            DataSet retVal = DorsanexConnectionManager.ExecuteDataset(cmd);
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            DataSet retVal;
+            try
+            {
+                retVal = DorsanexConnectionManager.ExecuteDataset(cmd);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return retVal;
         }
 
@@ -527,11 +620,17 @@ ORDER BY CI.BarCode";
             else
                 cmd.Parameters.AddWithValue("@GCBID", GCBID);
             List<ChattelsInfoModel> lst = new List<ChattelsInfoModel>();
-            IDataReader dr = cmd.ExecuteReader();
-            while (dr.Read())
-                lst.Add(ConvertDataRowToObject(dr));
-            dr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader dr = cmd.ExecuteReader();
+                while (dr.Read())
+                    lst.Add(ConvertDataRowToObject(dr));
+                dr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return lst;
         }
         /// <summary>
@@ -550,11 +649,17 @@ ORDER BY CI.BarCode";
             else
                 cmd.Parameters.AddWithValue("@GCBID", GCBID);
             List<ChattelsInfoModel> lst = new List<ChattelsInfoModel>();
-            IDataReader dr = cmd.ExecuteReader();
-            while (dr.Read())
-                lst.Add(ConvertDataRowToObject(dr));
-            dr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader dr = cmd.ExecuteReader();
+                while (dr.Read())
+                    lst.Add(ConvertDataRowToObject(dr));
+                dr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return lst;
         }
 
@@ -566,20 +671,27 @@ ORDER BY CI.BarCode";
         {
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
             cmd.CommandText = "SELECT * FROM View_CenterProjects";
-            IDataReader dr = cmd.ExecuteReader();
-            List<CenterProjectModel> lst = new List<CenterProjectModel>();
-            while (dr.Read())
+            List<CenterProjectModel> lst;
+            try
             {
-                CenterProjectModel tmp = new CenterProjectModel();
-                tmp.Kind = int.Parse(dr["Kind"].ToString());
-                tmp.GID = new Guid(dr["GID"].ToString());
-                tmp.GSubDetailID = new Guid(dr["GSubDetailID"].ToString());
-                tmp.SubDetailCode = dr["SubDetailCode"].ToString();
-                tmp.SubDetailName = dr["SubDetailName"].ToString();
-                lst.Add(tmp);
+                IDataReader dr = cmd.ExecuteReader();
+                lst = new List<CenterProjectModel>();
+                while (dr.Read())
+                {
+                    CenterProjectModel tmp = new CenterProjectModel();
+                    tmp.Kind = int.Parse(dr["Kind"].ToString());
+                    tmp.GID = new Guid(dr["GID"].ToString());
+                    tmp.GSubDetailID = new Guid(dr["GSubDetailID"].ToString());
+                    tmp.SubDetailCode = dr["SubDetailCode"].ToString();
+                    tmp.SubDetailName = dr["SubDetailName"].ToString();
+                    lst.Add(tmp);
+                }
+                dr.Close();
             }
-            dr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return lst;
         }
 
@@ -607,12 +719,19 @@ ORDER BY CI.BarCode";
             // This encoding relies on MonthCode staying between 1 and 99. A larger value would
             // spill into the year part.
             cmd.Parameters.AddWithValue("@YearMonth", FinancialYear * 100 + MonthCode);
-            IDataReader dr = cmd.ExecuteReader();
-            List<ChattelsInfoModel> lst = new List<ChattelsInfoModel>();
-            while (dr.Read())
-                lst.Add(ConvertDataRowToObject(dr));
-            dr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            List<ChattelsInfoModel> lst;
+            try
+            {
+                IDataReader dr = cmd.ExecuteReader();
+                lst = new List<ChattelsInfoModel>();
+                while (dr.Read())
+                    lst.Add(ConvertDataRowToObject(dr));
+                dr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return lst;
         }
         public static DataSet SelectAllByDataSet(SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -620,8 +739,15 @@ ORDER BY CI.BarCode";
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
             cmd.CommandText = "usp_ChattelsInfoSelectAll";
             cmd.CommandType = CommandType.StoredProcedure;
-            DataSet retVal = DorsanexConnectionManager.ExecuteDataset(cmd);
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            DataSet retVal;
+            try
+            {
+                retVal = DorsanexConnectionManager.ExecuteDataset(cmd);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return retVal;
         }
 
@@ -648,7 +774,10 @@ ORDER BY CI.BarCode";
                 dr.Close();
             }
             catch { }
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return r;
         }
 
@@ -657,8 +786,14 @@ ORDER BY CI.BarCode";
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = "DELETE FROM [ChattelsInfo] WHERE ISNULL(GReceiptAssetsID, '00000000-0000-0000-0000-000000000000') = @GReceiptAssetsID";
             cmd.Parameters.AddWithValue("@GReceiptAssetsID", GReceiptAssetsID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -670,8 +805,14 @@ ORDER BY CI.BarCode";
             cmd.CommandText = @"UPDATE ChattelsInfo SET PayPrice = @PayPrice WHERE GChattelsID = @GChattelsID";
             cmd.Parameters.AddWithValue("@GChattelsID", GChattelsID);
             cmd.Parameters.AddWithValue("@PayPrice", PayPrice);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -689,8 +830,14 @@ ORDER BY CI.BarCode";
 FROM ChattelsInfo 
 WHERE GChattelsID IN (SELECT GChattelsID FROM AssetsEsghatDetail WHERE GAssetsEsghatID = @GAssetsEsghatID)";
             cmd.Parameters.AddWithValue("@GAssetsEsghatID", GAssetsEsghatID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
     }
 }

@@ -111,13 +111,19 @@ ORDER BY ChattelsInfoForExcel.BarCode ";
 
             // All rows are read before CloseConnection runs. The reader depends on the open
             // connection, so closing first would lose the remaining rows.
-            IDataReader iDataReader = cmd.ExecuteReader();
-            List<ChattelsInfoForExcelModel> Result = new List<ChattelsInfoForExcelModel>();
+            List<ChattelsInfoForExcelModel> Result;
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                Result = new List<ChattelsInfoForExcelModel>();
 
-            while (iDataReader.Read()) Result.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                while (iDataReader.Read()) Result.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return Result;
         }
         /// <summary>
@@ -172,8 +178,14 @@ CREATE TABLE [dbo].[ChattelsInfoForExcel](
 	[GReceiptAssetsID] [uniqueidentifier] NULL,
 	[GBranchID] [uniqueidentifier] NULL)
 END";
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -287,9 +299,14 @@ END";
             if (Item.GMahalEsteghrarID == Guid.Empty) cmd.Parameters.AddWithValue("@GMahalEsteghrarID", DBNull.Value); else cmd.Parameters.AddWithValue("@GMahalEsteghrarID", Item.GMahalEsteghrarID);
             if (Item.GReceiptAssetsID == Guid.Empty) cmd.Parameters.AddWithValue("@GReceiptAssetsID", DBNull.Value); else cmd.Parameters.AddWithValue("@GReceiptAssetsID", Item.GReceiptAssetsID);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -302,9 +319,14 @@ END";
 
             cmd.CommandText = @"Delete from ChattelsInfoForExcel WHERE GID = @GID";
             cmd.Parameters.AddWithValue("@GID", GID);
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -317,9 +339,14 @@ END";
 
             cmd.CommandText = @"Delete from ChattelsInfoForExcel WHERE GChattelsInfoID = @GChattelsInfoID";
             cmd.Parameters.AddWithValue("@GChattelsInfoID", GChattelsInfoID);
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
     }

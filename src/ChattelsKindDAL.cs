@@ -121,13 +121,19 @@ namespace DORSANEX.AssetsDAL
                                             "    dbo.tblCoding AS CEA ON ck.EAGAccID = CEA.GAccID INNER JOIN\r\n" +
                                             "    dbo.tblCoding AS CAS ON ck.AssetGAccID = CAS.GAccID INNER JOIN\r\n" +
                                             "    dbo.tblCoding AS CPAY ON ck.PayableGAccID = CPAY.GAccID";
-            IDataReader iDataReader = sqlCommand.ExecuteReader();
             List<ChattelsKindModel> chattelsKindModelList = new List<ChattelsKindModel>();
-            while (iDataReader.Read()) chattelsKindModelList.Add(ConvertDataRowToObject(iDataReader));
-            // The reader is closed before the connection helper runs, so the connection is free
-            // for further commands.
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = sqlCommand.ExecuteReader();
+                while (iDataReader.Read()) chattelsKindModelList.Add(ConvertDataRowToObject(iDataReader));
+                // The reader is closed before the connection helper runs, so the connection is free
+                // for further commands.
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
             return chattelsKindModelList;
         }
 
@@ -168,8 +174,15 @@ namespace DORSANEX.AssetsDAL
             sqlCommand.Parameters.AddWithValue("@EATafzil4Kind", chattel.EATafzil4Kind);
             sqlCommand.Parameters.AddWithValue("@EATafzil5Kind", chattel.EATafzil5Kind);
             sqlCommand.Parameters.AddWithValue("@EATafzil6Kind", chattel.EATafzil6Kind);
-            Guid guid = new Guid(sqlCommand.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            Guid guid;
+            try
+            {
+                guid = new Guid(sqlCommand.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
             return guid;
         }
 
@@ -182,12 +195,18 @@ namespace DORSANEX.AssetsDAL
             SqlCommand command = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
             command.CommandText = "SELECT * FROM [View_ChattelsKind] WHERE [GChattelsKindID] = @GChattelsKindID";
             command.Parameters.AddWithValue("@GChattelsKindID", GChattelsKindID);
-            IDataReader iDataReader = command.ExecuteReader();
             ChattelsKindModel chattelsKindModel = null;
-            if(iDataReader.Read()) 
-                chattelsKindModel = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = command.ExecuteReader();
+                if(iDataReader.Read()) 
+                    chattelsKindModel = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return chattelsKindModel;
         }
 
@@ -199,11 +218,17 @@ namespace DORSANEX.AssetsDAL
         {
             SqlCommand sqlCommand = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
             sqlCommand.CommandText = "SELECT * FROM [View_ChattelsKind] ";
-            IDataReader iDataReader = sqlCommand.ExecuteReader();
             List<ChattelsKindModel> chattelsKindModelList = new List<ChattelsKindModel>();
-            while (iDataReader.Read()) chattelsKindModelList.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = sqlCommand.ExecuteReader();
+                while (iDataReader.Read()) chattelsKindModelList.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            }
             return chattelsKindModelList;
         }
 
@@ -257,8 +282,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@EATafzil4Kind", chattel.EATafzil4Kind);
             sqlCmd.Parameters.AddWithValue("@EATafzil5Kind", chattel.EATafzil5Kind);
             sqlCmd.Parameters.AddWithValue("@EATafzil6Kind", chattel.EATafzil6Kind);
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -273,8 +304,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.CommandType = CommandType.StoredProcedure;
 
             sqlCmd.Parameters.AddWithValue("@GChattelsKindID", GChattelsKindID);
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
     }
 }

@@ -61,9 +61,15 @@ namespace DORSANEX.AssetsDAL
 
             // A null scalar result throws on ToString, and a non-GUID result throws
             // FormatException.
-            Guid GChattelsPlaceID = new Guid(sqlCmd.ExecuteScalar().ToString());
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            Guid GChattelsPlaceID;
+            try
+            {
+                GChattelsPlaceID = new Guid(sqlCmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return GChattelsPlaceID;
         }
@@ -85,13 +91,19 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@GChattelsPlaceID", GChattelsPlaceID);
 
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
 
-            if (iDataReader.Read())
-                chattel = ConvertDataRowToObject(iDataReader);
+                if (iDataReader.Read())
+                    chattel = ConvertDataRowToObject(iDataReader);
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return chattel;
         }
@@ -111,13 +123,19 @@ namespace DORSANEX.AssetsDAL
             List<ChattelsPlaceModel> chattelsPlaces =
                             new List<ChattelsPlaceModel>();
 
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
 
-            while (iDataReader.Read())
-                chattelsPlaces.Add(ConvertDataRowToObject(iDataReader));
+                while (iDataReader.Read())
+                    chattelsPlaces.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return chattelsPlaces;
         }
@@ -143,9 +161,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@ChattelsPlaceCode", ChattelsPlaceCode);
             sqlCmd.Parameters.AddWithValue("@ChattelsPlaceParentID", ChattelsPlaceParentID);
 
-            sqlCmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -162,8 +185,14 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@GChattelsPlaceID", GChattelsPlaceID);
 
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
     }

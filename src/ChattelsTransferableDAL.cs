@@ -49,9 +49,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@TransferableCode", transferableCode);
             sqlCmd.Parameters.AddWithValue("@TransferableName", transferableName);
 
-            sqlCmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -69,13 +74,19 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@TransferableCode", transferableCode);
 
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
 
-            if (iDataReader.Read())
-                oTransferable = ConvertDataRowToObject(iDataReader);
+                if (iDataReader.Read())
+                    oTransferable = ConvertDataRowToObject(iDataReader);
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return oTransferable;
         }
@@ -95,13 +106,19 @@ namespace DORSANEX.AssetsDAL
             List<ChattelsTransferableModel> listChattelsTransferable =
                             new List<ChattelsTransferableModel>();
 
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = sqlCmd.ExecuteReader();
 
-            while (iDataReader.Read())
-                listChattelsTransferable.Add(ConvertDataRowToObject(iDataReader)) ;
+                while (iDataReader.Read())
+                    listChattelsTransferable.Add(ConvertDataRowToObject(iDataReader)) ;
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
 
             return listChattelsTransferable;
         }
@@ -121,9 +138,14 @@ namespace DORSANEX.AssetsDAL
             sqlCmd.Parameters.AddWithValue("@TransferableCode", transferableCode);
             sqlCmd.Parameters.AddWithValue("@TransferableName", transferableName);
 
-            sqlCmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -141,8 +163,14 @@ namespace DORSANEX.AssetsDAL
 
             sqlCmd.Parameters.AddWithValue("@TransferableCode", transferableCode);
 
-            sqlCmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            }
         }
 
     }

@@ -39,10 +39,16 @@ namespace DORSANEX.AssetsDAL
             Cmd.Parameters.AddWithValue("@DemolTypeCode", demolTypeCode);
             Cmd.Parameters.AddWithValue("@DemolTypeName", demolTypeName);
             
-            Cmd.ExecuteNonQuery();
-            // The connection is closed only when no transaction was passed, so a caller's
-            // transaction keeps its connection open.
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            try
+            {
+                Cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                // The connection is closed only when no transaction was passed, so a caller's
+                // transaction keeps its connection open.
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -59,13 +65,19 @@ namespace DORSANEX.AssetsDAL
             
             Cmd.Parameters.AddWithValue("@DemolTypeCode", demolTypeCode);
             
-            IDataReader iDataReader = Cmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = Cmd.ExecuteReader();
 
-            if (iDataReader.Read())
-                demolTypeModel = ConvertDataRowToObject(iDataReader);
+                if (iDataReader.Read())
+                    demolTypeModel = ConvertDataRowToObject(iDataReader);
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
             
             return demolTypeModel;
         }
@@ -81,12 +93,18 @@ namespace DORSANEX.AssetsDAL
 			
             List<DemolTypeModel> demolTypeModelList = new List<DemolTypeModel>();
             
-            IDataReader iDataReader = Cmd.ExecuteReader();
-            while (iDataReader.Read())
-                demolTypeModelList.Add(ConvertDataRowToObject(iDataReader));
+            try
+            {
+                IDataReader iDataReader = Cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    demolTypeModelList.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
             
             return demolTypeModelList;
         }
@@ -104,8 +122,14 @@ namespace DORSANEX.AssetsDAL
             Cmd.Parameters.AddWithValue("@DemolTypeCode", demolTypeCode);
             Cmd.Parameters.AddWithValue("@DemolTypeName", demolTypeName);
             
-            Cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            try
+            {
+                Cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -119,8 +143,14 @@ namespace DORSANEX.AssetsDAL
             
             Cmd.Parameters.AddWithValue("@DemolTypeCode", demolTypeCode);
             
-            Cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            try
+            {
+                Cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
         }
 
         #endregion //CRUD

@@ -33,9 +33,15 @@ SELECT GDemolitionID FROM [dbo].[AssetsDemolition] WHERE [DemolYear] = @DemolYea
 
             // ExecuteScalar returns the first column of the closing SELECT. If more than one row
             // matches the period, any of them may come back.
-            var gDemolitionId = new Guid(cmd.ExecuteScalar().ToString());
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid gDemolitionId;
+            try
+            {
+                gDemolitionId = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return gDemolitionId;
         }
@@ -128,16 +134,22 @@ GROUP BY CK.ChattelsKindName, DT.DemolTypeName, CCT.CreatTypeName, CT.Transferab
 
             cmd.Parameters.AddWithValue("@Year", Year);
 
-            var dr = cmd.ExecuteReader();
+            List<DemolitionReport> dl;
+            try
+            {
+                var dr = cmd.ExecuteReader();
 
-            var dl = new List<DemolitionReport>();
+                dl = new List<DemolitionReport>();
 
-            while (dr.Read())
-                dl.Add(ConvertDRToObjectReport(dr));
+                while (dr.Read())
+                    dl.Add(ConvertDRToObjectReport(dr));
 
-            dr.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                dr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return dl;
         }
@@ -207,25 +219,30 @@ GROUP BY CK.ChattelsKindName, DT.DemolTypeName, CCT.CreatTypeName, CT.Transferab
 )
 VALUES (@GDemolitionID, @DemolPrice, @GDemolitionDetailID, @GChattelsID, @DemolDate, @GcbID, @GSubDetailID5, @GSubDetailID6) ";
 
-            foreach (var x in list)
+            try
             {
-                cmd.Parameters.AddWithValue("@GDemolitionID", demolGID);
-                cmd.Parameters.AddWithValue("@DemolPrice", x.DemolPrice);
-                cmd.Parameters.AddWithValue("@GDemolitionDetailID", Guid.NewGuid());
-                cmd.Parameters.AddWithValue("@GChattelsID", x.GChattelsId);
-                cmd.Parameters.AddWithValue("@DemolDate", x.FromDate);
-                cmd.Parameters.AddWithValue("@GcbID", x.GcbID);
-                cmd.Parameters.AddWithValue("@GSubDetailID5", x.GSubDetailID5);
-                cmd.Parameters.AddWithValue("@GSubDetailID6", x.GSubDetailID6);
+                foreach (var x in list)
+                {
+                    cmd.Parameters.AddWithValue("@GDemolitionID", demolGID);
+                    cmd.Parameters.AddWithValue("@DemolPrice", x.DemolPrice);
+                    cmd.Parameters.AddWithValue("@GDemolitionDetailID", Guid.NewGuid());
+                    cmd.Parameters.AddWithValue("@GChattelsID", x.GChattelsId);
+                    cmd.Parameters.AddWithValue("@DemolDate", x.FromDate);
+                    cmd.Parameters.AddWithValue("@GcbID", x.GcbID);
+                    cmd.Parameters.AddWithValue("@GSubDetailID5", x.GSubDetailID5);
+                    cmd.Parameters.AddWithValue("@GSubDetailID6", x.GSubDetailID6);
 
-                cmd.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
 
-                // The parameters must be cleared after each row. Otherwise the next AddWithValue
-                // call would add duplicate names and the command would fail.
-                cmd.Parameters.Clear();
+                    // The parameters must be cleared after each row. Otherwise the next AddWithValue
+                    // call would add duplicate names and the command would fail.
+                    cmd.Parameters.Clear();
+                }
             }
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -243,97 +260,103 @@ VALUES (@GDemolitionID, @DemolPrice, @GDemolitionDetailID, @GChattelsID, @DemolD
             cmd.Parameters.AddWithValue("@DemolYear", year);
             cmd.Parameters.AddWithValue("@DemolMonth", month);
 
-            var dr = cmd.ExecuteReader();
-
-            var dl = new List<DemolitionDetailSanadModel>();
-
-            while (dr.Read())
+            List<DemolitionDetailSanadModel> dl;
+            try
             {
-                var detail = new DemolitionDetailSanadModel
+                var dr = cmd.ExecuteReader();
+
+                dl = new List<DemolitionDetailSanadModel>();
+
+                while (dr.Read())
                 {
-                    DemolPrice = decimal.Parse(dr["DemolPrice"].ToString())
-                };
+                    var detail = new DemolitionDetailSanadModel
+                    {
+                        DemolPrice = decimal.Parse(dr["DemolPrice"].ToString())
+                    };
 
-                // Every key column in the view can be NULL. The matching property is then left at
-                // its default rather than set to Guid.Empty or 0.
-                if (dr["GcbID"] != DBNull.Value)
-                    detail.GcbID = new Guid(dr["GcbID"].ToString());
+                    // Every key column in the view can be NULL. The matching property is then left at
+                    // its default rather than set to Guid.Empty or 0.
+                    if (dr["GcbID"] != DBNull.Value)
+                        detail.GcbID = new Guid(dr["GcbID"].ToString());
 
-                if (dr["VcpSubDetailID"] != DBNull.Value)
-                    detail.VcpSubDetailID = new Guid(dr["VcpSubDetailID"].ToString());
+                    if (dr["VcpSubDetailID"] != DBNull.Value)
+                        detail.VcpSubDetailID = new Guid(dr["VcpSubDetailID"].ToString());
 
-                if (dr["GChattelsKindID"] != DBNull.Value)
-                    detail.GChattelsKindID = new Guid(dr["GChattelsKindID"].ToString());
+                    if (dr["GChattelsKindID"] != DBNull.Value)
+                        detail.GChattelsKindID = new Guid(dr["GChattelsKindID"].ToString());
 
-                if (dr["GChattelsKindSubDetailId"] != DBNull.Value)
-                    detail.GChattelsKindSubDetailId = new Guid(dr["GChattelsKindSubDetailId"].ToString());
+                    if (dr["GChattelsKindSubDetailId"] != DBNull.Value)
+                        detail.GChattelsKindSubDetailId = new Guid(dr["GChattelsKindSubDetailId"].ToString());
 
-                if (dr["GDivisionID"] != DBNull.Value)
-                    detail.GDivisionID = new Guid(dr["GDivisionID"].ToString());
+                    if (dr["GDivisionID"] != DBNull.Value)
+                        detail.GDivisionID = new Guid(dr["GDivisionID"].ToString());
 
-                if (dr["GDivisionSubDetailId"] != DBNull.Value)
-                    detail.GDivisionSubDetailId = new Guid(dr["GDivisionSubDetailId"].ToString());
+                    if (dr["GDivisionSubDetailId"] != DBNull.Value)
+                        detail.GDivisionSubDetailId = new Guid(dr["GDivisionSubDetailId"].ToString());
 
-                if (dr["GBranchId"] != DBNull.Value)
-                    detail.GBranchId = new Guid(dr["GBranchId"].ToString());
+                    if (dr["GBranchId"] != DBNull.Value)
+                        detail.GBranchId = new Guid(dr["GBranchId"].ToString());
 
-                if (dr["GBranchSubDetailId"] != DBNull.Value)
-                    detail.GBranchSubDetailId = new Guid(dr["GBranchSubDetailId"].ToString());
+                    if (dr["GBranchSubDetailId"] != DBNull.Value)
+                        detail.GBranchSubDetailId = new Guid(dr["GBranchSubDetailId"].ToString());
 
-                if (dr["CostTafzil4Kind"] != DBNull.Value)
-                    detail.CostTafzil4Kind = int.Parse(dr["CostTafzil4Kind"].ToString());
+                    if (dr["CostTafzil4Kind"] != DBNull.Value)
+                        detail.CostTafzil4Kind = int.Parse(dr["CostTafzil4Kind"].ToString());
 
-                if (dr["CostTafzil5Kind"] != DBNull.Value)
-                    detail.CostTafzil5Kind = int.Parse(dr["CostTafzil5Kind"].ToString());
+                    if (dr["CostTafzil5Kind"] != DBNull.Value)
+                        detail.CostTafzil5Kind = int.Parse(dr["CostTafzil5Kind"].ToString());
 
-                if (dr["CostTafzil6Kind"] != DBNull.Value)
-                    detail.CostTafzil6Kind = int.Parse(dr["CostTafzil6Kind"].ToString());
+                    if (dr["CostTafzil6Kind"] != DBNull.Value)
+                        detail.CostTafzil6Kind = int.Parse(dr["CostTafzil6Kind"].ToString());
 
-                if (dr["CostGAccID"] != DBNull.Value)
-                    detail.CostGAccID = new Guid(dr["CostGAccID"].ToString());
+                    if (dr["CostGAccID"] != DBNull.Value)
+                        detail.CostGAccID = new Guid(dr["CostGAccID"].ToString());
 
-                if (dr["CostTafzilID4"] != DBNull.Value)
-                    detail.CostTafzilID4 = new Guid(dr["CostTafzilID4"].ToString());
+                    if (dr["CostTafzilID4"] != DBNull.Value)
+                        detail.CostTafzilID4 = new Guid(dr["CostTafzilID4"].ToString());
 
-                if (dr["CostTafzilID5"] != DBNull.Value)
-                    detail.CostTafzilID5 = new Guid(dr["CostTafzilID5"].ToString());
+                    if (dr["CostTafzilID5"] != DBNull.Value)
+                        detail.CostTafzilID5 = new Guid(dr["CostTafzilID5"].ToString());
 
-                if (dr["CostTafzilID6"] != DBNull.Value)
-                    detail.CostTafzilID6 = new Guid(dr["CostTafzilID6"].ToString());
+                    if (dr["CostTafzilID6"] != DBNull.Value)
+                        detail.CostTafzilID6 = new Guid(dr["CostTafzilID6"].ToString());
 
-                if (dr["EATafzil4Kind"] != DBNull.Value)
-                    detail.EATafzil4Kind = int.Parse(dr["EATafzil4Kind"].ToString());
+                    if (dr["EATafzil4Kind"] != DBNull.Value)
+                        detail.EATafzil4Kind = int.Parse(dr["EATafzil4Kind"].ToString());
 
-                if (dr["EATafzil5Kind"] != DBNull.Value)
-                    detail.EATafzil5Kind = int.Parse(dr["EATafzil5Kind"].ToString());
+                    if (dr["EATafzil5Kind"] != DBNull.Value)
+                        detail.EATafzil5Kind = int.Parse(dr["EATafzil5Kind"].ToString());
 
-                if (dr["EATafzil6Kind"] != DBNull.Value)
-                    detail.EATafzil6Kind = int.Parse(dr["EATafzil6Kind"].ToString());
+                    if (dr["EATafzil6Kind"] != DBNull.Value)
+                        detail.EATafzil6Kind = int.Parse(dr["EATafzil6Kind"].ToString());
 
-                if (dr["EAGAccID"] != DBNull.Value)
-                    detail.EAGAccID = new Guid(dr["EAGAccID"].ToString());
+                    if (dr["EAGAccID"] != DBNull.Value)
+                        detail.EAGAccID = new Guid(dr["EAGAccID"].ToString());
 
-                if (dr["EATafzilID4"] != DBNull.Value)
-                    detail.EATafzilID4 = new Guid(dr["EATafzilID4"].ToString());
+                    if (dr["EATafzilID4"] != DBNull.Value)
+                        detail.EATafzilID4 = new Guid(dr["EATafzilID4"].ToString());
 
-                if (dr["EATafzilID5"] != DBNull.Value)
-                    detail.EATafzilID5 = new Guid(dr["EATafzilID5"].ToString());
+                    if (dr["EATafzilID5"] != DBNull.Value)
+                        detail.EATafzilID5 = new Guid(dr["EATafzilID5"].ToString());
 
-                if (dr["EATafzilID6"] != DBNull.Value)
-                    detail.EATafzilID6 = new Guid(dr["EATafzilID6"].ToString());
+                    if (dr["EATafzilID6"] != DBNull.Value)
+                        detail.EATafzilID6 = new Guid(dr["EATafzilID6"].ToString());
 
-                if (dr["GSubDetailID5"] != DBNull.Value)
-                    detail.GSubDetailID5 = new Guid(dr["GSubDetailID5"].ToString());
+                    if (dr["GSubDetailID5"] != DBNull.Value)
+                        detail.GSubDetailID5 = new Guid(dr["GSubDetailID5"].ToString());
 
-                if (dr["GSubDetailID6"] != DBNull.Value)
-                    detail.GSubDetailID6 = new Guid(dr["GSubDetailID6"].ToString());
+                    if (dr["GSubDetailID6"] != DBNull.Value)
+                        detail.GSubDetailID6 = new Guid(dr["GSubDetailID6"].ToString());
 
-                dl.Add(detail);
+                    dl.Add(detail);
+                }
+
+                dr.Close();
             }
-
-            dr.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return dl;
         }
@@ -351,89 +374,95 @@ VALUES (@GDemolitionID, @DemolPrice, @GDemolitionDetailID, @GChattelsID, @DemolD
 
             cmd.Parameters.AddWithValue("@GChattelsID", ChattelsID);
 
-            var dr = cmd.ExecuteReader();
-
-            var dl = new List<DemolitionDetailSanadModel>();
-
-            while (dr.Read())
+            List<DemolitionDetailSanadModel> dl;
+            try
             {
-                var detail = new DemolitionDetailSanadModel
+                var dr = cmd.ExecuteReader();
+
+                dl = new List<DemolitionDetailSanadModel>();
+
+                while (dr.Read())
                 {
-                    DemolPrice = decimal.Parse(dr["DemolPrice"].ToString())
-                };
+                    var detail = new DemolitionDetailSanadModel
+                    {
+                        DemolPrice = decimal.Parse(dr["DemolPrice"].ToString())
+                    };
 
-                if (dr["GcbID"] != DBNull.Value)
-                    detail.GcbID = new Guid(dr["GcbID"].ToString());
+                    if (dr["GcbID"] != DBNull.Value)
+                        detail.GcbID = new Guid(dr["GcbID"].ToString());
 
-                if (dr["VcpSubDetailID"] != DBNull.Value)
-                    detail.VcpSubDetailID = new Guid(dr["VcpSubDetailID"].ToString());
+                    if (dr["VcpSubDetailID"] != DBNull.Value)
+                        detail.VcpSubDetailID = new Guid(dr["VcpSubDetailID"].ToString());
 
-                if (dr["GChattelsKindID"] != DBNull.Value)
-                    detail.GChattelsKindID = new Guid(dr["GChattelsKindID"].ToString());
+                    if (dr["GChattelsKindID"] != DBNull.Value)
+                        detail.GChattelsKindID = new Guid(dr["GChattelsKindID"].ToString());
 
-                if (dr["GChattelsKindSubDetailId"] != DBNull.Value)
-                    detail.GChattelsKindSubDetailId = new Guid(dr["GChattelsKindSubDetailId"].ToString());
+                    if (dr["GChattelsKindSubDetailId"] != DBNull.Value)
+                        detail.GChattelsKindSubDetailId = new Guid(dr["GChattelsKindSubDetailId"].ToString());
 
-                if (dr["GDivisionID"] != DBNull.Value)
-                    detail.GDivisionID = new Guid(dr["GDivisionID"].ToString());
+                    if (dr["GDivisionID"] != DBNull.Value)
+                        detail.GDivisionID = new Guid(dr["GDivisionID"].ToString());
 
-                if (dr["GDivisionSubDetailId"] != DBNull.Value)
-                    detail.GDivisionSubDetailId = new Guid(dr["GDivisionSubDetailId"].ToString());
+                    if (dr["GDivisionSubDetailId"] != DBNull.Value)
+                        detail.GDivisionSubDetailId = new Guid(dr["GDivisionSubDetailId"].ToString());
 
-                if (dr["GBranchId"] != DBNull.Value)
-                    detail.GBranchId = new Guid(dr["GBranchId"].ToString());
+                    if (dr["GBranchId"] != DBNull.Value)
+                        detail.GBranchId = new Guid(dr["GBranchId"].ToString());
 
-                if (dr["GBranchSubDetailId"] != DBNull.Value)
-                    detail.GBranchSubDetailId = new Guid(dr["GBranchSubDetailId"].ToString());
+                    if (dr["GBranchSubDetailId"] != DBNull.Value)
+                        detail.GBranchSubDetailId = new Guid(dr["GBranchSubDetailId"].ToString());
 
-                if (dr["CostTafzil4Kind"] != DBNull.Value)
-                    detail.CostTafzil4Kind = int.Parse(dr["CostTafzil4Kind"].ToString());
+                    if (dr["CostTafzil4Kind"] != DBNull.Value)
+                        detail.CostTafzil4Kind = int.Parse(dr["CostTafzil4Kind"].ToString());
 
-                if (dr["CostTafzil5Kind"] != DBNull.Value)
-                    detail.CostTafzil5Kind = int.Parse(dr["CostTafzil5Kind"].ToString());
+                    if (dr["CostTafzil5Kind"] != DBNull.Value)
+                        detail.CostTafzil5Kind = int.Parse(dr["CostTafzil5Kind"].ToString());
 
-                if (dr["CostTafzil6Kind"] != DBNull.Value)
-                    detail.CostTafzil6Kind = int.Parse(dr["CostTafzil6Kind"].ToString());
+                    if (dr["CostTafzil6Kind"] != DBNull.Value)
+                        detail.CostTafzil6Kind = int.Parse(dr["CostTafzil6Kind"].ToString());
 
-                if (dr["CostGAccID"] != DBNull.Value)
-                    detail.CostGAccID = new Guid(dr["CostGAccID"].ToString());
+                    if (dr["CostGAccID"] != DBNull.Value)
+                        detail.CostGAccID = new Guid(dr["CostGAccID"].ToString());
 
-                if (dr["CostTafzilID4"] != DBNull.Value)
-                    detail.CostTafzilID4 = new Guid(dr["CostTafzilID4"].ToString());
+                    if (dr["CostTafzilID4"] != DBNull.Value)
+                        detail.CostTafzilID4 = new Guid(dr["CostTafzilID4"].ToString());
 
-                if (dr["CostTafzilID5"] != DBNull.Value)
-                    detail.CostTafzilID5 = new Guid(dr["CostTafzilID5"].ToString());
+                    if (dr["CostTafzilID5"] != DBNull.Value)
+                        detail.CostTafzilID5 = new Guid(dr["CostTafzilID5"].ToString());
 
-                if (dr["CostTafzilID6"] != DBNull.Value)
-                    detail.CostTafzilID6 = new Guid(dr["CostTafzilID6"].ToString());
+                    if (dr["CostTafzilID6"] != DBNull.Value)
+                        detail.CostTafzilID6 = new Guid(dr["CostTafzilID6"].ToString());
 
-                if (dr["EATafzil4Kind"] != DBNull.Value)
-                    detail.EATafzil4Kind = int.Parse(dr["EATafzil4Kind"].ToString());
+                    if (dr["EATafzil4Kind"] != DBNull.Value)
+                        detail.EATafzil4Kind = int.Parse(dr["EATafzil4Kind"].ToString());
 
-                if (dr["EATafzil5Kind"] != DBNull.Value)
-                    detail.EATafzil5Kind = int.Parse(dr["EATafzil5Kind"].ToString());
+                    if (dr["EATafzil5Kind"] != DBNull.Value)
+                        detail.EATafzil5Kind = int.Parse(dr["EATafzil5Kind"].ToString());
 
-                if (dr["EATafzil6Kind"] != DBNull.Value)
-                    detail.EATafzil6Kind = int.Parse(dr["EATafzil6Kind"].ToString());
+                    if (dr["EATafzil6Kind"] != DBNull.Value)
+                        detail.EATafzil6Kind = int.Parse(dr["EATafzil6Kind"].ToString());
 
-                if (dr["EAGAccID"] != DBNull.Value)
-                    detail.EAGAccID = new Guid(dr["EAGAccID"].ToString());
+                    if (dr["EAGAccID"] != DBNull.Value)
+                        detail.EAGAccID = new Guid(dr["EAGAccID"].ToString());
 
-                if (dr["EATafzilID4"] != DBNull.Value)
-                    detail.EATafzilID4 = new Guid(dr["EATafzilID4"].ToString());
+                    if (dr["EATafzilID4"] != DBNull.Value)
+                        detail.EATafzilID4 = new Guid(dr["EATafzilID4"].ToString());
 
-                if (dr["EATafzilID5"] != DBNull.Value)
-                    detail.EATafzilID5 = new Guid(dr["EATafzilID5"].ToString());
+                    if (dr["EATafzilID5"] != DBNull.Value)
+                        detail.EATafzilID5 = new Guid(dr["EATafzilID5"].ToString());
 
-                if (dr["EATafzilID6"] != DBNull.Value)
-                    detail.EATafzilID6 = new Guid(dr["EATafzilID6"].ToString());
+                    if (dr["EATafzilID6"] != DBNull.Value)
+                        detail.EATafzilID6 = new Guid(dr["EATafzilID6"].ToString());
 
-                dl.Add(detail);
+                    dl.Add(detail);
+                }
+
+                dr.Close();
             }
-
-            dr.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return dl;
         }
@@ -454,14 +483,20 @@ VALUES (@GDemolitionID, @DemolPrice, @GDemolitionDetailID, @GChattelsID, @DemolD
             cmd.Parameters.AddWithValue("@Month", Month);
             cmd.Parameters.AddWithValue("@YearMonthSanadTypeCode", YearMonthSanadTypeCode);
 
-            var result = cmd.ExecuteScalar();
+            Guid gSanadId;
+            try
+            {
+                var result = cmd.ExecuteScalar();
 
-            var gSanadId = new Guid();
+                gSanadId = new Guid();
 
-            if (result != null)
-                gSanadId = new Guid(result.ToString());
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                if (result != null)
+                    gSanadId = new Guid(result.ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return gSanadId;
 
@@ -483,9 +518,14 @@ VALUES (@GDemolitionID, @DemolPrice, @GDemolitionDetailID, @GChattelsID, @DemolD
             cmd.Parameters.AddWithValue("@Month", Month);
             cmd.Parameters.AddWithValue("@YearMonthSanadTypeCode", YearMonthSanadTypeCode);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         public static void DeleteGSanadIDInYearMonthSanad(Guid GSanadID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -497,9 +537,14 @@ VALUES (@GDemolitionID, @DemolPrice, @GDemolitionDetailID, @GChattelsID, @DemolD
             cmd.CommandText = query;
             cmd.Parameters.AddWithValue("@GSanadID", GSanadID);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -517,9 +562,14 @@ WHERE GDemolitionID IN (SELECT GDemolitionID FROM AssetsDemolition WHERE DemolYe
             cmd.Parameters.AddWithValue("@DemolYear", demol.DemolYear);
             cmd.Parameters.AddWithValue("@DemolMonth", demol.DemolMonth);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -537,9 +587,14 @@ WHERE GDemolitionID IN (SELECT GDemolitionID FROM AssetsDemolition WHERE DemolYe
             cmd.Parameters.AddWithValue("@DemolMonth", demol.DemolMonth);
             cmd.Parameters.AddWithValue("@GChattelsID", GChattelsID);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -554,9 +609,14 @@ WHERE GDemolitionID IN (SELECT GDemolitionID FROM AssetsDemolition WHERE DemolYe
             cmd.CommandText = query;
             cmd.Parameters.AddWithValue("@GChattelsID", GChattelsID);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -573,11 +633,17 @@ WHERE GDemolitionID IN (SELECT GDemolitionID FROM AssetsDemolition WHERE DemolYe
             cmd.Parameters.AddWithValue("@DemolYear", DemolYear);
             cmd.Parameters.AddWithValue("@DemolMonth", DemolMonth);
 
-            var result = cmd.ExecuteScalar();
+            bool exists;
+            try
+            {
+                var result = cmd.ExecuteScalar();
 
-            var exists = result != null && result.ToString() == "1";
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                exists = result != null && result.ToString() == "1";
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return exists;
 
@@ -595,11 +661,17 @@ WHERE GDemolitionID IN (SELECT GDemolitionID FROM AssetsDemolition WHERE DemolYe
             cmd.CommandText = query;
             cmd.Parameters.AddWithValue("@GChattelsID", GChattelsID);
 
-            var result = cmd.ExecuteScalar();
+            bool exists;
+            try
+            {
+                var result = cmd.ExecuteScalar();
 
-            var exists = result != null && result.ToString() == "1";
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+                exists = result != null && result.ToString() == "1";
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return exists;
 
@@ -621,9 +693,15 @@ WHERE GDemolitionID IN (SELECT GDemolitionID FROM AssetsDemolition WHERE DemolYe
             cmd.CommandText = query;
             cmd.Parameters.AddWithValue("@YearMonth", yearMonth);
 
-            var result = cmd.ExecuteScalar();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            object result;
+            try
+            {
+                result = cmd.ExecuteScalar();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             // Deletion is refused as soon as one later run exists, whatever its company or
             // content.
@@ -695,9 +773,15 @@ GROUP BY CI.GChattelsID, CI.ChattelsNo, CK.ChattelsKindName, DT.DemolTypeName, d
             // fixed-width date format for the order to hold.
             cmd.Parameters.AddWithValue("@ToDate", ToDate);
 
-            var ds = DorsanexConnectionManager.ExecuteDataset(cmd);
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            DataSet ds;
+            try
+            {
+                ds = DorsanexConnectionManager.ExecuteDataset(cmd);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return ds;
 
@@ -720,27 +804,33 @@ ORDER BY v.DemolYear DESC, v.DemolMonth DESC";
 
             cmd.Parameters.AddWithValue("@GChattelsID", GChattelsID);
 
-            var dr = cmd.ExecuteReader();
-
-            var dl = new List<ViewDemolitionModel>();
-
-            while (dr.Read())
+            List<ViewDemolitionModel> dl;
+            try
             {
-                var model = new ViewDemolitionModel { DemolPrice = decimal.Parse(dr["DemolPrice"].ToString()) };
+                var dr = cmd.ExecuteReader();
 
-                if (dr["GcbID"] != DBNull.Value)
-                    model.GcbID = new Guid(dr["GcbID"].ToString());
+                dl = new List<ViewDemolitionModel>();
 
-                model.CenterBaseName = dr["cbName"].ToString();
-                model.DemolYear = dr["DemolYear"].ToString();
-                model.DemolMonth = dr["DemolMonth"].ToString();
+                while (dr.Read())
+                {
+                    var model = new ViewDemolitionModel { DemolPrice = decimal.Parse(dr["DemolPrice"].ToString()) };
 
-                dl.Add(model);
+                    if (dr["GcbID"] != DBNull.Value)
+                        model.GcbID = new Guid(dr["GcbID"].ToString());
+
+                    model.CenterBaseName = dr["cbName"].ToString();
+                    model.DemolYear = dr["DemolYear"].ToString();
+                    model.DemolMonth = dr["DemolMonth"].ToString();
+
+                    dl.Add(model);
+                }
+
+                dr.Close();
             }
-
-            dr.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return dl;
         }
@@ -765,11 +855,16 @@ WHERE GChattelsID = @GChattelsID";
 
             var result = new decimal();
 
-            var answer = cmd.ExecuteScalar();
-            if (answer != null && answer.ToString() != "")
-                result = decimal.Parse(answer.ToString());
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                var answer = cmd.ExecuteScalar();
+                if (answer != null && answer.ToString() != "")
+                    result = decimal.Parse(answer.ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return result;
         }
@@ -790,9 +885,14 @@ WHERE GDemolitionID IN (SELECT GDemolitionID FROM AssetsDemolition WHERE DemolYe
             cmd.Parameters.AddWithValue("@DemolMonth", int.Parse(AssetsEsghat.ShamsiDateLetter.Substring(5, 2)));
             cmd.Parameters.AddWithValue("@GAssetsEsghatID", AssetsEsghat.GAssetsEsghatID);
 
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
     }

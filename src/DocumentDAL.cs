@@ -41,7 +41,7 @@ namespace DORSANEX.AssetsDAL
 
         /// <summary>
         /// The procedure must return the new row's GUID as its first scalar. A null result throws
-        /// on ToString before the connection is closed.
+        /// on ToString; the connection is still closed.
         /// </summary>
         public static Guid Insert(string documentName, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
@@ -51,8 +51,15 @@ namespace DORSANEX.AssetsDAL
             
             Cmd.Parameters.AddWithValue("@DocumentName",documentName);
            
-            Guid Gid = new Guid(Cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            Guid Gid;
+            try
+            {
+                Gid = new Guid(Cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
             return Gid;                      
         }
 
@@ -69,12 +76,18 @@ namespace DORSANEX.AssetsDAL
             
             Cmd.Parameters.AddWithValue("@GDocumentID", GdocumentID);
             
-            IDataReader iDataReader = Cmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = Cmd.ExecuteReader();
 
-            if (iDataReader.Read())
-                documentModel = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+                if (iDataReader.Read())
+                    documentModel = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
             return documentModel;
         }
 
@@ -89,11 +102,17 @@ namespace DORSANEX.AssetsDAL
 			
             List<DocumentModel> documentModelList = new List<DocumentModel>();
 
-            IDataReader iDataReader = Cmd.ExecuteReader();
-            while (iDataReader.Read())
-                documentModelList.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = Cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    documentModelList.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
             return documentModelList;
         }
 
@@ -109,8 +128,14 @@ namespace DORSANEX.AssetsDAL
             Cmd.Parameters.AddWithValue("@GDocumentID", GdocumentID);
             Cmd.Parameters.AddWithValue("@DocumentName",documentName);
             
-            Cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            try
+            {
+                Cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -124,8 +149,14 @@ namespace DORSANEX.AssetsDAL
             
             Cmd.Parameters.AddWithValue("@GDocumentID", GdocumentID);
             
-            Cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            try
+            {
+                Cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
         }
 
         #endregion //CRUD

@@ -40,8 +40,15 @@ namespace DORSANEX.AssetsDAL
             Cmd.CommandType = CommandType.StoredProcedure;
             
             Cmd.Parameters.AddWithValue("@ExitOfOrganizationName",exitOfOrganizationName);
-            Guid Gid = new Guid(Cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            Guid Gid;
+            try
+            {
+                Gid = new Guid(Cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
             return Gid;
         }
 
@@ -55,12 +62,18 @@ namespace DORSANEX.AssetsDAL
             
             Cmd.Parameters.AddWithValue("@GExitOfOrganizationID", GexitOfOrganizationID);
             
-            IDataReader iDataReader = Cmd.ExecuteReader();
+            try
+            {
+                IDataReader iDataReader = Cmd.ExecuteReader();
 
-            if (iDataReader.Read())
-                exitOfOrganizationModel = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+                if (iDataReader.Read())
+                    exitOfOrganizationModel = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
             return exitOfOrganizationModel;
         }
 
@@ -70,13 +83,20 @@ namespace DORSANEX.AssetsDAL
             Cmd.CommandText = "usp_ExitOfOrganizationSelectAll";
 			Cmd.CommandType = CommandType.StoredProcedure;
 
-            IDataReader iDataReader = Cmd.ExecuteReader();
-            List<ExitOfOrganizationModel> exitOfOrganizationModelList = new List<ExitOfOrganizationModel>();
-            while (iDataReader.Read())
-                exitOfOrganizationModelList.Add(ConvertDataRowToObject(iDataReader));
+            List<ExitOfOrganizationModel> exitOfOrganizationModelList;
+            try
+            {
+                IDataReader iDataReader = Cmd.ExecuteReader();
+                exitOfOrganizationModelList = new List<ExitOfOrganizationModel>();
+                while (iDataReader.Read())
+                    exitOfOrganizationModelList.Add(ConvertDataRowToObject(iDataReader));
             
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
             return exitOfOrganizationModelList;
         }
 
@@ -89,8 +109,14 @@ namespace DORSANEX.AssetsDAL
             Cmd.Parameters.AddWithValue("@GExitOfOrganizationID", GexitOfOrganizationID);
             Cmd.Parameters.AddWithValue("@ExitOfOrganizationName",exitOfOrganizationName);
             
-            Cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            try
+            {
+                Cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid GexitOfOrganizationID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -101,8 +127,14 @@ namespace DORSANEX.AssetsDAL
             
             Cmd.Parameters.AddWithValue("@GExitOfOrganizationID", GexitOfOrganizationID);
             
-            Cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            try
+            {
+                Cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
         }
 
         #endregion //CRUD

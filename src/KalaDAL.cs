@@ -88,8 +88,15 @@ namespace DORSANEX.AssetsDAL
 			Cmd.Parameters.AddWithValue("@barCode", barCode);
 			Cmd.Parameters.AddWithValue("@KalaDesc", kalaDesc);
 
-            Guid Gid = new Guid(Cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            Guid Gid;
+            try
+            {
+                Gid = new Guid(Cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
             return Gid;            
         }
 
@@ -103,13 +110,19 @@ namespace DORSANEX.AssetsDAL
 
 			Cmd.Parameters.AddWithValue("@GKalaID", GkalaID);
 
-			IDataReader iDataReader = Cmd.ExecuteReader();
+			try
+			{
+				IDataReader iDataReader = Cmd.ExecuteReader();
 
-			if (iDataReader.Read())
-				kalaModel = ConvertDataRowToObject(iDataReader);
+				if (iDataReader.Read())
+					kalaModel = ConvertDataRowToObject(iDataReader);
 
-			iDataReader.Close();
-			DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+				iDataReader.Close();
+			}
+			finally
+			{
+				DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+			}
 
 			return kalaModel;
 		}
@@ -122,12 +135,18 @@ namespace DORSANEX.AssetsDAL
 			
             List<KalaModel> kalaModelList = new List<KalaModel>();
 
-            IDataReader iDataReader = Cmd.ExecuteReader();
-            while (iDataReader.Read())
-                kalaModelList.Add(ConvertDataRowToObject(iDataReader));
+            try
+            {
+                IDataReader iDataReader = Cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    kalaModelList.Add(ConvertDataRowToObject(iDataReader));
 
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
             
 			return kalaModelList;
         }
@@ -161,8 +180,14 @@ namespace DORSANEX.AssetsDAL
 			Cmd.Parameters.AddWithValue("@barCode", barCode);
 			Cmd.Parameters.AddWithValue("@KalaDesc", kalaDesc);
 			
-            Cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            try
+            {
+                Cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -176,8 +201,14 @@ namespace DORSANEX.AssetsDAL
             
             Cmd.Parameters.AddWithValue("@GKalaID", GkalaID);
             
-            Cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            try
+            {
+                Cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+            }
         }
 
 		/// <summary>
@@ -194,13 +225,19 @@ namespace DORSANEX.AssetsDAL
 
 			Cmd.Parameters.AddWithValue("@KalaNo", KalaNo);
 
-			IDataReader iDataReader = Cmd.ExecuteReader();
+			try
+			{
+				IDataReader iDataReader = Cmd.ExecuteReader();
 
-			if (iDataReader.Read())
-				kalaModel = ConvertDataRowToObject(iDataReader);
+				if (iDataReader.Read())
+					kalaModel = ConvertDataRowToObject(iDataReader);
 
-			iDataReader.Close();
-			DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+				iDataReader.Close();
+			}
+			finally
+			{
+				DorsanexConnectionManager.CloseConnection(Cmd.Connection, sqlTran);
+			}
 
 			return kalaModel;
 		}

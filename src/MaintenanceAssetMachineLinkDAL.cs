@@ -104,10 +104,17 @@ VALUES (@GCompanyID, @GChattelsID, @GMachineID, @IsActive, @Description, @GCreat
             MaintenanceDalCommon.AddParameter(cmd, "@OkDate", model.OkDate, 10, true);
             // ExecuteScalar returns the key produced by the OUTPUT clause, so the caller gets the
             // new row's GUID without a second query; a null result here would throw on ToString.
-            Guid insertedGuid = new Guid(cmd.ExecuteScalar().ToString());
-            // The connection is closed only after the scalar has been read; CloseConnection is
-            // given the transaction so a caller-owned transaction can keep its connection open.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid insertedGuid;
+            try
+            {
+                insertedGuid = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // The connection is closed only after the scalar has been read; CloseConnection is
+                // given the transaction so a caller-owned transaction can keep its connection open.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return insertedGuid;
         }
 
@@ -122,12 +129,18 @@ VALUES (@GCompanyID, @GChattelsID, @GMachineID, @IsActive, @Description, @GCreat
                              + @" WHERE L.[GMaintenanceAssetMachineLinkID] = @GMaintenanceAssetMachineLinkID";
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceAssetMachineLinkID", GMaintenanceAssetMachineLinkID, false);
-            var iDataReader = cmd.ExecuteReader();
-            // Only the first row is read; the key is expected to be unique, so null means no link
-            // with that ID.
-            if (iDataReader.Read()) modelObject = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                var iDataReader = cmd.ExecuteReader();
+                // Only the first row is read; the key is expected to be unique, so null means no link
+                // with that ID.
+                if (iDataReader.Read()) modelObject = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return modelObject;
         }
 
@@ -144,10 +157,16 @@ VALUES (@GCompanyID, @GChattelsID, @GMachineID, @IsActive, @Description, @GCreat
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
             var results = new List<MaintenanceAssetMachineLinkModel>();
-            var iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read()) results.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                var iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read()) results.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return results;
         }
 
@@ -165,8 +184,14 @@ WHERE [GMaintenanceAssetMachineLinkID] = @GMaintenanceAssetMachineLinkID";
             cmd.CommandType = CommandType.Text;
             AddUpdateParameters(cmd, model);
             // The number of affected rows is not checked, so a stale or wrong key is silent.
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -179,8 +204,14 @@ WHERE [GMaintenanceAssetMachineLinkID] = @GMaintenanceAssetMachineLinkID";
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceAssetMachineLinkID", GMaintenanceAssetMachineLinkID, false);
             // Deleting an ID that does not exist affects no rows and raises no error.
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -197,11 +228,17 @@ WHERE [GMaintenanceAssetMachineLinkID] = @GMaintenanceAssetMachineLinkID";
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
             MaintenanceDalCommon.AddParameter(cmd, "@GChattelsID", GChattelsID, false);
-            var iDataReader = cmd.ExecuteReader();
-            // Null means the asset has no active link in this company.
-            if (iDataReader.Read()) modelObject = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                var iDataReader = cmd.ExecuteReader();
+                // Null means the asset has no active link in this company.
+                if (iDataReader.Read()) modelObject = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return modelObject;
         }
 
@@ -217,10 +254,16 @@ WHERE [GMaintenanceAssetMachineLinkID] = @GMaintenanceAssetMachineLinkID";
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
             MaintenanceDalCommon.AddParameter(cmd, "@GMachineID", GMachineID, false);
-            var iDataReader = cmd.ExecuteReader();
-            if (iDataReader.Read()) modelObject = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                var iDataReader = cmd.ExecuteReader();
+                if (iDataReader.Read()) modelObject = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return modelObject;
         }
 
@@ -237,21 +280,27 @@ FROM [dbo].[Machine]
 ORDER BY [MachineCode], [MachineName]";
             cmd.CommandType = CommandType.Text;
             var results = new List<MaintenanceAssetMachineLinkModel>();
-            var iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
+            try
             {
-                var model = new MaintenanceAssetMachineLinkModel();
-                // Only these three fields are read because the query selects no others; calling
-                // ConvertDataRowToObject here would fail on missing columns.
-                model.GMachineID = MaintenanceDalCommon.GetGuid(iDataReader, "GMachineID");
-                model.MachineCode = MaintenanceDalCommon.GetString(iDataReader, "MachineCode");
-                model.MachineName = MaintenanceDalCommon.GetString(iDataReader, "MachineName");
-                results.Add(model);
+                var iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                {
+                    var model = new MaintenanceAssetMachineLinkModel();
+                    // Only these three fields are read because the query selects no others; calling
+                    // ConvertDataRowToObject here would fail on missing columns.
+                    model.GMachineID = MaintenanceDalCommon.GetGuid(iDataReader, "GMachineID");
+                    model.MachineCode = MaintenanceDalCommon.GetString(iDataReader, "MachineCode");
+                    model.MachineName = MaintenanceDalCommon.GetString(iDataReader, "MachineName");
+                    results.Add(model);
+                }
+                // The reader is closed before the connection so the connection is free for the
+                // caller's transaction when one is passed in.
+                iDataReader.Close();
             }
-            // The reader is closed before the connection so the connection is free for the
-            // caller's transaction when one is passed in.
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return results;
         }
     }

@@ -142,10 +142,17 @@ namespace DORSANEX.AssetsDAL
 
             // ExecuteScalar returns the single OUTPUT value. It is converted through its string
             // form into a Guid.
-            Guid result = new Guid(cmdToExecute.ExecuteScalar().ToString());
-            // Closing is delegated together with sqlTran, so callers that share a connection and
-            // transaction across several calls pass both.
-            DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmdToExecute.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // Closing is delegated together with sqlTran, so callers that share a connection and
+                // transaction across several calls pass both.
+                DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -160,13 +167,19 @@ namespace DORSANEX.AssetsDAL
             cmdToExecute.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmdToExecute, "@GMaintenanceAssetPartInstallationID", GMaintenanceAssetPartInstallationID, false);
 
-            IDataReader reader = cmdToExecute.ExecuteReader();
-            // If the reader has no row, model stays null, and the caller gets null instead of an
-            // exception.
-            if (reader.Read()) model = ConvertDataRowToObject(reader);
+            try
+            {
+                IDataReader reader = cmdToExecute.ExecuteReader();
+                // If the reader has no row, model stays null, and the caller gets null instead of an
+                // exception.
+                if (reader.Read()) model = ConvertDataRowToObject(reader);
 
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -182,11 +195,17 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmdToExecute, "@GCompanyID", GCompanyID, false);
 
             List<MaintenanceAssetPartInstallationModel> result = new List<MaintenanceAssetPartInstallationModel>();
-            IDataReader reader = cmdToExecute.ExecuteReader();
-            while (reader.Read()) result.Add(ConvertDataRowToObject(reader));
+            try
+            {
+                IDataReader reader = cmdToExecute.ExecuteReader();
+                while (reader.Read()) result.Add(ConvertDataRowToObject(reader));
 
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -211,8 +230,14 @@ namespace DORSANEX.AssetsDAL
             // The parameter names added by AddUpdateParameters must match the placeholders in the
             // SET and WHERE clauses exactly.
             AddUpdateParameters(cmdToExecute, model);
-            cmdToExecute.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            try
+            {
+                cmdToExecute.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -224,8 +249,14 @@ namespace DORSANEX.AssetsDAL
             cmdToExecute.CommandText = "DELETE FROM [ast].[MaintenanceAssetPartInstallation] WHERE [GMaintenanceAssetPartInstallationID] = @GMaintenanceAssetPartInstallationID";
             cmdToExecute.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmdToExecute, "@GMaintenanceAssetPartInstallationID", GMaintenanceAssetPartInstallationID, false);
-            cmdToExecute.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            try
+            {
+                cmdToExecute.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            }
         }
 
         /// <summary>لیست جاری‌های یک دستگاه</summary>
@@ -243,11 +274,17 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmdToExecute, "@GCompanyID", GCompanyID, false);
             MaintenanceDalCommon.AddParameter(cmdToExecute, "@GChattelsID", GChattelsID, false);
 
-            IDataReader reader = cmdToExecute.ExecuteReader();
-            while (reader.Read()) result.Add(ConvertDataRowToObject(reader));
+            try
+            {
+                IDataReader reader = cmdToExecute.ExecuteReader();
+                while (reader.Read()) result.Add(ConvertDataRowToObject(reader));
 
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -267,11 +304,17 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmdToExecute, "@GCompanyID", GCompanyID, false);
             MaintenanceDalCommon.AddParameter(cmdToExecute, "@GKalaSerialID", GKalaSerialID, false);
 
-            IDataReader reader = cmdToExecute.ExecuteReader();
-            while (reader.Read()) result.Add(ConvertDataRowToObject(reader));
+            try
+            {
+                IDataReader reader = cmdToExecute.ExecuteReader();
+                while (reader.Read()) result.Add(ConvertDataRowToObject(reader));
 
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -292,10 +335,16 @@ namespace DORSANEX.AssetsDAL
             // value.
             MaintenanceDalCommon.AddParameter(cmdToExecute, "@SerialNo", SerialNo, 100, false);
 
-            IDataReader reader = cmdToExecute.ExecuteReader();
-            while (reader.Read()) result.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = cmdToExecute.ExecuteReader();
+                while (reader.Read()) result.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -317,10 +366,16 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmdToExecute, "@GCompanyID", GCompanyID, false);
             MaintenanceDalCommon.AddParameter(cmdToExecute, "@GKalaSerialID", GKalaSerialID, false);
 
-            IDataReader reader = cmdToExecute.ExecuteReader();
-            if (reader.Read()) model = ConvertDataRowToObject(reader);
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = cmdToExecute.ExecuteReader();
+                if (reader.Read()) model = ConvertDataRowToObject(reader);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
+            }
             return model;
         }
     }

@@ -99,10 +99,17 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceRepairAttemptI
 
             // ExecuteScalar returns the single OUTPUT value. Going through ToString and then the
             // Guid constructor parses the text form of the key.
-            Guid result = new Guid(cmd.ExecuteScalar().ToString());
-            // The transaction is passed so the manager can decide whether to close the connection.
-            // A connection shared with an open transaction has to stay usable for the caller.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // The transaction is passed so the manager can decide whether to close the connection.
+                // A connection shared with an open transaction has to stay usable for the caller.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -116,13 +123,19 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceRepairAttemptI
             cmd.CommandText = "SELECT [MaintenanceInspectionID], [GMaintenanceInspectionID], [GCompanyID], [GMaintenanceRepairOrderItemID], [GMaintenanceRepairAttemptID], [InspectionTypeCode], [InspectionDate], [InspectionResultCode], [GInspectorUserID], [Description], [AssetCounter], [GCreatedBy], [CreatedDate], [GLastUpdatedBy], [LastUpdatedDate], [GOkBy], [OkDate] FROM [ast].[MaintenanceInspection] WHERE [GMaintenanceInspectionID] = @GMaintenanceInspectionID";
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceInspectionID", GMaintenanceInspectionID);
-            IDataReader iDataReader = cmd.ExecuteReader();
-            if (iDataReader.Read())
-                result = ConvertDataRowToObject(iDataReader);
-            // The reader is closed before the connection is handed back, because a connection with
-            // an open reader cannot run another command.
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                if (iDataReader.Read())
+                    result = ConvertDataRowToObject(iDataReader);
+                // The reader is closed before the connection is handed back, because a connection with
+                // an open reader cannot run another command.
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -137,11 +150,17 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceRepairAttemptI
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID);
             List<MaintenanceInspectionModel> result = new List<MaintenanceInspectionModel>();
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                result.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    result.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -155,8 +174,14 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceRepairAttemptI
             cmd.CommandText = "UPDATE [ast].[MaintenanceInspection] SET [GMaintenanceRepairOrderItemID] = @GMaintenanceRepairOrderItemID, [GMaintenanceRepairAttemptID] = @GMaintenanceRepairAttemptID, [InspectionTypeCode] = @InspectionTypeCode, [InspectionDate] = @InspectionDate, [InspectionResultCode] = @InspectionResultCode, [GInspectorUserID] = @GInspectorUserID, [Description] = @Description, [AssetCounter] = @AssetCounter, [GLastUpdatedBy] = @GLastUpdatedBy, [LastUpdatedDate] = @LastUpdatedDate, [GOkBy] = @GOkBy, [OkDate] = @OkDate WHERE [GMaintenanceInspectionID] = @GMaintenanceInspectionID";
             cmd.CommandType = CommandType.Text;
             AddUpdateParameters(cmd, model);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -168,8 +193,14 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceRepairAttemptI
             cmd.CommandText = "DELETE FROM [ast].[MaintenanceInspection] WHERE [GMaintenanceInspectionID] = @GMaintenanceInspectionID";
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceInspectionID", GMaintenanceInspectionID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -184,11 +215,17 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceRepairAttemptI
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID);
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderItemID", GMaintenanceRepairOrderItemID);
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                result.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    result.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -204,11 +241,17 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceRepairAttemptI
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID);
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairAttemptID", GMaintenanceRepairAttemptID);
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                result.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    result.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
     }

@@ -121,8 +121,15 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmd, "@OkDate", model.OkDate, 10, true);
 
             // The returned key is rebuilt from the text form of the scalar result.
-            Guid result = new Guid(cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -140,11 +147,17 @@ namespace DORSANEX.AssetsDAL
                                WHERE M.[GMaintenanceKalaSettingID] = @GMaintenanceKalaSettingID";
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceKalaSettingID", GMaintenanceKalaSettingID);
-            IDataReader iDataReader = cmd.ExecuteReader();
-            if (iDataReader.Read())
-                result = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                if (iDataReader.Read())
+                    result = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -163,11 +176,17 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID);
             List<MaintenanceKalaSettingModel> result = new List<MaintenanceKalaSettingModel>();
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                result.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    result.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -193,8 +212,14 @@ namespace DORSANEX.AssetsDAL
                                 WHERE [GMaintenanceKalaSettingID] = @GMaintenanceKalaSettingID";
             cmd.CommandType = CommandType.Text;
             AddUpdateParameters(cmd, model);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -207,8 +232,14 @@ namespace DORSANEX.AssetsDAL
                                 WHERE [GMaintenanceKalaSettingID] = @GMaintenanceKalaSettingID";
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceKalaSettingID", GMaintenanceKalaSettingID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>تنظیمات تعمیری یک کالا در یک شرکت</summary>
@@ -226,11 +257,17 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID);
             MaintenanceDalCommon.AddParameter(cmd, "@GKalaID", GKalaID);
-            IDataReader iDataReader = cmd.ExecuteReader();
-            if (iDataReader.Read())
-                result = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                if (iDataReader.Read())
+                    result = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -248,11 +285,17 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID);
             List<MaintenanceKalaSettingModel> result = new List<MaintenanceKalaSettingModel>();
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                result.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    result.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
     }

@@ -52,12 +52,18 @@ OUTER APPLY (SELECT TOP 1 A2.GMaintenanceRepairAttemptID FROM ast.MaintenanceRep
 WHERE I.GCompanyID=@Company AND I.MaintenanceSubjectTypeCode=1 AND I.CurrentStatusCode=120
 ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             MaintenanceDalCommon.AddParameter(cmd, "@Company", GCompanyID, false);
-            var dr = cmd.ExecuteReader();
-            while (dr.Read()) list.Add(Map(dr));
-            dr.Close();
-            // The connection is closed through the manager together with the transaction, which
-            // leaves a caller's open transaction to the caller.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                var dr = cmd.ExecuteReader();
+                while (dr.Read()) list.Add(Map(dr));
+                dr.Close();
+            }
+            finally
+            {
+                // The connection is closed through the manager together with the transaction, which
+                // leaves a caller's open transaction to the caller.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -109,8 +115,15 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             cmd.CommandText = @"SELECT ISNULL(MAX(CASE WHEN OrderStockNo<>N'' AND OrderStockNo NOT LIKE N'%[^0-9]%' THEN CONVERT(BIGINT,OrderStockNo) ELSE 0 END),0)+1
 FROM dbo.tblOrderStock WHERE FinancialYear=@FY";
             MaintenanceDalCommon.AddParameter(cmd, "@FY", FinancialYear, false);
-            string r = Convert.ToString(cmd.ExecuteScalar());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            string r;
+            try
+            {
+                r = Convert.ToString(cmd.ExecuteScalar());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return r;
         }
 
@@ -123,8 +136,15 @@ FROM dbo.tblOrderStock WHERE FinancialYear=@FY";
             cmd.CommandText = "SELECT COUNT(*) FROM dbo.tblOrderStock WHERE FinancialYear=@FY AND OrderStockNo=@No";
             MaintenanceDalCommon.AddParameter(cmd, "@FY", FinancialYear, false);
             MaintenanceDalCommon.AddParameter(cmd, "@No", OrderStockNo, 10, false);
-            bool r = Convert.ToInt32(cmd.ExecuteScalar()) > 0;
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            bool r;
+            try
+            {
+                r = Convert.ToInt32(cmd.ExecuteScalar()) > 0;
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return r;
         }
 

@@ -115,11 +115,18 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceWorkshopID, @A
             // The OUTPUT clause returns the key the database generated for the new row, and that
             // key is what the caller gets back. GCreatedBy and CreatedDate are written only here,
             // so later updates never change who created the row or when.
-            Guid result = new Guid(cmd.ExecuteScalar().ToString());
-            // The transaction is passed in, so the connection is closed here only when the manager
-            // decides this call owns it. A connection that a caller shares across a transaction
-            // stays open for the caller's next command.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // The transaction is passed in, so the connection is closed here only when the manager
+                // decides this call owns it. A connection that a caller shares across a transaction
+                // stays open for the caller's next command.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -133,15 +140,21 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceWorkshopID, @A
             cmd.CommandText = @"SELECT [MaintenanceRepairAttemptID], [GMaintenanceRepairAttemptID], [GCompanyID], [GMaintenanceRepairOrderItemID], [GMaintenanceWorkshopID], [AttemptNo], [StatusCode], [RepairLocationTypeCode], [SendDate], [ExpectedReturnDate], [ReturnDate], [RepairRequest], [RepairDescription], [WorkshopResult], [WarrantyDays], [WarrantyUntil], [EstimatedCost], [ActualCost], [GCreatedBy], [CreatedDate], [GLastUpdatedBy], [LastUpdatedDate], [GOkBy], [OkDate] FROM [ast].[MaintenanceRepairAttempt] WHERE [GMaintenanceRepairAttemptID] = @GMaintenanceRepairAttemptID";
             cmd.CommandType = System.Data.CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairAttemptID", GMaintenanceRepairAttemptID);
-            System.Data.IDataReader iDataReader = cmd.ExecuteReader();
-            // Only the first matching row is read. If no attempt has the given id, the method
-            // returns null rather than throwing.
-            if (iDataReader.Read())
-                obj = ConvertDataRowToObject(iDataReader);
-            // The reader is closed before the connection is released, because a command's
-            // connection cannot be reused while its reader is still open.
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                System.Data.IDataReader iDataReader = cmd.ExecuteReader();
+                // Only the first matching row is read. If no attempt has the given id, the method
+                // returns null rather than throwing.
+                if (iDataReader.Read())
+                    obj = ConvertDataRowToObject(iDataReader);
+                // The reader is closed before the connection is released, because a command's
+                // connection cannot be reused while its reader is still open.
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return obj;
         }
 
@@ -157,11 +170,17 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceWorkshopID, @A
             cmd.CommandType = System.Data.CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID);
             List<MaintenanceRepairAttemptModel> result = new List<MaintenanceRepairAttemptModel>();
-            System.Data.IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                result.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                System.Data.IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    result.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -176,8 +195,14 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceWorkshopID, @A
             cmd.CommandText = @"UPDATE [ast].[MaintenanceRepairAttempt] SET [GMaintenanceRepairOrderItemID] = @GMaintenanceRepairOrderItemID, [GMaintenanceWorkshopID] = @GMaintenanceWorkshopID, [AttemptNo] = @AttemptNo, [StatusCode] = @StatusCode, [RepairLocationTypeCode] = @RepairLocationTypeCode, [SendDate] = @SendDate, [ExpectedReturnDate] = @ExpectedReturnDate, [ReturnDate] = @ReturnDate, [RepairRequest] = @RepairRequest, [RepairDescription] = @RepairDescription, [WorkshopResult] = @WorkshopResult, [WarrantyDays] = @WarrantyDays, [WarrantyUntil] = @WarrantyUntil, [EstimatedCost] = @EstimatedCost, [ActualCost] = @ActualCost, [GLastUpdatedBy] = @GLastUpdatedBy, [LastUpdatedDate] = @LastUpdatedDate, [GOkBy] = @GOkBy, [OkDate] = @OkDate WHERE [GMaintenanceRepairAttemptID] = @GMaintenanceRepairAttemptID";
             cmd.CommandType = System.Data.CommandType.Text;
             AddUpdateParameters(cmd, model);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -190,8 +215,14 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceWorkshopID, @A
             cmd.CommandType = System.Data.CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairAttemptID", GMaintenanceRepairAttemptID);
             // Deleting an id that does not exist changes no rows and raises no error.
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -208,11 +239,17 @@ VALUES (@GCompanyID, @GMaintenanceRepairOrderItemID, @GMaintenanceWorkshopID, @A
             cmd.CommandType = System.Data.CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID);
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderItemID", GMaintenanceRepairOrderItemID);
-            System.Data.IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                result.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                System.Data.IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    result.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -232,8 +269,15 @@ WHERE [GCompanyID] = @GCompanyID AND [GMaintenanceRepairOrderItemID] = @GMainten
             cmd.CommandType = System.Data.CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID);
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderItemID", GMaintenanceRepairOrderItemID);
-            int result = Convert.ToInt32(cmd.ExecuteScalar());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            int result;
+            try
+            {
+                result = Convert.ToInt32(cmd.ExecuteScalar());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
     }

@@ -96,10 +96,17 @@ namespace DORSANEX.AssetsDAL
       // The new key is read from the OUTPUT clause rather than from the model, so the caller must
       // use this return value; the GMaintenanceRepairCostID set on the model beforehand is not
       // sent to the INSERT.
-      Guid result = new Guid(cmd.ExecuteScalar().ToString());
-      // The transaction is passed along so the connection manager can decide whether the caller
-      // still owns the connection.
-      DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      Guid result;
+      try
+      {
+        result = new Guid(cmd.ExecuteScalar().ToString());
+      }
+      finally
+      {
+        // The transaction is passed along so the connection manager can decide whether the caller
+        // still owns the connection.
+        DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      }
       return result;
     }
 
@@ -110,14 +117,20 @@ namespace DORSANEX.AssetsDAL
       cmd.CommandText = "SELECT [MaintenanceRepairCostID], [GMaintenanceRepairCostID], [GCompanyID], [GMaintenanceRepairOrderItemID], [GMaintenanceRepairAttemptID], [CostDate], [CostTypeCode], [Amount], [InvoiceNo], [GSubDetailID], [IsCapitalExpenditure], [Description], [GCreatedBy], [CreatedDate], [GLastUpdatedBy], [LastUpdatedDate], [GOkBy], [OkDate] FROM [ast].[MaintenanceRepairCost] WHERE [GMaintenanceRepairCostID] = @GMaintenanceRepairCostID";
       cmd.CommandType = CommandType.Text;
       MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairCostID", GMaintenanceRepairCostID, false);
-      IDataReader iDataReader = cmd.ExecuteReader();
-      // Only the first row is read, since the guid key is expected to match at most one row. When
-      // nothing matches, null is returned rather than an empty model.
-      if (iDataReader.Read()) model = ConvertDataRowToObject(iDataReader);
-      // The reader is closed before the connection is handed back, so the connection is free for
-      // the next command when a caller passes one in to share across calls.
-      iDataReader.Close();
-      DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      try
+      {
+        IDataReader iDataReader = cmd.ExecuteReader();
+        // Only the first row is read, since the guid key is expected to match at most one row. When
+        // nothing matches, null is returned rather than an empty model.
+        if (iDataReader.Read()) model = ConvertDataRowToObject(iDataReader);
+        // The reader is closed before the connection is handed back, so the connection is free for
+        // the next command when a caller passes one in to share across calls.
+        iDataReader.Close();
+      }
+      finally
+      {
+        DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      }
       return model;
     }
 
@@ -131,10 +144,16 @@ namespace DORSANEX.AssetsDAL
       MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
       // An empty list, never null, is returned when the company has no entries.
       List<MaintenanceRepairCostModel> list = new List<MaintenanceRepairCostModel>();
-      IDataReader iDataReader = cmd.ExecuteReader();
-      while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
-      iDataReader.Close();
-      DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      try
+      {
+        IDataReader iDataReader = cmd.ExecuteReader();
+        while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
+        iDataReader.Close();
+      }
+      finally
+      {
+        DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      }
       return list;
     }
 
@@ -150,8 +169,14 @@ namespace DORSANEX.AssetsDAL
       // leaves out GCompanyID, GCreatedBy and CreatedDate, so an update never moves a row to
       // another company or rewrites its creation stamp.
       AddUpdateParameters(cmd, model);
-      cmd.ExecuteNonQuery();
-      DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      try
+      {
+        cmd.ExecuteNonQuery();
+      }
+      finally
+      {
+        DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      }
     }
 
     public static void Delete(Guid GMaintenanceRepairCostID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -162,8 +187,14 @@ namespace DORSANEX.AssetsDAL
       cmd.CommandText = "DELETE FROM [ast].[MaintenanceRepairCost] WHERE [GMaintenanceRepairCostID] = @GMaintenanceRepairCostID";
       cmd.CommandType = CommandType.Text;
       MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairCostID", GMaintenanceRepairCostID, false);
-      cmd.ExecuteNonQuery();
-      DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      try
+      {
+        cmd.ExecuteNonQuery();
+      }
+      finally
+      {
+        DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      }
     }
 
     /// <summary>
@@ -178,10 +209,16 @@ namespace DORSANEX.AssetsDAL
       cmd.CommandType = CommandType.Text;
       MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
       MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderItemID", GMaintenanceRepairOrderItemID, false);
-      IDataReader iDataReader = cmd.ExecuteReader();
-      while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
-      iDataReader.Close();
-      DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      try
+      {
+        IDataReader iDataReader = cmd.ExecuteReader();
+        while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
+        iDataReader.Close();
+      }
+      finally
+      {
+        DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      }
       return list;
     }
 
@@ -197,10 +234,16 @@ namespace DORSANEX.AssetsDAL
       cmd.CommandType = CommandType.Text;
       MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
       MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairAttemptID", GMaintenanceRepairAttemptID, false);
-      IDataReader iDataReader = cmd.ExecuteReader();
-      while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
-      iDataReader.Close();
-      DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      try
+      {
+        IDataReader iDataReader = cmd.ExecuteReader();
+        while (iDataReader.Read()) list.Add(ConvertDataRowToObject(iDataReader));
+        iDataReader.Close();
+      }
+      finally
+      {
+        DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+      }
       return list;
     }
   }

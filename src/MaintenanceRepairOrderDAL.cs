@@ -113,8 +113,15 @@ VALUES (@GCompanyID,@RepairOrderNo,@RepairOrderDate,@FinancialYear,@StatusCode,@
             AddInsertParameters(cmd, m);
             // ExecuteScalar returns the single OUTPUT value, which is converted to a Guid through
             // its string form.
-            var id = new Guid(cmd.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid id;
+            try
+            {
+                id = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return id;
         }
 
@@ -125,10 +132,16 @@ VALUES (@GCompanyID,@RepairOrderNo,@RepairOrderDate,@FinancialYear,@StatusCode,@
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
             cmd.CommandText = SelectSql + " WHERE O.[GMaintenanceRepairOrderID]=@ID";
             MaintenanceDalCommon.AddParameter(cmd, "@ID", id, false);
-            IDataReader r = cmd.ExecuteReader();
-            if (r.Read()) m = ConvertDataRowToObject(r);
-            r.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader r = cmd.ExecuteReader();
+                if (r.Read()) m = ConvertDataRowToObject(r);
+                r.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return m;
         }
 
@@ -143,10 +156,16 @@ VALUES (@GCompanyID,@RepairOrderNo,@RepairOrderDate,@FinancialYear,@StatusCode,@
             // RepairOrderDate.
             cmd.CommandText = SelectSql + " WHERE O.[GCompanyID]=@GCompanyID ORDER BY O.[MaintenanceRepairOrderID] DESC";
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", company, false);
-            IDataReader r = cmd.ExecuteReader();
-            while (r.Read()) list.Add(ConvertDataRowToObject(r));
-            r.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader r = cmd.ExecuteReader();
+                while (r.Read()) list.Add(ConvertDataRowToObject(r));
+                r.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -175,8 +194,14 @@ WHERE [GMaintenanceRepairOrderID]=@GMaintenanceRepairOrderID";
             MaintenanceDalCommon.AddParameter(cmd, "@LastUpdatedDate", m.LastUpdatedDate, 10, true);
             MaintenanceDalCommon.AddParameter(cmd, "@GOkBy", m.GOkBy, true);
             MaintenanceDalCommon.AddParameter(cmd, "@OkDate", m.OkDate, 10, true);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid id, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -185,8 +210,14 @@ WHERE [GMaintenanceRepairOrderID]=@GMaintenanceRepairOrderID";
             // This removes only the order row itself.
             cmd.CommandText = "DELETE FROM [ast].[MaintenanceRepairOrder] WHERE [GMaintenanceRepairOrderID]=@ID";
             MaintenanceDalCommon.AddParameter(cmd, "@ID", id, false);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         public static string GetNextRepairOrderNo(Guid company, int financialYear, string prefix, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -210,8 +241,15 @@ SELECT @Prefix + RIGHT(N'000000' + CONVERT(nvarchar(10),@N),6);";
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", company, false);
             MaintenanceDalCommon.AddParameter(cmd, "@FinancialYear", financialYear, false);
             MaintenanceDalCommon.AddParameter(cmd, "@Prefix", prefix, 10, false);
-            var no = System.Convert.ToString(cmd.ExecuteScalar());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            string no;
+            try
+            {
+                no = System.Convert.ToString(cmd.ExecuteScalar());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return no;
         }
 
@@ -231,8 +269,15 @@ AND (@ExcludeID IS NULL OR [GMaintenanceRepairOrderID]<>@ExcludeID)";
             MaintenanceDalCommon.AddParameter(cmd, "@FinancialYear", financialYear, false);
             MaintenanceDalCommon.AddParameter(cmd, "@No", no, 20, false);
             MaintenanceDalCommon.AddParameter(cmd, "@ExcludeID", excludeID, true);
-            int count = System.Convert.ToInt32(cmd.ExecuteScalar());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            int count;
+            try
+            {
+                count = System.Convert.ToInt32(cmd.ExecuteScalar());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return count > 0;
         }
     }

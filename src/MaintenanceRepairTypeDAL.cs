@@ -88,10 +88,17 @@ VALUES (@GCompanyID, @RepairTypeCode, @RepairTypeTitle, @RepairCategoryCode, @De
             // ExecuteScalar returns the GUID from OUTPUT INSERTED, so the key comes from the
             // database default, not from model.GMaintenanceRepairTypeID, which is never sent on
             // insert. Parsing ToString() would throw if no row were returned.
-            Guid returnValue = new Guid(cmd.ExecuteScalar().ToString());
-            // The connection is closed only after the scalar is read; passing sqlTran lets the
-            // connection manager decide whether a caller-owned transaction keeps it open.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid returnValue;
+            try
+            {
+                returnValue = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // The connection is closed only after the scalar is read; passing sqlTran lets the
+                // connection manager decide whether a caller-owned transaction keeps it open.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return returnValue;
         }
 
@@ -106,13 +113,19 @@ VALUES (@GCompanyID, @RepairTypeCode, @RepairTypeTitle, @RepairCategoryCode, @De
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairTypeID", GMaintenanceRepairTypeID, false);
 
-            IDataReader iDataReader = cmd.ExecuteReader();
-            // The reader is closed explicitly before the connection, because an exception thrown
-            // earlier would skip both closes.
-            if (iDataReader.Read())
-                model = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                // The reader is closed explicitly before the connection, because an exception thrown
+                // earlier would skip the reader close; the connection close still runs.
+                if (iDataReader.Read())
+                    model = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -129,11 +142,17 @@ VALUES (@GCompanyID, @RepairTypeCode, @RepairTypeTitle, @RepairCategoryCode, @De
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
 
             List<MaintenanceRepairTypeModel> MaintenanceRepairTypeList = new List<MaintenanceRepairTypeModel>();
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                MaintenanceRepairTypeList.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    MaintenanceRepairTypeList.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return MaintenanceRepairTypeList;
         }
 
@@ -147,8 +166,14 @@ VALUES (@GCompanyID, @RepairTypeCode, @RepairTypeTitle, @RepairCategoryCode, @De
             AddUpdateParameters(cmd, model);
             // The affected row count is not checked, so updating an unknown
             // GMaintenanceRepairTypeID changes nothing and raises no error.
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid GMaintenanceRepairTypeID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -159,8 +184,14 @@ VALUES (@GCompanyID, @RepairTypeCode, @RepairTypeTitle, @RepairCategoryCode, @De
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairTypeID", GMaintenanceRepairTypeID, false);
 
             // Deleting an ID that does not exist affects zero rows and completes silently.
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
         /// <summary>
         /// Used where only selectable entries should appear, for example in pick lists; returns an
@@ -175,11 +206,17 @@ VALUES (@GCompanyID, @RepairTypeCode, @RepairTypeTitle, @RepairCategoryCode, @De
             cmd.CommandText = @"SELECT [MaintenanceRepairTypeID], [GMaintenanceRepairTypeID], [GCompanyID], [RepairTypeCode], [RepairTypeTitle], [RepairCategoryCode], [Description], [DisplayOrder], [IsActive], [GCreatedBy], [CreatedDate], [GLastUpdatedBy], [LastUpdatedDate], [GOkBy], [OkDate] FROM [ast].[MaintenanceRepairType] WHERE [GCompanyID] = @GCompanyID AND [IsActive] = 1 ORDER BY [DisplayOrder], [RepairTypeCode]";
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
-                list.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read())
+                    list.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
 

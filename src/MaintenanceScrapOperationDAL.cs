@@ -47,10 +47,16 @@ OUTER APPLY (SELECT TOP 1 A2.GMaintenanceRepairAttemptID FROM ast.MaintenanceRep
 WHERE I.GCompanyID=@Company AND I.CurrentStatusCode=140
 ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             MaintenanceDalCommon.AddParameter(cmd, "@Company", GCompanyID);
-            System.Data.IDataReader dr = cmd.ExecuteReader();
-            while (dr.Read()) L.Add(Map(dr));
-            dr.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                System.Data.IDataReader dr = cmd.ExecuteReader();
+                while (dr.Read()) L.Add(Map(dr));
+                dr.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return L;
         }
         static MaintenanceScrapOperationModel Map(System.Data.IDataReader dr)
@@ -103,8 +109,15 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             SqlCommand c = DorsanexConnectionManager.ConfigureCommand(con, tr);
             c.CommandText = "SELECT ISNULL(MAX(CASE WHEN OrderStockNo<>N'' AND OrderStockNo NOT LIKE N'%[^0-9]%' THEN CONVERT(BIGINT,OrderStockNo) ELSE 0 END),0)+1 FROM dbo.tblOrderStock WHERE FinancialYear=@FY";
             MaintenanceDalCommon.AddParameter(c, "@FY", FinancialYear);
-            string r = Convert.ToString(c.ExecuteScalar());
-            DorsanexConnectionManager.CloseConnection(c.Connection, tr);
+            string r;
+            try
+            {
+                r = Convert.ToString(c.ExecuteScalar());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(c.Connection, tr);
+            }
             return r;
         }
         public static bool OrderStockNoExists(int FinancialYear, string no, SqlConnection con = null, SqlTransaction tr = null)
@@ -113,8 +126,15 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             c.CommandText = "SELECT COUNT(*) FROM dbo.tblOrderStock WHERE FinancialYear=@FY AND OrderStockNo=@No";
             MaintenanceDalCommon.AddParameter(c, "@FY", FinancialYear);
             MaintenanceDalCommon.AddParameter(c, "@No", no, 10);
-            bool r = Convert.ToInt32(c.ExecuteScalar()) > 0;
-            DorsanexConnectionManager.CloseConnection(c.Connection, tr);
+            bool r;
+            try
+            {
+                r = Convert.ToInt32(c.ExecuteScalar()) > 0;
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(c.Connection, tr);
+            }
             return r;
         }
         /// <summary>
@@ -125,8 +145,15 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
         {
             SqlCommand c = DorsanexConnectionManager.ConfigureCommand(con, tr);
             c.CommandText = "SELECT ISNULL(MAX(CASE WHEN AssetsEsghatNo<>N'' AND AssetsEsghatNo NOT LIKE N'%[^0-9]%' THEN CONVERT(BIGINT,AssetsEsghatNo) ELSE 0 END),0)+1 FROM dbo.AssetsEsghat";
-            string s = Convert.ToString(c.ExecuteScalar());
-            DorsanexConnectionManager.CloseConnection(c.Connection, tr);
+            string s;
+            try
+            {
+                s = Convert.ToString(c.ExecuteScalar());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(c.Connection, tr);
+            }
             int n;
             return int.TryParse(s, out n) ? n.ToString().PadLeft(4, '0') : s;
         }
@@ -135,8 +162,15 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             SqlCommand c = DorsanexConnectionManager.ConfigureCommand(con, tr);
             c.CommandText = "SELECT COUNT(*) FROM dbo.AssetsEsghat WHERE AssetsEsghatNo=@No";
             MaintenanceDalCommon.AddParameter(c, "@No", no, 50);
-            bool r = Convert.ToInt32(c.ExecuteScalar()) > 0;
-            DorsanexConnectionManager.CloseConnection(c.Connection, tr);
+            bool r;
+            try
+            {
+                r = Convert.ToInt32(c.ExecuteScalar()) > 0;
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(c.Connection, tr);
+            }
             return r;
         }
         /// <summary>

@@ -161,11 +161,18 @@ VALUES
             MaintenanceDalCommon.AddParameter(command, "@OkDate", model.OkDate, 10, true);
 
             // ExecuteScalar returns the single OUTPUT value. It is parsed through its string form
-            // into a Guid, so a missing result would throw here before the connection is closed.
-            Guid id = new Guid(command.ExecuteScalar().ToString());
-            // Close is called with the transaction so the manager can leave a caller's transaction
-            // connection open. The same pattern follows every execution in this file.
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            // into a Guid, so a missing result would throw here; the connection is still closed.
+            Guid id;
+            try
+            {
+                id = new Guid(command.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // Close is called with the transaction so the manager can leave a caller's transaction
+                // connection open. The same pattern follows every execution in this file.
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return id;
         }
 
@@ -179,12 +186,17 @@ VALUES
             command.CommandText = "SELECT " + SelectColumns + @" FROM [ast].[MaintenanceSetting] WHERE [GMaintenanceSettingID] = @GMaintenanceSettingID";
             MaintenanceDalCommon.AddParameter(command, "@GMaintenanceSettingID", GMaintenanceSettingID);
 
-            IDataReader reader = command.ExecuteReader();
-            // Only the first row is read. Any further rows are ignored.
-            if (reader.Read()) model = ConvertDataRowToObject(reader);
-            reader.Close();
-
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = command.ExecuteReader();
+                // Only the first row is read. Any further rows are ignored.
+                if (reader.Read()) model = ConvertDataRowToObject(reader);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -200,11 +212,16 @@ VALUES
             command.CommandText = "SELECT " + SelectColumns + @" FROM [ast].[MaintenanceSetting] WHERE [GCompanyID] = @GCompanyID";
             MaintenanceDalCommon.AddParameter(command, "@GCompanyID", GCompanyID);
 
-            IDataReader reader = command.ExecuteReader();
-            if (reader.Read()) model = ConvertDataRowToObject(reader);
-            reader.Close();
-
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = command.ExecuteReader();
+                if (reader.Read()) model = ConvertDataRowToObject(reader);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -219,11 +236,16 @@ VALUES
             command.CommandText = "SELECT " + SelectColumns + @" FROM [ast].[MaintenanceSetting] WHERE [GCompanyID] = @GCompanyID ORDER BY [MaintenanceSettingID]";
             MaintenanceDalCommon.AddParameter(command, "@GCompanyID", GCompanyID);
 
-            IDataReader reader = command.ExecuteReader();
-            while (reader.Read()) list.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = command.ExecuteReader();
+                while (reader.Read()) list.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -285,8 +307,14 @@ WHERE [GMaintenanceSettingID] = @GMaintenanceSettingID";
             MaintenanceDalCommon.AddParameter(command, "@GOkBy", model.GOkBy, true);
             MaintenanceDalCommon.AddParameter(command, "@OkDate", model.OkDate, 10, true);
 
-            command.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                command.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -297,8 +325,14 @@ WHERE [GMaintenanceSettingID] = @GMaintenanceSettingID";
             SqlCommand command = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran);
             command.CommandText = "DELETE FROM [ast].[MaintenanceSetting] WHERE [GMaintenanceSettingID] = @GMaintenanceSettingID";
             MaintenanceDalCommon.AddParameter(command, "@GMaintenanceSettingID", GMaintenanceSettingID);
-            command.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                command.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -329,8 +363,14 @@ ORDER BY [InvCode], [InvName]";
             // then released with the same close rule used elsewhere.
             DataTable dt = new DataTable();
             SqlDataAdapter da = new SqlDataAdapter(command);
-            da.Fill(dt);
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                da.Fill(dt);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return dt;
         }
 
@@ -352,8 +392,14 @@ ORDER BY [ReciveKindCode]";
 
             DataTable dt = new DataTable();
             SqlDataAdapter da = new SqlDataAdapter(command);
-            da.Fill(dt);
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                da.Fill(dt);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return dt;
         }
 
@@ -374,8 +420,14 @@ ORDER BY [OrderKindCode]";
 
             DataTable dt = new DataTable();
             SqlDataAdapter da = new SqlDataAdapter(command);
-            da.Fill(dt);
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                da.Fill(dt);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return dt;
         }
     }

@@ -92,9 +92,16 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(command, "@OkDate", model.OkDate, 10, true);
 
             // The inserted id is parsed from the scalar's string form. A missing result throws
-            // before the connection is closed.
-            Guid newID = new Guid(command.ExecuteScalar().ToString());
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            // and the connection is still closed on that path.
+            Guid newID;
+            try
+            {
+                newID = new Guid(command.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return newID;
         }
 
@@ -109,12 +116,17 @@ namespace DORSANEX.AssetsDAL
             command.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(command, "@GMaintenanceStatusID", GMaintenanceStatusID);
 
-            IDataReader iDataReader = command.ExecuteReader();
-            if (iDataReader.Read())
-                returnValue = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = command.ExecuteReader();
+                if (iDataReader.Read())
+                    returnValue = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return returnValue;
         }
 
@@ -130,12 +142,17 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(command, "@GCompanyID", GCompanyID);
 
             List<MaintenanceStatusModel> returnValue = new List<MaintenanceStatusModel>();
-            IDataReader iDataReader = command.ExecuteReader();
-            while (iDataReader.Read())
-                returnValue.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = command.ExecuteReader();
+                while (iDataReader.Read())
+                    returnValue.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return returnValue;
         }
 
@@ -150,8 +167,14 @@ namespace DORSANEX.AssetsDAL
             command.CommandType = CommandType.Text;
 
             AddUpdateParameters(command, model);
-            command.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                command.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -163,8 +186,14 @@ namespace DORSANEX.AssetsDAL
             command.CommandText = "DELETE FROM [ast].[MaintenanceStatus] WHERE [GMaintenanceStatusID] = @GMaintenanceStatusID";
             command.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(command, "@GMaintenanceStatusID", GMaintenanceStatusID);
-            command.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                command.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -181,12 +210,17 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(command, "@StatusTypeCode", StatusTypeCode);
 
             List<MaintenanceStatusModel> returnValue = new List<MaintenanceStatusModel>();
-            IDataReader iDataReader = command.ExecuteReader();
-            while (iDataReader.Read())
-                returnValue.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = command.ExecuteReader();
+                while (iDataReader.Read())
+                    returnValue.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return returnValue;
         }
     }

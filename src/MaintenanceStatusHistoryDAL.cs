@@ -94,10 +94,17 @@ namespace DORSANEX.AssetsDAL
 
             // ExecuteScalar returns the OUTPUT column of the single inserted row; it is turned
             // into a Guid by parsing its text form.
-            Guid result = new Guid(cmd.ExecuteScalar().ToString());
-            // Closing is handed to the connection manager with the transaction, so a caller's open
-            // transaction keeps its connection.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // Closing is handed to the connection manager with the transaction, so a caller's open
+                // transaction keeps its connection.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -121,11 +128,17 @@ namespace DORSANEX.AssetsDAL
             // The reader is closed by hand before the connection is released; it must be closed
             // first, because a SqlConnection cannot run another command while a reader is open on
             // it.
-            IDataReader reader = cmd.ExecuteReader();
-            if (reader.Read())
-                model = ConvertDataRowToObject(reader);
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = cmd.ExecuteReader();
+                if (reader.Read())
+                    model = ConvertDataRowToObject(reader);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -148,11 +161,17 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
 
             List<MaintenanceStatusHistoryModel> list = new List<MaintenanceStatusHistoryModel>();
-            IDataReader reader = cmd.ExecuteReader();
-            while (reader.Read())
-                list.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = cmd.ExecuteReader();
+                while (reader.Read())
+                    list.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -176,11 +195,17 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID",               GCompanyID,               false);
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderID", GMaintenanceRepairOrderID, false);
 
-            IDataReader reader = cmd.ExecuteReader();
-            while (reader.Read())
-                list.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = cmd.ExecuteReader();
+                while (reader.Read())
+                    list.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -204,11 +229,17 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID",                     GCompanyID,                     false);
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderItemID",  GMaintenanceRepairOrderItemID,  false);
 
-            IDataReader reader = cmd.ExecuteReader();
-            while (reader.Read())
-                list.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = cmd.ExecuteReader();
+                while (reader.Read())
+                    list.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
     }

@@ -100,11 +100,18 @@ namespace DORSANEX.AssetsDAL
             // database generated, so any GMaintenanceStockLinkID already set on the model is
             // ignored. Converting through ToString and back to Guid throws if no row comes back,
             // because the result is then null.
-            Guid gId = new Guid(cmd.ExecuteScalar().ToString());
-            // The connection is closed only after the key has been read. Passing sqlTran lets the
-            // connection manager leave a caller's transaction open; a caller that supplies a
-            // transaction keeps ownership of the connection.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid gId;
+            try
+            {
+                gId = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // The connection is closed only after the key has been read. Passing sqlTran lets the
+                // connection manager leave a caller's transaction open; a caller that supplies a
+                // transaction keeps ownership of the connection.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return gId;
         }
 
@@ -118,10 +125,16 @@ namespace DORSANEX.AssetsDAL
             // When no row matches, model stays null and is returned as null; callers must check
             // for it. The reader is closed before the connection so the connection can be released
             // or reused inside the caller's transaction.
-            IDataReader r = cmd.ExecuteReader();
-            if (r.Read()) model = ConvertDataRowToObject(r);
-            r.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader r = cmd.ExecuteReader();
+                if (r.Read()) model = ConvertDataRowToObject(r);
+                r.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -137,10 +150,16 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
             List<MaintenanceStockLinkModel> items = new List<MaintenanceStockLinkModel>();
-            IDataReader r = cmd.ExecuteReader();
-            while (r.Read()) items.Add(ConvertDataRowToObject(r));
-            r.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader r = cmd.ExecuteReader();
+                while (r.Read()) items.Add(ConvertDataRowToObject(r));
+                r.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return items;
         }
 
@@ -155,8 +174,14 @@ namespace DORSANEX.AssetsDAL
             AddUpdateParameters(cmd, model);
             // The affected-row count is discarded, so updating a key that does not exist succeeds
             // silently.
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         public static void Delete(Guid GMaintenanceStockLinkID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
@@ -166,8 +191,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceStockLinkID", GMaintenanceStockLinkID, false);
             // Deleting a key that does not exist affects no rows and raises no error.
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -182,10 +213,16 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderID", GMaintenanceRepairOrderID, false);
-            IDataReader r = cmd.ExecuteReader();
-            while (r.Read()) items.Add(ConvertDataRowToObject(r));
-            r.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader r = cmd.ExecuteReader();
+                while (r.Read()) items.Add(ConvertDataRowToObject(r));
+                r.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return items;
         }
 
@@ -202,10 +239,16 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID, false);
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceRepairOrderItemID", GMaintenanceRepairOrderItemID, false);
-            IDataReader r = cmd.ExecuteReader();
-            while (r.Read()) items.Add(ConvertDataRowToObject(r));
-            r.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader r = cmd.ExecuteReader();
+                while (r.Read()) items.Add(ConvertDataRowToObject(r));
+                r.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return items;
         }
     }

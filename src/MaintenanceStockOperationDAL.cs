@@ -45,43 +45,49 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             // as the empty Guid, because the query wraps them in ISNULL before the reader sees
             // them.
             MaintenanceDalCommon.AddParameter(command, "@GCompanyID", GCompanyID);
-            IDataReader reader = command.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                MaintenancePartRemovalModel item = new MaintenancePartRemovalModel();
-                item.GCompanyID = MaintenanceDalCommon.GetGuid(reader, "GCompanyID");
-                item.GMaintenanceRepairOrderID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceRepairOrderID");
-                item.GMaintenanceRepairOrderItemID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceRepairOrderItemID");
-                item.RepairOrderNo = MaintenanceDalCommon.GetString(reader, "RepairOrderNo");
-                item.RepairOrderDate = MaintenanceDalCommon.GetString(reader, "RepairOrderDate");
-                item.GKalaID = MaintenanceDalCommon.GetGuid(reader, "GKalaID");
-                item.KalaNo = MaintenanceDalCommon.GetString(reader, "KalaNo");
-                item.KalaName = MaintenanceDalCommon.GetString(reader, "KalaName");
-                item.SerialForce = MaintenanceDalCommon.GetBoolean(reader, "SerialForce");
-                item.GKalaSerialID = MaintenanceDalCommon.GetGuid(reader, "GKalaSerialID");
-                item.SerialNo = MaintenanceDalCommon.GetString(reader, "SerialNo");
-                item.GSourceChattelsID = MaintenanceDalCommon.GetGuid(reader, "GSourceChattelsID");
-                item.SourceChattelsNo = MaintenanceDalCommon.GetString(reader, "SourceChattelsNo");
-                item.SourceChattelsName = MaintenanceDalCommon.GetString(reader, "SourceChattelsName");
-                item.SourcePlaqueNo = MaintenanceDalCommon.GetString(reader, "SourcePlaqueNo");
-                item.GMaintenanceFailureTypeID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceFailureTypeID");
-                item.FailureTypeTitle = MaintenanceDalCommon.GetString(reader, "FailureTypeTitle");
-                item.FailureDescription = MaintenanceDalCommon.GetString(reader, "FailureDescription");
-                item.FailureDate = MaintenanceDalCommon.GetString(reader, "FailureDate");
-                item.FailureAssetCounter = MaintenanceDalCommon.GetDecimal(reader, "FailureAssetCounter");
-                item.CurrentStatusCode = MaintenanceDalCommon.GetInt32(reader, "CurrentStatusCode");
-                item.CurrentStatusTitle = MaintenanceDalCommon.GetString(reader, "CurrentStatusTitle");
-                item.GRemovedPartInvID = MaintenanceDalCommon.GetGuid(reader, "GRemovedPartInvID");
-                item.RemovedPartInvCode = MaintenanceDalCommon.GetString(reader, "RemovedPartInvCode");
-                item.RemovedPartInvName = MaintenanceDalCommon.GetString(reader, "RemovedPartInvName");
-                item.RemovedPartReciveKindCode = MaintenanceDalCommon.GetInt32(reader, "RemovedPartReciveKindCode");
-                item.RemovedPartReciveKindName = MaintenanceDalCommon.GetString(reader, "RemovedPartReciveKindName");
-                list.Add(item);
+                IDataReader reader = command.ExecuteReader();
+                while (reader.Read())
+                {
+                    MaintenancePartRemovalModel item = new MaintenancePartRemovalModel();
+                    item.GCompanyID = MaintenanceDalCommon.GetGuid(reader, "GCompanyID");
+                    item.GMaintenanceRepairOrderID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceRepairOrderID");
+                    item.GMaintenanceRepairOrderItemID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceRepairOrderItemID");
+                    item.RepairOrderNo = MaintenanceDalCommon.GetString(reader, "RepairOrderNo");
+                    item.RepairOrderDate = MaintenanceDalCommon.GetString(reader, "RepairOrderDate");
+                    item.GKalaID = MaintenanceDalCommon.GetGuid(reader, "GKalaID");
+                    item.KalaNo = MaintenanceDalCommon.GetString(reader, "KalaNo");
+                    item.KalaName = MaintenanceDalCommon.GetString(reader, "KalaName");
+                    item.SerialForce = MaintenanceDalCommon.GetBoolean(reader, "SerialForce");
+                    item.GKalaSerialID = MaintenanceDalCommon.GetGuid(reader, "GKalaSerialID");
+                    item.SerialNo = MaintenanceDalCommon.GetString(reader, "SerialNo");
+                    item.GSourceChattelsID = MaintenanceDalCommon.GetGuid(reader, "GSourceChattelsID");
+                    item.SourceChattelsNo = MaintenanceDalCommon.GetString(reader, "SourceChattelsNo");
+                    item.SourceChattelsName = MaintenanceDalCommon.GetString(reader, "SourceChattelsName");
+                    item.SourcePlaqueNo = MaintenanceDalCommon.GetString(reader, "SourcePlaqueNo");
+                    item.GMaintenanceFailureTypeID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceFailureTypeID");
+                    item.FailureTypeTitle = MaintenanceDalCommon.GetString(reader, "FailureTypeTitle");
+                    item.FailureDescription = MaintenanceDalCommon.GetString(reader, "FailureDescription");
+                    item.FailureDate = MaintenanceDalCommon.GetString(reader, "FailureDate");
+                    item.FailureAssetCounter = MaintenanceDalCommon.GetDecimal(reader, "FailureAssetCounter");
+                    item.CurrentStatusCode = MaintenanceDalCommon.GetInt32(reader, "CurrentStatusCode");
+                    item.CurrentStatusTitle = MaintenanceDalCommon.GetString(reader, "CurrentStatusTitle");
+                    item.GRemovedPartInvID = MaintenanceDalCommon.GetGuid(reader, "GRemovedPartInvID");
+                    item.RemovedPartInvCode = MaintenanceDalCommon.GetString(reader, "RemovedPartInvCode");
+                    item.RemovedPartInvName = MaintenanceDalCommon.GetString(reader, "RemovedPartInvName");
+                    item.RemovedPartReciveKindCode = MaintenanceDalCommon.GetInt32(reader, "RemovedPartReciveKindCode");
+                    item.RemovedPartReciveKindName = MaintenanceDalCommon.GetString(reader, "RemovedPartReciveKindName");
+                    list.Add(item);
+                }
+                // The reader is closed before the connection is handed back, since a connection with
+                // an open reader cannot run another command.
+                reader.Close();
             }
-            // The reader is closed before the connection is handed back, since a connection with
-            // an open reader cannot run another command.
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -100,8 +106,15 @@ FROM dbo.tblReceiptStock WHERE FinancialYear=@FinancialYear";
             MaintenanceDalCommon.AddParameter(command, "@FinancialYear", FinancialYear);
             // Two callers reading at the same time without a shared lock can get the same number;
             // ReceiptStockNoExists lets the caller check a number before inserting.
-            object value = command.ExecuteScalar();
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            object value;
+            try
+            {
+                value = command.ExecuteScalar();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return Convert.ToString(value);
         }
 
@@ -116,8 +129,15 @@ FROM dbo.tblReceiptStock WHERE FinancialYear=@FinancialYear";
             MaintenanceDalCommon.AddParameter(command, "@FinancialYear", FinancialYear);
             // The length 10 matches the @No parameter used when the receipt is inserted.
             MaintenanceDalCommon.AddParameter(command, "@No", ReceiptStockNo, 10);
-            bool exists = Convert.ToInt32(command.ExecuteScalar()) > 0;
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            bool exists;
+            try
+            {
+                exists = Convert.ToInt32(command.ExecuteScalar()) > 0;
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return exists;
         }
 
@@ -132,8 +152,15 @@ FROM dbo.tblReceiptStock WHERE FinancialYear=@FinancialYear";
             SqlCommand command = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, "");
             command.CommandText = "SELECT ISNULL(SUM(ISNULL(Varede,0)-ISNULL(Sadere,0)),0) FROM dbo.Serial WHERE GKalaSerialID=@ID";
             MaintenanceDalCommon.AddParameter(command, "@ID", GKalaSerialID);
-            decimal value = Convert.ToDecimal(command.ExecuteScalar());
-            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            decimal value;
+            try
+            {
+                value = Convert.ToDecimal(command.ExecuteScalar());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return value;
         }
 

@@ -78,15 +78,21 @@ ORDER BY O.[PriorityCode] DESC, O.[MaintenanceRepairOrderID] DESC, I.[Maintenanc
             MaintenanceDalCommon.AddParameter(oCommand, "@GCompanyID", GCompanyID);
             MaintenanceDalCommon.AddParameter(oCommand, "@StatusCode", WaitingStatusCode);
 
-            IDataReader oReader = oCommand.ExecuteReader();
-            while (oReader.Read())
+            try
             {
-                resultModel.Add(ConvertDataRowToObject(oReader));
+                IDataReader oReader = oCommand.ExecuteReader();
+                while (oReader.Read())
+                {
+                    resultModel.Add(ConvertDataRowToObject(oReader));
+                }
+                oReader.Close();
             }
-            oReader.Close();
-            // The connection is handed back only after the reader is closed, for the same reason
-            // as in the stock listing.
-            DorsanexConnectionManager.CloseConnection(oCommand.Connection, sqlTran);
+            finally
+            {
+                // The connection is handed back only after the reader is closed, for the same reason
+                // as in the stock listing.
+                DorsanexConnectionManager.CloseConnection(oCommand.Connection, sqlTran);
+            }
             return resultModel;
         }
         #endregion

@@ -37,22 +37,28 @@ OUTER APPLY(SELECT COUNT(*) UsedPartCount,ISNULL(SUM(U2.Quantity*ISNULL(U2.UnitP
 WHERE I.GCompanyID=@Company AND I.CurrentStatusCode IN(70,90) AND A.GMaintenanceRepairAttemptID IS NOT NULL
 ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             MaintenanceDalCommon.AddParameter(cmd, "@Company", company, false);
-            IDataReader reader = cmd.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                MaintenanceUsedPartOperationModel m = new MaintenanceUsedPartOperationModel();
-                m.GCompanyID = MaintenanceDalCommon.GetGuid(reader, "GCompanyID"); m.GMaintenanceRepairOrderID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceRepairOrderID");
-                m.GMaintenanceRepairOrderItemID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceRepairOrderItemID"); m.GMaintenanceRepairAttemptID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceRepairAttemptID");
-                m.AttemptNo = MaintenanceDalCommon.GetInt32(reader, "AttemptNo"); m.RepairOrderNo = MaintenanceDalCommon.GetString(reader, "RepairOrderNo"); m.RepairOrderDate = MaintenanceDalCommon.GetString(reader, "RepairOrderDate");
-                m.PriorityCode = MaintenanceDalCommon.GetByte(reader, "PriorityCode"); m.MaintenanceSubjectTypeCode = MaintenanceDalCommon.GetByte(reader, "MaintenanceSubjectTypeCode");
-                m.SubjectTitle = MaintenanceDalCommon.GetString(reader, "SubjectTitle"); m.WorkshopName = MaintenanceDalCommon.GetString(reader, "WorkshopName"); m.WorkshopTypeCode = MaintenanceDalCommon.GetByte(reader, "WorkshopTypeCode");
-                m.CurrentStatusCode = MaintenanceDalCommon.GetInt32(reader, "CurrentStatusCode"); m.CurrentStatusTitle = MaintenanceDalCommon.GetString(reader, "CurrentStatusTitle");
-                m.RepairConsumeOrderKindCode = MaintenanceDalCommon.GetInt32(reader, "RepairConsumeOrderKindCode"); m.RepairConsumeOrderKindName = MaintenanceDalCommon.GetString(reader, "RepairConsumeOrderKindName");
-                m.UsedPartCount = MaintenanceDalCommon.GetInt32(reader, "UsedPartCount"); m.UsedPartTotal = MaintenanceDalCommon.GetDecimal(reader, "UsedPartTotal");
-                list.Add(m);
+                IDataReader reader = cmd.ExecuteReader();
+                while (reader.Read())
+                {
+                    MaintenanceUsedPartOperationModel m = new MaintenanceUsedPartOperationModel();
+                    m.GCompanyID = MaintenanceDalCommon.GetGuid(reader, "GCompanyID"); m.GMaintenanceRepairOrderID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceRepairOrderID");
+                    m.GMaintenanceRepairOrderItemID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceRepairOrderItemID"); m.GMaintenanceRepairAttemptID = MaintenanceDalCommon.GetGuid(reader, "GMaintenanceRepairAttemptID");
+                    m.AttemptNo = MaintenanceDalCommon.GetInt32(reader, "AttemptNo"); m.RepairOrderNo = MaintenanceDalCommon.GetString(reader, "RepairOrderNo"); m.RepairOrderDate = MaintenanceDalCommon.GetString(reader, "RepairOrderDate");
+                    m.PriorityCode = MaintenanceDalCommon.GetByte(reader, "PriorityCode"); m.MaintenanceSubjectTypeCode = MaintenanceDalCommon.GetByte(reader, "MaintenanceSubjectTypeCode");
+                    m.SubjectTitle = MaintenanceDalCommon.GetString(reader, "SubjectTitle"); m.WorkshopName = MaintenanceDalCommon.GetString(reader, "WorkshopName"); m.WorkshopTypeCode = MaintenanceDalCommon.GetByte(reader, "WorkshopTypeCode");
+                    m.CurrentStatusCode = MaintenanceDalCommon.GetInt32(reader, "CurrentStatusCode"); m.CurrentStatusTitle = MaintenanceDalCommon.GetString(reader, "CurrentStatusTitle");
+                    m.RepairConsumeOrderKindCode = MaintenanceDalCommon.GetInt32(reader, "RepairConsumeOrderKindCode"); m.RepairConsumeOrderKindName = MaintenanceDalCommon.GetString(reader, "RepairConsumeOrderKindName");
+                    m.UsedPartCount = MaintenanceDalCommon.GetInt32(reader, "UsedPartCount"); m.UsedPartTotal = MaintenanceDalCommon.GetDecimal(reader, "UsedPartTotal");
+                    list.Add(m);
+                }
+                reader.Close();
             }
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            }
             return list;
         }
         public static List<MaintenanceInventoryLookupModel> SelectAllowedInventories(Guid user, SqlConnection con = null, SqlTransaction tr = null)
@@ -63,15 +69,21 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             // once.
             cmd.CommandText = "SELECT DISTINCT I.GInvID,I.InvCode,I.InvName FROM dbo.tblInv I INNER JOIN dbo.InvUser U ON I.GInvID=U.GInvID WHERE U.GuCode=@User ORDER BY I.InvCode,I.InvName";
             MaintenanceDalCommon.AddParameter(cmd, "@User", user, false);
-            IDataReader reader = cmd.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                MaintenanceInventoryLookupModel m = new MaintenanceInventoryLookupModel();
-                m.GInvID = MaintenanceDalCommon.GetGuid(reader, "GInvID"); m.InvCode = MaintenanceDalCommon.GetString(reader, "InvCode"); m.InvName = MaintenanceDalCommon.GetString(reader, "InvName");
-                list.Add(m);
+                IDataReader reader = cmd.ExecuteReader();
+                while (reader.Read())
+                {
+                    MaintenanceInventoryLookupModel m = new MaintenanceInventoryLookupModel();
+                    m.GInvID = MaintenanceDalCommon.GetGuid(reader, "GInvID"); m.InvCode = MaintenanceDalCommon.GetString(reader, "InvCode"); m.InvName = MaintenanceDalCommon.GetString(reader, "InvName");
+                    list.Add(m);
+                }
+                reader.Close();
             }
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            }
             return list;
         }
         public static List<MaintenanceUsedPartSerialLookupModel> SelectSerials(Guid company, int fy, Guid inv, Guid kala, bool requireStock, SqlConnection con = null, SqlTransaction tr = null)
@@ -88,14 +100,20 @@ HAVING @RequireStock=0 OR ISNULL(SUM(CASE WHEN S.FinancialYear=@FY AND (@Inv='00
 ORDER BY KS.SerialNo";
             // An empty @Inv is sent as the all-zero id, which stands for every warehouse.
             MaintenanceDalCommon.AddParameter(cmd, "@FY", fy, false); MaintenanceDalCommon.AddParameter(cmd, "@Inv", inv, false); MaintenanceDalCommon.AddParameter(cmd, "@Kala", kala, false); MaintenanceDalCommon.AddParameter(cmd, "@RequireStock", requireStock, false);
-            IDataReader reader = cmd.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                MaintenanceUsedPartSerialLookupModel m = new MaintenanceUsedPartSerialLookupModel(); m.GKalaSerialID = MaintenanceDalCommon.GetGuid(reader, "GKalaSerialID"); m.GKalaID = MaintenanceDalCommon.GetGuid(reader, "GKalaID");
-                m.SerialNo = MaintenanceDalCommon.GetString(reader, "SerialNo"); m.SerialDate = MaintenanceDalCommon.GetString(reader, "SerialDate"); m.WarrantyDate = MaintenanceDalCommon.GetString(reader, "WarrantyDate"); m.StockBalance = MaintenanceDalCommon.GetDecimal(reader, "StockBalance"); list.Add(m);
+                IDataReader reader = cmd.ExecuteReader();
+                while (reader.Read())
+                {
+                    MaintenanceUsedPartSerialLookupModel m = new MaintenanceUsedPartSerialLookupModel(); m.GKalaSerialID = MaintenanceDalCommon.GetGuid(reader, "GKalaSerialID"); m.GKalaID = MaintenanceDalCommon.GetGuid(reader, "GKalaID");
+                    m.SerialNo = MaintenanceDalCommon.GetString(reader, "SerialNo"); m.SerialDate = MaintenanceDalCommon.GetString(reader, "SerialDate"); m.WarrantyDate = MaintenanceDalCommon.GetString(reader, "WarrantyDate"); m.StockBalance = MaintenanceDalCommon.GetDecimal(reader, "StockBalance"); list.Add(m);
+                }
+                reader.Close();
             }
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            }
             return list;
         }
         public static string GetNextOrderStockNo(int fy, SqlConnection con = null, SqlTransaction tr = null)
@@ -106,8 +124,15 @@ ORDER BY KS.SerialNo";
             // number, which is why OrderStockNoExists is there.
             cmd.CommandText = "SELECT ISNULL(MAX(CASE WHEN OrderStockNo<>N'' AND OrderStockNo NOT LIKE N'%[^0-9]%' THEN CONVERT(BIGINT,OrderStockNo) ELSE 0 END),0)+1 FROM dbo.tblOrderStock WHERE FinancialYear=@FY";
             MaintenanceDalCommon.AddParameter(cmd, "@FY", fy, false);
-            string value = Convert.ToString(cmd.ExecuteScalar());
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            string value;
+            try
+            {
+                value = Convert.ToString(cmd.ExecuteScalar());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            }
             return value;
         }
         public static bool OrderStockNoExists(int fy, string no, SqlConnection con = null, SqlTransaction tr = null)
@@ -115,8 +140,15 @@ ORDER BY KS.SerialNo";
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(con, tr);
             cmd.CommandText = "SELECT COUNT(*) FROM dbo.tblOrderStock WHERE FinancialYear=@FY AND OrderStockNo=@No";
             MaintenanceDalCommon.AddParameter(cmd, "@FY", fy, false); MaintenanceDalCommon.AddParameter(cmd, "@No", no, 10, false);
-            bool value = Convert.ToInt32(cmd.ExecuteScalar()) > 0;
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            bool value;
+            try
+            {
+                value = Convert.ToInt32(cmd.ExecuteScalar()) > 0;
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            }
             return value;
         }
         public static decimal GetStockBalance(Guid company, int fy, Guid inv, Guid kala, SqlConnection con = null, SqlTransaction tr = null)
@@ -126,7 +158,16 @@ ORDER BY KS.SerialNo";
             // with NULLs as 0, and 0 when there are no rows.
             cmd.CommandText = "SELECT ISNULL(SUM(ISNULL(Varede,0)-ISNULL(Sadere,0)),0) FROM dbo.SanadKala WHERE GCompanyID=@C AND FinancialYear=@FY AND GInvID=@I AND GKalaID=@K";
             MaintenanceDalCommon.AddParameter(cmd, "@C", company, false); MaintenanceDalCommon.AddParameter(cmd, "@FY", fy, false); MaintenanceDalCommon.AddParameter(cmd, "@I", inv, false); MaintenanceDalCommon.AddParameter(cmd, "@K", kala, false);
-            decimal value = Convert.ToDecimal(cmd.ExecuteScalar()); DorsanexConnectionManager.CloseConnection(cmd.Connection, tr); return value;
+            decimal value;
+            try
+            {
+                value = Convert.ToDecimal(cmd.ExecuteScalar());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            }
+            return value;
         }
         public static decimal GetSerialBalance(Guid serial, Guid inv, int fy, SqlConnection con = null, SqlTransaction tr = null)
         {
@@ -135,7 +176,16 @@ ORDER BY KS.SerialNo";
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(con, tr);
             cmd.CommandText = "SELECT ISNULL(SUM(ISNULL(Varede,0)-ISNULL(Sadere,0)),0) FROM dbo.Serial WHERE GKalaSerialID=@S AND GInvID=@I AND FinancialYear=@FY";
             MaintenanceDalCommon.AddParameter(cmd, "@S", serial, false); MaintenanceDalCommon.AddParameter(cmd, "@I", inv, false); MaintenanceDalCommon.AddParameter(cmd, "@FY", fy, false);
-            decimal value = Convert.ToDecimal(cmd.ExecuteScalar()); DorsanexConnectionManager.CloseConnection(cmd.Connection, tr); return value;
+            decimal value;
+            try
+            {
+                value = Convert.ToDecimal(cmd.ExecuteScalar());
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            }
+            return value;
         }
         public static decimal GetCurrentUnitCost(Guid company, int fy, Guid inv, Guid kala, SqlConnection con = null, SqlTransaction tr = null)
         {
@@ -146,8 +196,14 @@ ORDER BY KS.SerialNo";
             cmd.CommandText = "SELECT ISNULL(SUM(ISNULL(Varede,0)-ISNULL(Sadere,0)),0) Qty,ISNULL(SUM(CASE WHEN ISNULL(Varede,0)>0 THEN ISNULL(TotalPrice,0) WHEN ISNULL(Sadere,0)>0 THEN -ISNULL(TotalPrice,0) ELSE 0 END),0) StockValue FROM dbo.SanadKala WHERE GCompanyID=@C AND FinancialYear=@FY AND GInvID=@I AND GKalaID=@K";
             MaintenanceDalCommon.AddParameter(cmd, "@C", company, false); MaintenanceDalCommon.AddParameter(cmd, "@FY", fy, false); MaintenanceDalCommon.AddParameter(cmd, "@I", inv, false); MaintenanceDalCommon.AddParameter(cmd, "@K", kala, false);
             decimal qty=0m,value=0m;
-            IDataReader r=cmd.ExecuteReader(); if(r.Read()){qty=MaintenanceDalCommon.GetDecimal(r,"Qty");value=MaintenanceDalCommon.GetDecimal(r,"StockValue");} r.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            try
+            {
+                IDataReader r=cmd.ExecuteReader(); if(r.Read()){qty=MaintenanceDalCommon.GetDecimal(r,"Qty");value=MaintenanceDalCommon.GetDecimal(r,"StockValue");} r.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, tr);
+            }
             // This is the weighted average cost: net stock value divided by net quantity. For
             // example, receipts of 10 units at a total of 1,000 and an issue of 4 units at a total
             // of 400 give 600 / 6 = 100. A zero or negative quantity returns 0 so there is no

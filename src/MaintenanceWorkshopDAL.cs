@@ -116,11 +116,18 @@ namespace DORSANEX.AssetsDAL
             // OUTPUT INSERTED returns the key the database generated, so the caller gets the new
             // row's GMaintenanceWorkshopID without a second query; the value comes back as an
             // object and is parsed through its string form.
-            var result = new Guid(cmd.ExecuteScalar().ToString());
-            // The connection is handed back through the manager with the transaction, so a caller
-            // that passed its own connection and transaction can keep using them for further
-            // steps.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            Guid result;
+            try
+            {
+                result = new Guid(cmd.ExecuteScalar().ToString());
+            }
+            finally
+            {
+                // The connection is handed back through the manager with the transaction, so a caller
+                // that passed its own connection and transaction can keep using them for further
+                // steps.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
 
             return result;
         }
@@ -145,15 +152,20 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceWorkshopID", GMaintenanceWorkshopID);
 
-            var reader = cmd.ExecuteReader();
-            // The key identifies at most one row, so only the first row is read.
-            if (reader.Read())
-                model = ConvertDataRowToObject(reader);
-            // The reader is closed before the connection is released, because a connection cannot
-            // be closed or reused while a reader is still open on it.
-            reader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                var reader = cmd.ExecuteReader();
+                // The key identifies at most one row, so only the first row is read.
+                if (reader.Read())
+                    model = ConvertDataRowToObject(reader);
+                // The reader is closed before the connection is released, because a connection cannot
+                // be closed or reused while a reader is still open on it.
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return model;
         }
 
@@ -178,12 +190,17 @@ namespace DORSANEX.AssetsDAL
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID);
 
             var list = new List<MaintenanceWorkshopModel>();
-            var reader = cmd.ExecuteReader();
-            while (reader.Read())
-                list.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                var reader = cmd.ExecuteReader();
+                while (reader.Read())
+                    list.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -206,9 +223,14 @@ namespace DORSANEX.AssetsDAL
 
             cmd.CommandType = CommandType.Text;
             AddUpdateParameters(cmd, model);
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -222,9 +244,14 @@ namespace DORSANEX.AssetsDAL
 
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GMaintenanceWorkshopID", GMaintenanceWorkshopID);
-            cmd.ExecuteNonQuery();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -250,12 +277,17 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandType = CommandType.Text;
             MaintenanceDalCommon.AddParameter(cmd, "@GCompanyID", GCompanyID);
 
-            var reader = cmd.ExecuteReader();
-            while (reader.Read())
-                models.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                var reader = cmd.ExecuteReader();
+                while (reader.Read())
+                    models.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return models;
         }
     }

@@ -48,46 +48,49 @@ WHERE I.GCompanyID=@GCompanyID AND I.CurrentStatusCode=50
 ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             MaintenanceDalCommon.AddParameter(com, "@GCompanyID", GCompanyID, false);
 
-            IDataReader dr = com.ExecuteReader();
-            while (dr.Read()) {
-                MaintenanceWorkshopDispatchModel model = new MaintenanceWorkshopDispatchModel();
-                model.GCompanyID = MaintenanceDalCommon.GetGuid(dr, "GCompanyID");
-                model.GMaintenanceRepairOrderID = MaintenanceDalCommon.GetGuid(dr, "GMaintenanceRepairOrderID");
-                model.GMaintenanceRepairOrderItemID = MaintenanceDalCommon.GetGuid(dr, "GMaintenanceRepairOrderItemID");
-                model.RepairOrderNo = MaintenanceDalCommon.GetString(dr, "RepairOrderNo");
-                model.RepairOrderDate = MaintenanceDalCommon.GetString(dr, "RepairOrderDate");
-                model.PriorityCode = MaintenanceDalCommon.GetByte(dr, "PriorityCode");
-                model.MaintenanceSubjectTypeCode = MaintenanceDalCommon.GetByte(dr, "MaintenanceSubjectTypeCode");
-                model.GKalaID = MaintenanceDalCommon.GetGuid(dr, "GKalaID");
-                model.KalaNo = MaintenanceDalCommon.GetString(dr, "KalaNo");
-                model.KalaName = MaintenanceDalCommon.GetString(dr, "KalaName");
-                model.SerialForce = MaintenanceDalCommon.GetBoolean(dr, "SerialForce");
-                model.GKalaSerialID = MaintenanceDalCommon.GetGuid(dr, "GKalaSerialID");
-                model.SerialNo = MaintenanceDalCommon.GetString(dr, "SerialNo");
-                model.GSourceChattelsID = MaintenanceDalCommon.GetGuid(dr, "GSourceChattelsID");
-                model.GChattelsID = MaintenanceDalCommon.GetGuid(dr, "GChattelsID");
-                model.ChattelsNo = MaintenanceDalCommon.GetString(dr, "ChattelsNo");
-                model.ChattelsName = MaintenanceDalCommon.GetString(dr, "ChattelsName");
-                model.PlaqueNo = MaintenanceDalCommon.GetString(dr, "PlaqueNo");
-                model.GMaintenanceFailureTypeID = MaintenanceDalCommon.GetGuid(dr, "GMaintenanceFailureTypeID");
-                model.FailureTypeTitle = MaintenanceDalCommon.GetString(dr, "FailureTypeTitle");
-                model.FailureDescription = MaintenanceDalCommon.GetString(dr, "FailureDescription");
-                model.GMaintenanceRepairTypeID = MaintenanceDalCommon.GetGuid(dr, "GMaintenanceRepairTypeID");
-                model.RepairTypeTitle = MaintenanceDalCommon.GetString(dr, "RepairTypeTitle");
-                model.DecisionCode = MaintenanceDalCommon.GetInt32(dr, "DecisionCode");
-                model.EstimatedCost = MaintenanceDalCommon.GetDecimal(dr, "EstimatedCost");
-                model.CurrentStatusCode = MaintenanceDalCommon.GetInt32(dr, "CurrentStatusCode");
-                model.CurrentStatusTitle = MaintenanceDalCommon.GetString(dr, "CurrentStatusTitle");
-                model.GRemovedPartInvID = MaintenanceDalCommon.GetGuid(dr, "GRemovedPartInvID");
-                model.RemovedPartInvCode = MaintenanceDalCommon.GetString(dr, "RemovedPartInvCode");
-                model.RemovedPartInvName = MaintenanceDalCommon.GetString(dr, "RemovedPartInvName");
-                model.GWorkshopInvID = MaintenanceDalCommon.GetGuid(dr, "GWorkshopInvID");
-                model.WorkshopInvCode = MaintenanceDalCommon.GetString(dr, "WorkshopInvCode");
-                model.WorkshopInvName = MaintenanceDalCommon.GetString(dr, "WorkshopInvName");
-                list.Add(model);
+            try {
+                IDataReader dr = com.ExecuteReader();
+                while (dr.Read()) {
+                    MaintenanceWorkshopDispatchModel model = new MaintenanceWorkshopDispatchModel();
+                    model.GCompanyID = MaintenanceDalCommon.GetGuid(dr, "GCompanyID");
+                    model.GMaintenanceRepairOrderID = MaintenanceDalCommon.GetGuid(dr, "GMaintenanceRepairOrderID");
+                    model.GMaintenanceRepairOrderItemID = MaintenanceDalCommon.GetGuid(dr, "GMaintenanceRepairOrderItemID");
+                    model.RepairOrderNo = MaintenanceDalCommon.GetString(dr, "RepairOrderNo");
+                    model.RepairOrderDate = MaintenanceDalCommon.GetString(dr, "RepairOrderDate");
+                    model.PriorityCode = MaintenanceDalCommon.GetByte(dr, "PriorityCode");
+                    model.MaintenanceSubjectTypeCode = MaintenanceDalCommon.GetByte(dr, "MaintenanceSubjectTypeCode");
+                    model.GKalaID = MaintenanceDalCommon.GetGuid(dr, "GKalaID");
+                    model.KalaNo = MaintenanceDalCommon.GetString(dr, "KalaNo");
+                    model.KalaName = MaintenanceDalCommon.GetString(dr, "KalaName");
+                    model.SerialForce = MaintenanceDalCommon.GetBoolean(dr, "SerialForce");
+                    model.GKalaSerialID = MaintenanceDalCommon.GetGuid(dr, "GKalaSerialID");
+                    model.SerialNo = MaintenanceDalCommon.GetString(dr, "SerialNo");
+                    model.GSourceChattelsID = MaintenanceDalCommon.GetGuid(dr, "GSourceChattelsID");
+                    model.GChattelsID = MaintenanceDalCommon.GetGuid(dr, "GChattelsID");
+                    model.ChattelsNo = MaintenanceDalCommon.GetString(dr, "ChattelsNo");
+                    model.ChattelsName = MaintenanceDalCommon.GetString(dr, "ChattelsName");
+                    model.PlaqueNo = MaintenanceDalCommon.GetString(dr, "PlaqueNo");
+                    model.GMaintenanceFailureTypeID = MaintenanceDalCommon.GetGuid(dr, "GMaintenanceFailureTypeID");
+                    model.FailureTypeTitle = MaintenanceDalCommon.GetString(dr, "FailureTypeTitle");
+                    model.FailureDescription = MaintenanceDalCommon.GetString(dr, "FailureDescription");
+                    model.GMaintenanceRepairTypeID = MaintenanceDalCommon.GetGuid(dr, "GMaintenanceRepairTypeID");
+                    model.RepairTypeTitle = MaintenanceDalCommon.GetString(dr, "RepairTypeTitle");
+                    model.DecisionCode = MaintenanceDalCommon.GetInt32(dr, "DecisionCode");
+                    model.EstimatedCost = MaintenanceDalCommon.GetDecimal(dr, "EstimatedCost");
+                    model.CurrentStatusCode = MaintenanceDalCommon.GetInt32(dr, "CurrentStatusCode");
+                    model.CurrentStatusTitle = MaintenanceDalCommon.GetString(dr, "CurrentStatusTitle");
+                    model.GRemovedPartInvID = MaintenanceDalCommon.GetGuid(dr, "GRemovedPartInvID");
+                    model.RemovedPartInvCode = MaintenanceDalCommon.GetString(dr, "RemovedPartInvCode");
+                    model.RemovedPartInvName = MaintenanceDalCommon.GetString(dr, "RemovedPartInvName");
+                    model.GWorkshopInvID = MaintenanceDalCommon.GetGuid(dr, "GWorkshopInvID");
+                    model.WorkshopInvCode = MaintenanceDalCommon.GetString(dr, "WorkshopInvCode");
+                    model.WorkshopInvName = MaintenanceDalCommon.GetString(dr, "WorkshopInvName");
+                    list.Add(model);
+                }
+                dr.Close();
+            } finally {
+                DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
             }
-            dr.Close();
-            DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
             return list;
         }
 
@@ -100,8 +103,12 @@ ORDER BY R.MaintenanceRepairOrderID DESC,I.MaintenanceRepairOrderItemID DESC";
             com.CommandText = @"SELECT ISNULL(MAX(CASE WHEN TransferNo<>N'' AND TransferNo NOT LIKE N'%[^0-9]%' THEN CONVERT(BIGINT,TransferNo) ELSE 0 END),0)+1
 FROM dbo.tblTransfer WHERE FinancialYear=@FinancialYear";
             MaintenanceDalCommon.AddParameter(com, "@FinancialYear", FinancialYear, false);
-            object result = com.ExecuteScalar();
-            DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            object result;
+            try {
+                result = com.ExecuteScalar();
+            } finally {
+                DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            }
             // Numbers above 999999 come back longer than six characters, while the transfer
             // parameters hold at most 10.
             return Convert.ToString(result).PadLeft(6, '0');
@@ -117,8 +124,12 @@ FROM dbo.tblTransfer WHERE FinancialYear=@FinancialYear";
 WHERE FinancialYear=@FinancialYear AND TransferNo=@TransferNo";
             MaintenanceDalCommon.AddParameter(com, "@FinancialYear", FinancialYear, false);
             MaintenanceDalCommon.AddParameter(com, "@TransferNo", TransferNo, 10, false);
-            bool result = Convert.ToInt32(com.ExecuteScalar()) > 0;
-            DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            bool result;
+            try {
+                result = Convert.ToInt32(com.ExecuteScalar()) > 0;
+            } finally {
+                DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -133,8 +144,12 @@ WHERE GCompanyID=@GCompanyID AND FinancialYear=@FinancialYear AND GInvID=@GInvID
             MaintenanceDalCommon.AddParameter(com, "@FinancialYear", FinancialYear, false);
             MaintenanceDalCommon.AddParameter(com, "@GInvID", GInvID, false);
             MaintenanceDalCommon.AddParameter(com, "@GKalaID", GKalaID, false);
-            decimal result = Convert.ToDecimal(com.ExecuteScalar());
-            DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            decimal result;
+            try {
+                result = Convert.ToDecimal(com.ExecuteScalar());
+            } finally {
+                DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -148,8 +163,12 @@ FROM dbo.Serial WHERE GKalaSerialID=@GKalaSerialID AND GInvID=@GInvID AND Financ
             MaintenanceDalCommon.AddParameter(com, "@GKalaSerialID", GKalaSerialID, false);
             MaintenanceDalCommon.AddParameter(com, "@GInvID", GInvID, false);
             MaintenanceDalCommon.AddParameter(com, "@FinancialYear", FinancialYear, false);
-            decimal result = Convert.ToDecimal(com.ExecuteScalar());
-            DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            decimal result;
+            try {
+                result = Convert.ToDecimal(com.ExecuteScalar());
+            } finally {
+                DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -348,8 +367,12 @@ VALUES(NEWID(),@KS,135,@Transfer,@ToInv,@SN,1,0,NULL,0,@Dt,@FY);";
 THEN CONVERT(BIGINT,AssetsExitFromOrganNo) ELSE 0 END),0)+1 FROM dbo.AssetsExitFromOrgan";
             // The number is padded to four digits, for example 7 gives "0007". From 10000 on it is
             // simply longer.
-            string result = Convert.ToString(com.ExecuteScalar()).PadLeft(4, '0');
-            DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            string result;
+            try {
+                result = Convert.ToString(com.ExecuteScalar()).PadLeft(4, '0');
+            } finally {
+                DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            }
             return result;
         }
 
@@ -362,8 +385,12 @@ WHERE GCompanyID=@Company AND GMaintenanceRepairOrderItemID=@Item
 AND StatusCode=70 AND (ReturnDate IS NULL OR LTRIM(RTRIM(ReturnDate))=N'')";
             MaintenanceDalCommon.AddParameter(com, "@Company", GCompanyID, false);
             MaintenanceDalCommon.AddParameter(com, "@Item", GMaintenanceRepairOrderItemID, false);
-            bool result = Convert.ToInt32(com.ExecuteScalar()) > 0;
-            DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            bool result;
+            try {
+                result = Convert.ToInt32(com.ExecuteScalar()) > 0;
+            } finally {
+                DorsanexConnectionManager.CloseConnection(com.Connection, sqlTran);
+            }
             return result;
         }
 

@@ -47,11 +47,18 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@CurrencyRate", OtherCostAssets.CurrencyRate);
             // The scalar result is converted through a string, so the procedure must return a
             // value that parses as a GUID; a null or empty result throws here and the connection
-            // is not closed.
-            Guid OtherCostAssetsID = new Guid(Convert.ToString(cmd.ExecuteScalar()));
-            // The transaction is passed along so the connection manager can decide whether the
-            // connection stays open for the caller's transaction.
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            // is still closed.
+            Guid OtherCostAssetsID;
+            try
+            {
+                OtherCostAssetsID = new Guid(Convert.ToString(cmd.ExecuteScalar()));
+            }
+            finally
+            {
+                // The transaction is passed along so the connection manager can decide whether the
+                // connection stays open for the caller's transaction.
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return OtherCostAssetsID;
         }
 
@@ -67,8 +74,14 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = CommandText;
             cmd.CommandType = CommandType.StoredProcedure; 
             cmd.Parameters.AddWithValue("@GRecieptAssetsId", gRecieptAssetsId);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -95,13 +108,20 @@ WHERE  OCST.GRecieptAssetsId = @GRecieptAssetsId";
             cmd.CommandText = CommandText;
             cmd.Parameters.AddWithValue("@GRecieptAssetsId", gRecieptAssetsId);
             // The reader is read to the end before the connection is closed; an exception while
-            // mapping leaves the reader and connection open.
-            IDataReader iDataReader = cmd.ExecuteReader();
-            List<OtherCostAssetsModel> OtherCostAssetsModelCollection = new List<OtherCostAssetsModel>();
-            while (iDataReader.Read())
-                OtherCostAssetsModelCollection.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            // mapping leaves the reader open, but the connection is still closed.
+            List<OtherCostAssetsModel> OtherCostAssetsModelCollection;
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                OtherCostAssetsModelCollection = new List<OtherCostAssetsModel>();
+                while (iDataReader.Read())
+                    OtherCostAssetsModelCollection.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return OtherCostAssetsModelCollection;
         }
 
@@ -154,9 +174,15 @@ WHERE (dbo.OtherCostAssets.GRecieptAssetsId IN (" + (idParameterNames.Count > 0 
             for (int i = 0; i < idParameterNames.Count; i++)
                 cmd.Parameters.AddWithValue(idParameterNames[i], idParameterValues[i]);
             cmd.Parameters.AddWithValue("@OtherCostTypeCode", OtherCostTypeCode);
-            DataSet dataSet1 = DorsanexConnectionManager.ExecuteDataset(cmd);
-
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            DataSet dataSet1;
+            try
+            {
+                dataSet1 = DorsanexConnectionManager.ExecuteDataset(cmd);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return dataSet1;
         }
         #endregion
@@ -224,8 +250,15 @@ WHERE dbo.OtherCostAssets.GRecieptAssetsId = @GRecieptAssetsId";
             cmd.CommandText = CommandText;
             cmd.Parameters.AddWithValue("@GRecieptAssetsId", GReceiptAssetsID);
 
-            DataSet dataSet1 = DorsanexConnectionManager.ExecuteDataset(cmd);
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            DataSet dataSet1;
+            try
+            {
+                dataSet1 = DorsanexConnectionManager.ExecuteDataset(cmd);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return dataSet1;
         }
 

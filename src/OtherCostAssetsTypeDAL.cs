@@ -46,8 +46,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@OtherCostAssetsTypeCode", OtherCostAssetsType.OtherCostAssetsTypeCode);
             cmd.Parameters.AddWithValue("@OtherCostAssetsTypeName", OtherCostAssetsType.OtherCostAssetsTypeName);
 
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -59,11 +65,17 @@ namespace DORSANEX.AssetsDAL
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = "SELECT * FROM OtherCostAssetsType WHERE GOtherCostAssetsTypeID = @GOtherCostAssetsTypeID";
             cmd.Parameters.AddWithValue("@GOtherCostAssetsTypeID", GOtherCostAssetsTypeID);
-            IDataReader iDataReader = cmd.ExecuteReader();
-            // Only the first row is read.
-            if (iDataReader.Read()) objOtherCostAssetsType = ConvertDataRowToObject(iDataReader);
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                // Only the first row is read.
+                if (iDataReader.Read()) objOtherCostAssetsType = ConvertDataRowToObject(iDataReader);
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return objOtherCostAssetsType;
         }
 
@@ -75,10 +87,16 @@ namespace DORSANEX.AssetsDAL
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = "SELECT * FROM OtherCostAssetsType";
             List<OtherCostAssetsTypeModel> OtherCostAssetsTypeCollection = new List<OtherCostAssetsTypeModel>();
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read()) OtherCostAssetsTypeCollection.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                IDataReader iDataReader = cmd.ExecuteReader();
+                while (iDataReader.Read()) OtherCostAssetsTypeCollection.Add(ConvertDataRowToObject(iDataReader));
+                iDataReader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return OtherCostAssetsTypeCollection;
         }
 
@@ -94,8 +112,14 @@ namespace DORSANEX.AssetsDAL
             cmd.Parameters.AddWithValue("@GOtherCostAssetsTypeID", OtherCostAssetsType.GOtherCostAssetsTypeID);
             cmd.Parameters.AddWithValue("@OtherCostAssetsTypeCode", OtherCostAssetsType.OtherCostAssetsTypeCode);
             cmd.Parameters.AddWithValue("@OtherCostAssetsTypeName", OtherCostAssetsType.OtherCostAssetsTypeName);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -107,8 +131,14 @@ namespace DORSANEX.AssetsDAL
             SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = CommandText;
             cmd.Parameters.AddWithValue("@GOtherCostAssetsTypeID", GOtherCostAssetsTypeID);
-            cmd.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
         }
         #endregion
 
@@ -125,8 +155,15 @@ namespace DORSANEX.AssetsDAL
             cmd.CommandText = "SELECT ISNULL(MAX(CAST(OtherCostAssetsTypeCode AS INT)), 0) + 1 FROM OtherCostAssetsType";
             List<OtherCostAssetsTypeModel> OtherCostAssetsTypeCollection = new List<OtherCostAssetsTypeModel>();
             // PadLeft only adds zeros; past 9999 the code comes back longer than four digits.
-            string newCode = cmd.ExecuteScalar().ToString().PadLeft(4, '0');
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            string newCode;
+            try
+            {
+                newCode = cmd.ExecuteScalar().ToString().PadLeft(4, '0');
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return newCode;
         }
         #endregion

@@ -204,10 +204,17 @@ namespace DORSANEX.AssetsDAL
             comm.Parameters.AddWithValue("@GPishPardakhtTafzilId5", ReceiptAssets.GPishPardakhtTafzilId5);
             comm.Parameters.AddWithValue("@GPishPardakhtTafzilId6", ReceiptAssets.GPishPardakhtTafzilId6);
             // Execute the command
-            var Result = new Guid(Convert.ToString(comm.ExecuteScalar()));
-            // When a transaction is passed, the connection is left to the caller. The same pattern
-            // is used by every method here.
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            Guid Result;
+            try
+            {
+                Result = new Guid(Convert.ToString(comm.ExecuteScalar()));
+            }
+            finally
+            {
+                // When a transaction is passed, the connection is left to the caller. The same pattern
+                // is used by every method here.
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return Result;
         }
 
@@ -226,14 +233,21 @@ namespace DORSANEX.AssetsDAL
             comm.CommandText = "usp_ReceiptAssetsSelect";
             comm.CommandType = CommandType.StoredProcedure;
             comm.Parameters.AddWithValue("@GReceiptAssetsID", gReceiptAssetsID);
-            // Execute the command
-            IDataReader reader = comm.ExecuteReader();
-            // Stays null when no row matches. Callers must check for it.
-            ReceiptAssetsModel ReceiptAssets = null;
-            if (reader.Read())
-                ReceiptAssets = ConvertDataRowToObject(reader);
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            ReceiptAssetsModel ReceiptAssets;
+            try
+            {
+                // Execute the command
+                IDataReader reader = comm.ExecuteReader();
+                // Stays null when no row matches. Callers must check for it.
+                ReceiptAssets = null;
+                if (reader.Read())
+                    ReceiptAssets = ConvertDataRowToObject(reader);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ReceiptAssets;
         }
 
@@ -256,11 +270,17 @@ WHERE [GReceiptAssetsID] = @GReceiptAssetsID AND GCustID = @GCustID";
             comm.Parameters.AddWithValue("@GCustID", GCustID);
             // Execute the command
             ReceiptAssetsModel ReceiptAssets = null;
-            IDataReader reader = comm.ExecuteReader();
-            if (reader.Read())
-                ReceiptAssets = ConvertDataRowToObject(reader);
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            try
+            {
+                IDataReader reader = comm.ExecuteReader();
+                if (reader.Read())
+                    ReceiptAssets = ConvertDataRowToObject(reader);
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ReceiptAssets;
         }
 
@@ -275,8 +295,15 @@ WHERE [GReceiptAssetsID] = @GReceiptAssetsID AND GCustID = @GCustID";
             comm.CommandType = CommandType.StoredProcedure;
             comm.Parameters.AddWithValue("@GBillStockID", GBillStockID);
             // Execute the command
-            var Result = comm.ExecuteScalar();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            object Result;
+            try
+            {
+                Result = comm.ExecuteScalar();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return Result;
         }
 
@@ -291,8 +318,15 @@ WHERE [GReceiptAssetsID] = @GReceiptAssetsID AND GCustID = @GCustID";
             comm.CommandType = CommandType.StoredProcedure;
             comm.Parameters.AddWithValue("@GInvID", gInvID);
             // Execute the command
-            var Result = comm.ExecuteScalar();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            object Result;
+            try
+            {
+                Result = comm.ExecuteScalar();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return Result;
         }
 
@@ -310,13 +344,20 @@ WHERE FinancialYear = @FinancialYear
 ORDER BY ReceiptAssetsNo DESC";
             comm.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             comm.Parameters.AddWithValue("@ParentGuCode", GuCode);
-            // Execute the command
-            IDataReader reader = comm.ExecuteReader();
-            List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
-            while (reader.Read())
-                ReceiptAssetss.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            List<ReceiptAssetsModel> ReceiptAssetss;
+            try
+            {
+                // Execute the command
+                IDataReader reader = comm.ExecuteReader();
+                ReceiptAssetss = new List<ReceiptAssetsModel>();
+                while (reader.Read())
+                    ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ReceiptAssetss;
         }
 
@@ -333,13 +374,20 @@ ORDER BY ReceiptAssetsNo DESC";
 WHERE FinancialYear = @FinancialYear 
 ORDER BY ReceiptAssetsNo DESC";
             comm.Parameters.AddWithValue("@FinancialYear", FinancialYear);
-            // Execute the command
-            IDataReader reader = comm.ExecuteReader();
-            List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
-            while (reader.Read())
-                ReceiptAssetss.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            List<ReceiptAssetsModel> ReceiptAssetss;
+            try
+            {
+                // Execute the command
+                IDataReader reader = comm.ExecuteReader();
+                ReceiptAssetss = new List<ReceiptAssetsModel>();
+                while (reader.Read())
+                    ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ReceiptAssetss;
         }
         #endregion
@@ -357,8 +405,14 @@ ORDER BY ReceiptAssetsNo DESC";
                 @"UPDATE ReceiptAssets SET GSanadID = @GSanadID WHERE GReceiptAssetsID = @GReceiptAssetsID";
             comm.Parameters.AddWithValue("@GReceiptAssetsID", ReceiptAssets.GReceiptAssetsID);
             comm.Parameters.AddWithValue("@GSanadID", ReceiptAssets.GSanadID);
-            comm.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            try
+            {
+                comm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -418,9 +472,15 @@ ORDER BY ReceiptAssetsNo DESC";
             comm.Parameters.AddWithValue("@GPishPardakhtTafzilId", ReceiptAssets.GPishPardakhtTafzilId);
             comm.Parameters.AddWithValue("@GPishPardakhtTafzilId5", ReceiptAssets.GPishPardakhtTafzilId5);
             comm.Parameters.AddWithValue("@GPishPardakhtTafzilId6", ReceiptAssets.GPishPardakhtTafzilId6);
-            // Execute the command
-            comm.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            try
+            {
+                // Execute the command
+                comm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
         }
 
         #endregion
@@ -444,9 +504,15 @@ ORDER BY ReceiptAssetsNo DESC";
             // The deletion date is stored as the Shamsi calendar string from AHelper, not as a
             // DateTime.
             comm.Parameters.AddWithValue("@DeletedDate", AHelper.ToShamsi(DateTime.Now));
-            // Execute the command
-            comm.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            try
+            {
+                // Execute the command
+                comm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
         }
 
         #endregion
@@ -466,8 +532,15 @@ ORDER BY ReceiptAssetsNo DESC";
             comm.CommandText = "SELECT ISNULL(MAX(CAST(ReceiptAssetsNo AS INT)), 0) + 1 AS MaxNo From ReceiptAssets WHERE FinancialYear = @year";
             comm.Parameters.AddWithValue("@year", year);
             // Execute the command
-            var nextNo = comm.ExecuteScalar();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            object nextNo;
+            try
+            {
+                nextNo = comm.ExecuteScalar();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             // Left-padded to six digits, so a result of 42 becomes "000042". Values with more than
             // six digits are returned unpadded.
             return nextNo.ToString().PadLeft( 6, '0' );
@@ -513,13 +586,19 @@ ORDER BY ReceiptAssetsNo DESC";
             comm.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             // Execute the command
             List<OtherCostAssetsRecieptKoliEntity> list = new List<OtherCostAssetsRecieptKoliEntity>();
-            IDataReader reader = comm.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                list.Add(ConvertDataRowToObject_RecieptKoli(reader));
+                IDataReader reader = comm.ExecuteReader();
+                while (reader.Read())
+                {
+                    list.Add(ConvertDataRowToObject_RecieptKoli(reader));
+                }
+                reader.Close();
             }
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -587,13 +666,19 @@ ORDER BY ReceiptAssetsNo DESC";
             comm.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             // Execute the command
             List<OtherCostAssetsKalaKoliEntity> list = new List<OtherCostAssetsKalaKoliEntity>();
-            IDataReader reader = comm.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                list.Add(ConvertDataRowToObject_KalaKoli(reader));
+                IDataReader reader = comm.ExecuteReader();
+                while (reader.Read())
+                {
+                    list.Add(ConvertDataRowToObject_KalaKoli(reader));
+                }
+                reader.Close();
             }
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -657,13 +742,19 @@ ORDER BY ReceiptAssetsNo DESC";
             comm.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             // Execute the command
             List<OtherCostAssetsRecieptTafkikEntity> list = new List<OtherCostAssetsRecieptTafkikEntity>();
-            IDataReader reader = comm.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                list.Add(ConvertDataRowToObject_RecieptTafkik(reader));
+                IDataReader reader = comm.ExecuteReader();
+                while (reader.Read())
+                {
+                    list.Add(ConvertDataRowToObject_RecieptTafkik(reader));
+                }
+                reader.Close();
             }
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -724,13 +815,19 @@ ORDER BY ReceiptAssetsNo DESC";
             comm.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             // Execute the command
             List<OtherCostAssetsKalaTafkikEntity> list = new List<OtherCostAssetsKalaTafkikEntity>();
-            IDataReader reader = comm.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                list.Add(ConvertDataRowToObject_KalaTafkik(reader));
+                IDataReader reader = comm.ExecuteReader();
+                while (reader.Read())
+                {
+                    list.Add(ConvertDataRowToObject_KalaTafkik(reader));
+                }
+                reader.Close();
             }
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -761,9 +858,15 @@ ORDER BY ReceiptAssetsNo DESC";
             comm.Parameters.AddWithValue("@GReceiptAssetsID", gReceiptAssetsID);
             comm.Parameters.AddWithValue("@GOkBy", gOkBy);
             comm.Parameters.AddWithValue("@OkDate", OkDate);
-            // Execute the command
-            comm.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            try
+            {
+                // Execute the command
+                comm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -782,9 +885,15 @@ ORDER BY ReceiptAssetsNo DESC";
                     UPDATE ReceiptAssets SET FinalStatusCode = 1, GSanadID = NULL WHERE GReceiptAssetsID = @GReceiptAssetsID";
             comm.Parameters.AddWithValue("@GReceiptAssetsID", gReceiptAssetsID);
             comm.Parameters.AddWithValue("@GSanadId", gSanadId);
-            // Execute the command
-            comm.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            try
+            {
+                // Execute the command
+                comm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -797,12 +906,18 @@ ORDER BY ReceiptAssetsNo DESC";
             SqlCommand comm = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             comm.CommandText = "SELECT * FROM SaleReturnFactorMaster WHERE GRecieptAssetsID = @GReceiptAssetsID";
             comm.Parameters.AddWithValue("@GReceiptAssetsID", GReceiptAssetsID);
-            // Execute the command
-            IDataReader reader = comm.ExecuteReader();
-            // Only the existence of one row is tested. The reader is not read further.
-            flag = reader.Read();
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            try
+            {
+                // Execute the command
+                IDataReader reader = comm.ExecuteReader();
+                // Only the existence of one row is tested. The reader is not read further.
+                flag = reader.Read();
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return flag;
         }
 
@@ -823,13 +938,20 @@ ORDER BY ReceiptAssetsNo DESC";
             comm.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             comm.Parameters.AddWithValue("@RecieveKind", RecieveKind);
             comm.Parameters.AddWithValue("@GuCode", GuCode);
-            // Execute the command
-            IDataReader reader = comm.ExecuteReader();
-            List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
-            while (reader.Read())
-                ReceiptAssetss.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            List<ReceiptAssetsModel> ReceiptAssetss;
+            try
+            {
+                // Execute the command
+                IDataReader reader = comm.ExecuteReader();
+                ReceiptAssetss = new List<ReceiptAssetsModel>();
+                while (reader.Read())
+                    ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ReceiptAssetss;
         }
 
@@ -849,13 +971,20 @@ ORDER BY ReceiptAssetsNo DESC";
             comm.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             comm.Parameters.AddWithValue("@GReceiptAssetsID", GReceiptAssetsID);
             comm.Parameters.AddWithValue("@GuCode", GuCode);
-            // Execute the command
-            IDataReader reader = comm.ExecuteReader();
-            List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
-            while (reader.Read())
-                ReceiptAssetss.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            List<ReceiptAssetsModel> ReceiptAssetss;
+            try
+            {
+                // Execute the command
+                IDataReader reader = comm.ExecuteReader();
+                ReceiptAssetss = new List<ReceiptAssetsModel>();
+                while (reader.Read())
+                    ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ReceiptAssetss;
         }
 
@@ -870,8 +999,14 @@ ORDER BY ReceiptAssetsNo DESC";
             comm.CommandText = "UPDATE ReceiptAssets SET FinalStatusCode = @FinalStatusCode WHERE GReceiptAssetsID = @GReceiptAssetsID";
             comm.Parameters.AddWithValue("@FinalStatusCode", FinalStatusCode);
             comm.Parameters.AddWithValue("@GReceiptAssetsID", GReceiptAssetsID);
-            comm.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            try
+            {
+                comm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -891,13 +1026,20 @@ WHERE FinancialYear = @FinancialYear
 ORDER BY ReceiptAssetsNo DESC";
             comm.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             comm.Parameters.AddWithValue("@GuCode", GuCode);
-            // Execute the command
-            IDataReader reader = comm.ExecuteReader();
-            List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
-            while (reader.Read())
-                ReceiptAssetss.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            List<ReceiptAssetsModel> ReceiptAssetss;
+            try
+            {
+                // Execute the command
+                IDataReader reader = comm.ExecuteReader();
+                ReceiptAssetss = new List<ReceiptAssetsModel>();
+                while (reader.Read())
+                    ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ReceiptAssetss;
         }
 
@@ -914,15 +1056,21 @@ ORDER BY ReceiptAssetsNo DESC";
             // @GSanadID is added but not used by this first statement. The parameters are cleared
             // before the second command reuses the same SqlCommand.
             comm.Parameters.AddWithValue("@GSanadID", GSanadID);
-            comm.ExecuteNonQuery();
+            try
+            {
+                comm.ExecuteNonQuery();
 
-            // The clear is needed, because adding @GSanadID again without it would raise a
-            // duplicate-parameter error.
-            comm.Parameters.Clear();
-            comm.CommandText = @"DELETE FROM RecieveSanad WHERE [GSanadID] = @GSanadID";
-            comm.Parameters.AddWithValue("@GSanadID", GSanadID);
-            comm.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+                // The clear is needed, because adding @GSanadID again without it would raise a
+                // duplicate-parameter error.
+                comm.Parameters.Clear();
+                comm.CommandText = @"DELETE FROM RecieveSanad WHERE [GSanadID] = @GSanadID";
+                comm.Parameters.AddWithValue("@GSanadID", GSanadID);
+                comm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -970,8 +1118,15 @@ WHERE dbo.ReceiptAssets.GReceiptAssetsID = @GReceiptAssetsID";
             comm.Parameters.AddWithValue("@GReceiptAssetsID", GReceiptAssetsID);
             // ExecuteDataset runs the command before the connection is closed, so the DataSet is
             // already filled when it is returned.
-            DataSet ds = DorsanexConnectionManager.ExecuteDataset(comm);
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            DataSet ds;
+            try
+            {
+                ds = DorsanexConnectionManager.ExecuteDataset(comm);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ds;
         }
 
@@ -1001,8 +1156,15 @@ FROM   dbo.View_ReceiptAssets AS Rec INNER JOIN dbo.View_ReceiptAssetsItem AS re
 WHERE Rec.GReceiptAssetsID IN (" + ToGuidList(ID) +
 @")
 ORDER BY شماره";
-            DataSet ds = DorsanexConnectionManager.ExecuteDataset(comm);
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            DataSet ds;
+            try
+            {
+                ds = DorsanexConnectionManager.ExecuteDataset(comm);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ds;
         }
 
@@ -1019,8 +1181,14 @@ ORDER BY شماره";
                 @"DELETE FROM [dbo].[ReceiptAssetsExcelTakmil]
                                     DELETE FROM [dbo].[ReceiptAssetsExcelOtherCost]
                                     DELETE FROM [dbo].[ReceiptAssetsExcel]";
-            comm.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            try
+            {
+                comm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
         }
 
         public static int FillDataFromReceiptAssetsExcel(int FinancialYear, Guid GuCode, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
@@ -1032,8 +1200,15 @@ ORDER BY شماره";
             comm.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             comm.Parameters.AddWithValue("@GuCode", GuCode);
             // Execute the command
-            int ret = comm.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            int ret;
+            try
+            {
+                ret = comm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ret;
         }
         /// <summary>
@@ -1053,8 +1228,15 @@ ORDER BY شماره";
                                 WHERE dbo.ReceiptAssets.GReceiptAssetsID IN (" + ToGuidList(ID) +
                                 @")
                                 ORDER BY [شماره فاکتور]";
-            DataSet ds = DorsanexConnectionManager.ExecuteDataset(comm);
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            DataSet ds;
+            try
+            {
+                ds = DorsanexConnectionManager.ExecuteDataset(comm);
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ds;
         }
 
@@ -1071,13 +1253,20 @@ ORDER BY شماره";
             comm.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             comm.Parameters.AddWithValue("@ReciveKindCode", ReciveKindCode);
             comm.Parameters.AddWithValue("@ReceiptAssetsDate", FromDate);
-            // Execute the command
-            IDataReader reader = comm.ExecuteReader();
-            List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
-            while (reader.Read())
-                ReceiptAssetss.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            List<ReceiptAssetsModel> ReceiptAssetss;
+            try
+            {
+                // Execute the command
+                IDataReader reader = comm.ExecuteReader();
+                ReceiptAssetss = new List<ReceiptAssetsModel>();
+                while (reader.Read())
+                    ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ReceiptAssetss;
         }
 
@@ -1089,13 +1278,20 @@ ORDER BY شماره";
             // Rows not yet sent (SentStatusCode NULL) are picked, except receipt kind 6. After
             // sending, UpdateSentStatus marks the row so it is not picked again.
             comm.CommandText = "SELECT * FROM View_ReceiptAssets WHERE SentStatusCode IS NULL AND ReciveKindCode <> 6";
-            // Execute the command
-            IDataReader reader = comm.ExecuteReader();
-            List<ReceiptAssetsModel> ReceiptAssetss = new List<ReceiptAssetsModel>();
-            while (reader.Read())
-                ReceiptAssetss.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            List<ReceiptAssetsModel> ReceiptAssetss;
+            try
+            {
+                // Execute the command
+                IDataReader reader = comm.ExecuteReader();
+                ReceiptAssetss = new List<ReceiptAssetsModel>();
+                while (reader.Read())
+                    ReceiptAssetss.Add(ConvertDataRowToObject(reader));
+                reader.Close();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return ReceiptAssetss;
         }
 
@@ -1110,8 +1306,14 @@ ORDER BY شماره";
                 @"UPDATE ReceiptAssets SET SentStatusCode = @SentStatusCode WHERE GReceiptAssetsID = @GReceiptAssetsID";
             comm.Parameters.AddWithValue("@GReceiptAssetsID", ReceiptAssets.GReceiptAssetsID);
             comm.Parameters.AddWithValue("@SentStatusCode", SentStatusCode);
-            comm.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            try
+            {
+                comm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
         }
 
         /// <summary>
@@ -1126,8 +1328,14 @@ ORDER BY شماره";
                 @"UPDATE ReceiptAssets SET GPardakhtID = @GPardakhtID WHERE GReceiptAssetsID = @GReceiptAssetsID";
             comm.Parameters.AddWithValue("@GPardakhtID", ReceiptAssets.GPardakhtID);
             comm.Parameters.AddWithValue("@GReceiptAssetsID", ReceiptAssets.GReceiptAssetsID);
-            comm.ExecuteNonQuery();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            try
+            {
+                comm.ExecuteNonQuery();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
         }
 
         #endregion
@@ -1174,42 +1382,49 @@ FROM  dbo.ReceiptAssetsExcel AS rse INNER JOIN
 		dbo.tblSubDetailGroup AS Sdtl6 ON rse.[کد سطح ششم] = Sdtl6.SubDetailCode LEFT OUTER JOIN
 		dbo.tblSubDetailGroup AS Sdtl5 ON rse.[کد سطح پنجم] = Sdtl5.SubDetailCode LEFT OUTER JOIN
 		dbo.AssetsReciveKind AS srk ON rse.[کد نوع رسید انبار] = srk.ReciveKindCode";
-            IDataReader dr = comm.ExecuteReader();
-            List<ReceiptAssetsModel> list = new List<ReceiptAssetsModel>();
-            while (dr.Read())
+            List<ReceiptAssetsModel> list;
+            try
             {
-                ReceiptAssetsModel model = new ReceiptAssetsModel();
-                // The ForCreate column is cast to BIT in SQL. ToString on that value gives "True"
-                // or "False", which bool.Parse accepts.
-                model.ForCreate = bool.Parse(dr["ForCreate"].ToString());
-                model.ReceiptAssetsNo = dr["ReceiptAssetsNo"].ToString();
-                model.ReceiptAssetsDate = dr["ReceiptAssetsDate"].ToString();
-                model.ReceiptAssetsTime = dr["ReceiptAssetsTime"].ToString();
-                model.ReceiptAssetsDesc = dr["ReceiptAssetsDesc"].ToString();
-                model.TahvilDahande = dr["TahvilDahande"].ToString();
-                model.TahvilGirande = dr["TahvilGirande"].ToString();
-                model.AtfNo = dr["AtfNo"].ToString();
-                model.MoinCode = dr["AccCode"].ToString();
-                model.MoinName = dr["AccName"].ToString();
-                model.InvName = dr["InvName"].ToString();
-                model.CustNo = dr["CustNo"].ToString();
-                model.CustName = dr["CustName"].ToString();
-                model.ReciveKindName = dr["ReciveKindName"].ToString();
-                model.ReceiptAssetsDesc1 = dr["ReceiptAssetsDesc1"].ToString();
-                model.ReceiptAssetsDesc2 = dr["ReceiptAssetsDesc2"].ToString();
-                model.ReceiptAssetsDesc3 = dr["ReceiptAssetsDesc3"].ToString();
-                model.ReceiptAssetsDesc4 = dr["ReceiptAssetsDesc4"].ToString();
-                model.ReceiptAssetsDesc5 = dr["ReceiptAssetsDesc5"].ToString();
-                model.Tafzil5Code = dr["Tafzil5Code"].ToString();
-                model.Tafzil6Code = dr["Tafzil6Code"].ToString();
-                if (dr["MashmolKindCode"] != DBNull.Value)
-                    model.MashmolKindCode = int.Parse(dr["MashmolKindCode"].ToString());
-                if (dr["CurrencyRate"] != DBNull.Value)
-                    model.CurrencyRate = decimal.Parse(dr["CurrencyRate"].ToString());
-                list.Add(model);
+                IDataReader dr = comm.ExecuteReader();
+                list = new List<ReceiptAssetsModel>();
+                while (dr.Read())
+                {
+                    ReceiptAssetsModel model = new ReceiptAssetsModel();
+                    // The ForCreate column is cast to BIT in SQL. ToString on that value gives "True"
+                    // or "False", which bool.Parse accepts.
+                    model.ForCreate = bool.Parse(dr["ForCreate"].ToString());
+                    model.ReceiptAssetsNo = dr["ReceiptAssetsNo"].ToString();
+                    model.ReceiptAssetsDate = dr["ReceiptAssetsDate"].ToString();
+                    model.ReceiptAssetsTime = dr["ReceiptAssetsTime"].ToString();
+                    model.ReceiptAssetsDesc = dr["ReceiptAssetsDesc"].ToString();
+                    model.TahvilDahande = dr["TahvilDahande"].ToString();
+                    model.TahvilGirande = dr["TahvilGirande"].ToString();
+                    model.AtfNo = dr["AtfNo"].ToString();
+                    model.MoinCode = dr["AccCode"].ToString();
+                    model.MoinName = dr["AccName"].ToString();
+                    model.InvName = dr["InvName"].ToString();
+                    model.CustNo = dr["CustNo"].ToString();
+                    model.CustName = dr["CustName"].ToString();
+                    model.ReciveKindName = dr["ReciveKindName"].ToString();
+                    model.ReceiptAssetsDesc1 = dr["ReceiptAssetsDesc1"].ToString();
+                    model.ReceiptAssetsDesc2 = dr["ReceiptAssetsDesc2"].ToString();
+                    model.ReceiptAssetsDesc3 = dr["ReceiptAssetsDesc3"].ToString();
+                    model.ReceiptAssetsDesc4 = dr["ReceiptAssetsDesc4"].ToString();
+                    model.ReceiptAssetsDesc5 = dr["ReceiptAssetsDesc5"].ToString();
+                    model.Tafzil5Code = dr["Tafzil5Code"].ToString();
+                    model.Tafzil6Code = dr["Tafzil6Code"].ToString();
+                    if (dr["MashmolKindCode"] != DBNull.Value)
+                        model.MashmolKindCode = int.Parse(dr["MashmolKindCode"].ToString());
+                    if (dr["CurrencyRate"] != DBNull.Value)
+                        model.CurrencyRate = decimal.Parse(dr["CurrencyRate"].ToString());
+                    list.Add(model);
+                }
+                dr.Close();
             }
-            dr.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -1229,38 +1444,45 @@ FROM  dbo.ReceiptAssetsExcel AS rse INNER JOIN
 	                                dbo.tblInv ON rse.[کد انبار کالا] = dbo.tblInv.InvCode
                                 WHERE شماره = @ReceiptAssetsNo";
             comm.Parameters.AddWithValue("@ReceiptAssetsNo", ReceiptAssetsNo);
-            IDataReader dr = comm.ExecuteReader();
-            List<ReceiptAssetsItemModel> list = new List<ReceiptAssetsItemModel>();
-            while (dr.Read())
+            List<ReceiptAssetsItemModel> list;
+            try
             {
-                ReceiptAssetsItemModel model = new ReceiptAssetsItemModel();
-                model.InvCode = dr["InvCode"].ToString();
-                model.InvName = dr["InvName"].ToString();
-                model.KalaName = dr["KalaName"].ToString();
-                model.KalaNo = dr["KalaNo"].ToString();
-                model.Vahed1 = dr["Vahed1"].ToString();
-                if (dr["Quantity"] != DBNull.Value)
-                    model.Quantityv1 = decimal.Parse(dr["Quantity"].ToString());
-                if (dr["UnitPrice"] != DBNull.Value)
-                    model.UnitPrice = decimal.Parse(dr["UnitPrice"].ToString());
-                if (dr["VATOption"] != DBNull.Value)
-                    model.VATOption = int.Parse(dr["VATOption"].ToString());
-                // int.Parse fails on a staged VAT amount that holds a fraction.
-                if (dr["VATPrice"] != DBNull.Value)
-                    model.VATPrice = int.Parse(dr["VATPrice"].ToString());
+                IDataReader dr = comm.ExecuteReader();
+                list = new List<ReceiptAssetsItemModel>();
+                while (dr.Read())
+                {
+                    ReceiptAssetsItemModel model = new ReceiptAssetsItemModel();
+                    model.InvCode = dr["InvCode"].ToString();
+                    model.InvName = dr["InvName"].ToString();
+                    model.KalaName = dr["KalaName"].ToString();
+                    model.KalaNo = dr["KalaNo"].ToString();
+                    model.Vahed1 = dr["Vahed1"].ToString();
+                    if (dr["Quantity"] != DBNull.Value)
+                        model.Quantityv1 = decimal.Parse(dr["Quantity"].ToString());
+                    if (dr["UnitPrice"] != DBNull.Value)
+                        model.UnitPrice = decimal.Parse(dr["UnitPrice"].ToString());
+                    if (dr["VATOption"] != DBNull.Value)
+                        model.VATOption = int.Parse(dr["VATOption"].ToString());
+                    // int.Parse fails on a staged VAT amount that holds a fraction.
+                    if (dr["VATPrice"] != DBNull.Value)
+                        model.VATPrice = int.Parse(dr["VATPrice"].ToString());
 
-                if (dr["RowCostPercent"] != DBNull.Value)
-                    model.RowCostPercent = decimal.Parse(dr["RowCostPercent"].ToString());
-                if (dr["RowCostPrice"] != DBNull.Value)
-                    model.RowCostPrice = decimal.Parse(dr["RowCostPrice"].ToString());
+                    if (dr["RowCostPercent"] != DBNull.Value)
+                        model.RowCostPercent = decimal.Parse(dr["RowCostPercent"].ToString());
+                    if (dr["RowCostPrice"] != DBNull.Value)
+                        model.RowCostPrice = decimal.Parse(dr["RowCostPrice"].ToString());
 
-                model.RadyabiNo = dr["RadyabiNo"].ToString();
-                model.SefareshNo = dr["SefareshNo"].ToString();
-                model.Descript = dr["Descript"].ToString();
-                list.Add(model);
+                    model.RadyabiNo = dr["RadyabiNo"].ToString();
+                    model.SefareshNo = dr["SefareshNo"].ToString();
+                    model.Descript = dr["Descript"].ToString();
+                    list.Add(model);
+                }
+                dr.Close();
             }
-            dr.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return list;
         }
 
@@ -1283,28 +1505,35 @@ FROM  dbo.ReceiptAssetsExcel AS rse INNER JOIN
 		                                    dbo.OtherCostStockType AS osc ON rso.[کد نوع هزینه] = osc.OtherCostStockTypeCode
                                     WHERE [شماره رسید] = @ReceiptAssetsNo";
             comm.Parameters.AddWithValue("@ReceiptAssetsNo", ReceiptAssetsNo);
-            IDataReader dr = comm.ExecuteReader();
-            List<OtherCostAssetsModel> list = new List<OtherCostAssetsModel>();
-            while (dr.Read())
+            List<OtherCostAssetsModel> list;
+            try
             {
-                OtherCostAssetsModel model = new OtherCostAssetsModel();
-                model.Description = dr["Description"].ToString();
-                // Price is parsed without a DBNull check, so an empty amount cell throws
-                // FormatException.
-                model.Price = decimal.Parse(dr["Price"].ToString());
-                model.MoinCode = dr["AccCode"].ToString();
-                model.MoinName = dr["AccName"].ToString();
-                model.TafzilCode = dr["TafzilCode"].ToString();
-                model.Tafzil5Code = dr["Tafzil5Code"].ToString();
-                model.Tafzil6Code = dr["Tafzil6Code"].ToString();
-                model.TafzilName = dr["SubDetailName"].ToString();
-                model.OtherCostStockTypeName = dr["OtherCostStockTypeName"].ToString();
-                if (dr["PardakhtTypeCode"] != DBNull.Value)
-                    model.PardakhtTypeCode = byte.Parse(dr["PardakhtTypeCode"].ToString());
-                list.Add(model);
+                IDataReader dr = comm.ExecuteReader();
+                list = new List<OtherCostAssetsModel>();
+                while (dr.Read())
+                {
+                    OtherCostAssetsModel model = new OtherCostAssetsModel();
+                    model.Description = dr["Description"].ToString();
+                    // Price is parsed without a DBNull check, so an empty amount cell throws
+                    // FormatException.
+                    model.Price = decimal.Parse(dr["Price"].ToString());
+                    model.MoinCode = dr["AccCode"].ToString();
+                    model.MoinName = dr["AccName"].ToString();
+                    model.TafzilCode = dr["TafzilCode"].ToString();
+                    model.Tafzil5Code = dr["Tafzil5Code"].ToString();
+                    model.Tafzil6Code = dr["Tafzil6Code"].ToString();
+                    model.TafzilName = dr["SubDetailName"].ToString();
+                    model.OtherCostStockTypeName = dr["OtherCostStockTypeName"].ToString();
+                    if (dr["PardakhtTypeCode"] != DBNull.Value)
+                        model.PardakhtTypeCode = byte.Parse(dr["PardakhtTypeCode"].ToString());
+                    list.Add(model);
+                }
+                dr.Close();
             }
-            dr.Close();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             return list;
         }
         #endregion
@@ -1323,8 +1552,15 @@ FROM  dbo.ReceiptAssetsExcel AS rse INNER JOIN
             comm.CommandText = "SELECT TOP 1 1 FROM View_ChattelsFact \r\n" +
                                "WHERE GChattelsID IN (SELECT GChattelsID FROM ChattelsInfo WHERE GReceiptAssetsID IS NOT NULL AND GReceiptAssetsID = @GReceiptAssetsID)";
             comm.Parameters.AddWithValue("@GReceiptAssetsID", GReceiptAssetsID);
-            var cnt = comm.ExecuteScalar();
-            DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            object cnt;
+            try
+            {
+                cnt = comm.ExecuteScalar();
+            }
+            finally
+            {
+                DorsanexConnectionManager.CloseConnection(comm.Connection, sqlTran);
+            }
             // A null scalar means no row was found, and editing is allowed.
             if (cnt != null && cnt.ToString() == "1")
                 return false;

@@ -178,14 +178,20 @@ namespace DORSANEX.AssetsDAL
             myCommand.Parameters.AddWithValue("@GDivisionID", ReceiptAssetsItem.GDivisionID);
 
             // The procedure must return the new item's key as its first column; a NULL or non-Guid
-            // result makes new Guid throw a FormatException, and nothing closes the connection on
-            // that path.
-            Guid GReceiptAssetsItemID = new Guid(Convert.ToString(myCommand.ExecuteScalar()));
-
-            // CloseConnection receives the transaction so a caller-owned connection inside a
-            // transaction can stay open until the caller commits or rolls back; keep this call
-            // after every execute so each method releases what ConfigureCommand opened.
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            // result makes new Guid throw a FormatException, and the finally still closes the
+            // connection on that path.
+            Guid GReceiptAssetsItemID;
+            try
+            {
+                GReceiptAssetsItemID = new Guid(Convert.ToString(myCommand.ExecuteScalar()));
+            }
+            finally
+            {
+                // CloseConnection receives the transaction so a caller-owned connection inside a
+                // transaction can stay open until the caller commits or rolls back; keep this call
+                // after every execute so each method releases what ConfigureCommand opened.
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            }
 
             return GReceiptAssetsItemID;
         }
@@ -204,17 +210,23 @@ namespace DORSANEX.AssetsDAL
             myCommand.Parameters.AddWithValue("@GReceiptAssetsID", gReceiptAssetsID);
 
             // The reader must be closed before CloseConnection; an exception while mapping rows
-            // skips both calls.
-            IDataReader dataReader = myCommand.ExecuteReader();
-            List<ReceiptAssetsItemModel> ReceiptAssetsItemList = new List<ReceiptAssetsItemModel>();
-            while (dataReader.Read())
+            // skips the reader's Close, but the finally still runs CloseConnection.
+            List<ReceiptAssetsItemModel> ReceiptAssetsItemList;
+            try
             {
-                // One model per row; an empty result gives an empty list, never null.
-                ReceiptAssetsItemList.Add(ConvertDataRowToObject(dataReader));
+                IDataReader dataReader = myCommand.ExecuteReader();
+                ReceiptAssetsItemList = new List<ReceiptAssetsItemModel>();
+                while (dataReader.Read())
+                {
+                    // One model per row; an empty result gives an empty list, never null.
+                    ReceiptAssetsItemList.Add(ConvertDataRowToObject(dataReader));
+                }
+                dataReader.Close();
             }
-            dataReader.Close();
-
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            }
 
             return ReceiptAssetsItemList;
         }
@@ -243,9 +255,15 @@ namespace DORSANEX.AssetsDAL
                 myCommand.Parameters.AddWithValue("@GKalaID", gKalaID);
 
 
-            object Result = myCommand.ExecuteScalar();
-
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            object Result;
+            try
+            {
+                Result = myCommand.ExecuteScalar();
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            }
 
             return Result;
         }
@@ -262,15 +280,21 @@ namespace DORSANEX.AssetsDAL
             System.Data.SqlClient.SqlCommand myCommand = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName); myCommand.CommandText = "usp_ReceiptAssetsItemSelectAll";
             myCommand.CommandType = CommandType.StoredProcedure;
  
-            IDataReader dataReader = myCommand.ExecuteReader();
-            List<ReceiptAssetsItemModel> ReceiptAssetsItemList = new List<ReceiptAssetsItemModel>();
-            while (dataReader.Read())
+            List<ReceiptAssetsItemModel> ReceiptAssetsItemList;
+            try
             {
-                ReceiptAssetsItemList.Add(ConvertDataRowToObject(dataReader));
+                IDataReader dataReader = myCommand.ExecuteReader();
+                ReceiptAssetsItemList = new List<ReceiptAssetsItemModel>();
+                while (dataReader.Read())
+                {
+                    ReceiptAssetsItemList.Add(ConvertDataRowToObject(dataReader));
+                }
+                dataReader.Close();
             }
-            dataReader.Close();
-
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            }
 
             return ReceiptAssetsItemList;
         }
@@ -288,9 +312,14 @@ namespace DORSANEX.AssetsDAL
             myCommand.CommandText = "usp_ReceiptAssetsItemDeleteByGReceiptAssetsID";
             myCommand.CommandType = CommandType.StoredProcedure;
             myCommand.Parameters.AddWithValue("@GReceiptAssetsID", gReceiptAssetsID);
-            myCommand.ExecuteNonQuery();
-
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            try
+            {
+                myCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            }
         }
         
         /// <summary>
@@ -322,9 +351,15 @@ namespace DORSANEX.AssetsDAL
 
             // Column aliases are Persian captions used as the printed headings, so renaming an
             // alias changes the column name that any report bound to this dataset looks up.
-            DataSet ResultDataset = DorsanexConnectionManager.ExecuteDataset(myCommand);
-
-            DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            DataSet ResultDataset;
+            try
+            {
+                ResultDataset = DorsanexConnectionManager.ExecuteDataset(myCommand);
+            }
+            finally
+            {
+                DORSANEX.AssetsDAL.DorsanexConnectionManager.CloseConnection(myCommand.Connection, sqlTran);
+            }
 
             return ResultDataset;
         }
