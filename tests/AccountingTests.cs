@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>A: accounting setup and lookups.</summary>
+    /// <summary>Accounting setup and lookups.</summary>
     public class AccountingTests
     {
         static Guid NewVoucher(int year, int operKind, string date, string no, Guid user) =>

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>D: the chattels register.</summary>
+    /// <summary>The chattels register.</summary>
     public class ChattelsTests
     {
         static Guid Add(Guid kind, Guid cb, byte status, decimal pay = 1000) => ChattelsInfoDAL.Insert(Db.ChattelModel(kind, cb, status, pay));

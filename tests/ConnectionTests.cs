@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>Z1: connections from the config, the caller's own connection and transaction, and the fallback.</summary>
+    /// <summary>Connections from the config, the caller's own connection and transaction, and the fallback.</summary>
     public class ConnectionTests
     {
         [Fact]

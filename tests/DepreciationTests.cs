@@ -9,7 +9,7 @@ using Xunit;
 namespace DORSANEX.AssetsDAL.Tests
 {
     /// <summary>
-    /// I: monthly depreciation runs and their lines, the reports and vouchers built on them, and
+    /// Monthly depreciation runs and their lines, the reports and vouchers built on them, and
     /// write-offs. A run is keyed by its year and month alone and CanDelete looks at every run, so
     /// each test uses its own years; 1599 (DepreciationRun) is the latest of all.
     /// </summary>

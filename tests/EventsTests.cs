@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>E: chattel events and costs.</summary>
+    /// <summary>Chattel events and costs.</summary>
     public class EventsTests
     {
         static Guid NewChattel(decimal pay, Guid? sd5 = null, Guid? sd6 = null) => Db.Chattel("اموال " + Db.Tag(), status: 1, pay: pay, sd5: sd5, sd6: sd6);

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>C: chattel kinds, asset divisions, goods of a division, goods.</summary>
+    /// <summary>Chattel kinds, asset divisions, goods of a division, goods.</summary>
     public class KindsTests
     {
         static void SetVoucherAccounts(Guid kind, Guid asset, Guid payable) =>

@@ -11,7 +11,7 @@ using Files = DORSANEX.AssetsDAL.MaintenanceAttachmentDAL;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>K: repair orders, their items, attempts, status history and attachments.</summary>
+    /// <summary>Repair orders, their items, attempts, status history and attachments.</summary>
     public class MaintenanceOrdersTests
     {
         static void NewStatus(Guid company, byte type, int code, string title) =>

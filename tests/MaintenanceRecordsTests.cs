@@ -12,7 +12,7 @@ using Installations = DORSANEX.AssetsDAL.MaintenanceAssetPartInstallationDAL;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>L: records of repair items: inspections, costs, used parts, stock and asset-operation links, part installations.</summary>
+    /// <summary>Records of repair items: inspections, costs, used parts, stock and asset-operation links, part installations.</summary>
     public class MaintenanceRecordsTests
     {
         // Parent rows through area K's DALs, as a caller makes them.

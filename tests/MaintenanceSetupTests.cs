@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>J: maintenance setup (settings, statuses, transitions, failure and repair types, workshops, goods settings, machine links).</summary>
+    /// <summary>Maintenance setup (settings, statuses, transitions, failure and repair types, workshops, goods settings, machine links).</summary>
     public class MaintenanceSetupTests
     {
         static Guid Chattels(string no, Guid kala) => Db.Chattel("لیفتراک", no, "P-" + no, kala: kala);

@@ -11,7 +11,7 @@ using Items = DORSANEX.AssetsDAL.MaintenanceRepairOrderItemDAL;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>M5-M9: installation, scrap and consumption issues, the inspection queue, the repair case file.
+    /// <summary>Installation, scrap and consumption issues, the inspection queue, the repair case file.
     /// Each test posts in its own company and financial year, so its balances and issue numbers start empty.</summary>
     public class PartOutflowsTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>F: receipts, their lines and other costs, reports, print, export and import.</summary>
+    /// <summary>Receipts, their lines and other costs, reports, print, export and import.</summary>
     public class ReceiptsTests
     {
         static readonly Guid Company = Guid.NewGuid();

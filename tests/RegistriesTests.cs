@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>B: the simple registries (B1-B9).</summary>
+    /// <summary>The simple registries.</summary>
     public class RegistriesTests
     {
         static string Unique(string name) => name + " " + Db.Tag();

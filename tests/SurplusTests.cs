@@ -5,7 +5,7 @@ using Xunit;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>H: surplus declarations, use of surplus and revaluations, with their lines.</summary>
+    /// <summary>Surplus declarations, use of surplus and revaluations, with their lines.</summary>
     public class SurplusTests
     {
         static readonly DateTime Date = new DateTime(2024, 5, 1), LetterDate = new DateTime(2024, 4, 28, 10, 30, 0);

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>G: transfers, exits from the organisation and sales, with their lines.</summary>
+    /// <summary>Transfers, exits from the organisation and sales, with their lines.</summary>
     public class TransfersTests
     {
         static readonly DateTime Date = new DateTime(2024, 5, 1), LetterDate = new DateTime(2024, 4, 28, 10, 30, 0);

@@ -9,7 +9,7 @@ using Final = DORSANEX.AssetsDAL.MaintenanceFinalInspectionDAL;
 
 namespace DORSANEX.AssetsDAL.Tests
 {
-    /// <summary>M1-M4: the workshop round trip of a removed part (receipt, dispatch, return, final inspection).</summary>
+    /// <summary>The workshop round trip of a removed part (receipt, dispatch, return, final inspection).</summary>
     public class WorkshopTests
     {
         /// <summary>An asset out of the organisation (status 3).</summary>
@@ -67,7 +67,7 @@ namespace DORSANEX.AssetsDAL.Tests
                 { GCompanyID = Company, GMaintenanceRepairOrderItemID = item, GMaintenanceWorkshopID = WorkshopID, AttemptNo = no, StatusCode = status,
                   RepairLocationTypeCode = 2, SendDate = "1403/06/02", ReturnDate = returnDate, RepairDescription = "تعویض آب‌بند", WorkshopResult = "سالم" });
 
-            /// <summary>Books the part into the removed-part store (M1's posting).</summary>
+            /// <summary>Books the part into the removed-part store (the receipt's posting).</summary>
             public void Receive(string no) => InTransaction((c, t) => Stock.CreateRemovedPartReceipt(new MaintenancePartRemovalModel { GCompanyID = Company,
                 GKalaID = Kala, GKalaSerialID = Serial, SerialNo = "SN-1", GRemovedPartInvID = Removed, RemovedPartReciveKindCode = Kind,
                 RepairOrderNo = "RO000001", ReceiptStockNo = no, RemovalDate = "1403/06/01" }, Year, User, c, t));
