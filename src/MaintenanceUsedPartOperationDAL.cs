@@ -346,9 +346,9 @@ ORDER BY KS.SerialNo";
             d.Parameters.Add("@ToSerial", SqlDbType.NVarChar, 50).Value = String.IsNullOrWhiteSpace(m.SerialNo) ? (object)DBNull.Value : m.SerialNo;
 
             // The value returned by the item insert procedure is parsed as a Guid. It is later
-            // stored as the issue item id even though the local is named headerId. A null result
-            // throws before any SanadKala row is written.
-            Guid headerId = new Guid(d.ExecuteScalar().ToString());
+            // stored as the issue item id. A null result throws before any SanadKala row is
+            // written.
+            Guid itemId = new Guid(d.ExecuteScalar().ToString());
             SqlCommand s = DorsanexConnectionManager.ConfigureCommand(con, tr);
             // OperKind 134 and GOperID = newId tie this stock ledger row to the issue just
             // created. Only Sadere carries the quantity, so GetStockBalance and GetCurrentUnitCost
@@ -365,7 +365,7 @@ ORDER BY KS.SerialNo";
                 se.CommandText = "INSERT INTO dbo.Serial(GSerialID,GKalaSerialID,OperKind,GOperID,GInvID,SerialNo,Varede,Sadere,GSecUnitID,SecUnitQuantity,OperationDate,FinancialYear) VALUES(NEWID(),@S,134,@Order,@Inv,@SN,0,1,NULL,0,@Dt,@FY)";
                 MaintenanceDalCommon.AddParameter(se,"@S",m.GKalaSerialID,false);MaintenanceDalCommon.AddParameter(se,"@Order",newId,false);MaintenanceDalCommon.AddParameter(se,"@Inv",m.GSourceInvID,false);MaintenanceDalCommon.AddParameter(se,"@SN",m.SerialNo,50,false);MaintenanceDalCommon.AddParameter(se,"@Dt",m.UsageDate,10,false);MaintenanceDalCommon.AddParameter(se,"@FY",fy,false);se.ExecuteNonQuery();
             }
-            m.GOrderStockID=newId; m.GOrderStockItemID=headerId;
+            m.GOrderStockID=newId; m.GOrderStockItemID=itemId;
         }
         /// <summary>
         /// Actual cost is recomputed from scratch as the recorded repair costs plus quantity times
