@@ -261,26 +261,28 @@ END";
 	@GMahalEsteghrarID,
 	@GReceiptAssetsID,
 	@GBranchID)";
-            cmd.Parameters.AddWithValue("@ChattelsName", Item.ChattelsName);
-            cmd.Parameters.AddWithValue("@PlaqueNo", Item.PlaqueNo);
+            // A text field left null (an empty cell of the sheet) is stored as NULL; a null value
+            // would count as a parameter not supplied.
+            cmd.Parameters.AddWithValue("@ChattelsName", (object)Item.ChattelsName ?? DBNull.Value);
+            cmd.Parameters.AddWithValue("@PlaqueNo", (object)Item.PlaqueNo ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@DemolTypeCode", Item.DemolTypeCode);
             cmd.Parameters.AddWithValue("@DemolTypeYear", Item.DemolTypeYear);
             // The Shamsi BuyDate is converted to Gregorian to fit the datetime column.
             cmd.Parameters.AddWithValue("@BuyDate", AHelper.ToMiladi(Item.BuyDate));
             cmd.Parameters.AddWithValue("@BuyPrice", Item.BuyPrice);
-            cmd.Parameters.AddWithValue("@FixDemolYear", Item.FixDemolYear);
+            cmd.Parameters.AddWithValue("@FixDemolYear", (object)Item.FixDemolYear ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@FixDemolPrice", Item.FixDemolPrice);
             cmd.Parameters.AddWithValue("@MaxPrice", Item.MaxPrice);
             cmd.Parameters.AddWithValue("@Bime", Item.Bime);
-            cmd.Parameters.AddWithValue("@Description", Item.Description);
+            cmd.Parameters.AddWithValue("@Description", (object)Item.Description ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@TransferableCode", Item.TransferableCode);
-            cmd.Parameters.AddWithValue("@GarantyDate", Item.GarantyDate);
-            cmd.Parameters.AddWithValue("@BarCode", Item.BarCode);
+            cmd.Parameters.AddWithValue("@GarantyDate", (object)Item.GarantyDate ?? DBNull.Value);
+            cmd.Parameters.AddWithValue("@BarCode", (object)Item.BarCode ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@PayPrice", Item.PayPrice);
-            cmd.Parameters.AddWithValue("@ChattelsNo", Item.ChattelsNo);
+            cmd.Parameters.AddWithValue("@ChattelsNo", (object)Item.ChattelsNo ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@AssetsStatusCode", Item.AssetsStatusCode);
-            cmd.Parameters.AddWithValue("@ChattelsSaleDate", Item.ChattelsSaleDate);
-            cmd.Parameters.AddWithValue("@ChattelsBuyDate", Item.ChattelsBuyDate);
+            cmd.Parameters.AddWithValue("@ChattelsSaleDate", (object)Item.ChattelsSaleDate ?? DBNull.Value);
+            cmd.Parameters.AddWithValue("@ChattelsBuyDate", (object)Item.ChattelsBuyDate ?? DBNull.Value);
 
             // Guid.Empty is stored as NULL, so an unset reference joins to nothing in
             // SelectAllByGID rather than to a row keyed by the all-zero Guid. When read back, the

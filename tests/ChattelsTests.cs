@@ -234,7 +234,10 @@ namespace DORSANEX.AssetsDAL.Tests
             Guid batch = Guid.NewGuid(), other = Guid.NewGuid();
             ChattelsInfoForExcelDAL.Insert(Item("B2"), batch);
             ChattelsInfoForExcelDAL.Insert(Item("B1"), batch);
-            ChattelsInfoForExcelDAL.Insert(Item("B3"), other);
+            // A sheet's empty text cells come as null and are stored as NULL.
+            var bare = Item("B3");
+            (bare.PlaqueNo, bare.Description, bare.GarantyDate, bare.ChattelsSaleDate) = (null, null, null, null);
+            ChattelsInfoForExcelDAL.Insert(bare, other);
 
             var rows = ChattelsInfoForExcelDAL.SelectAllByGID(batch);
             Assert.Equal(new[] { "ردیف B1", "ردیف B2" }, rows.Select(r => r.ChattelsName));
@@ -248,7 +251,8 @@ namespace DORSANEX.AssetsDAL.Tests
             Assert.Equal("ردیف B2", Assert.Single(ChattelsInfoForExcelDAL.SelectAllByGID(batch)).ChattelsName);
             ChattelsInfoForExcelDAL.DeleteByGID(batch);
             Assert.Empty(ChattelsInfoForExcelDAL.SelectAllByGID(batch));
-            Assert.Single(ChattelsInfoForExcelDAL.SelectAllByGID(other));
+            var staged = Assert.Single(ChattelsInfoForExcelDAL.SelectAllByGID(other));
+            Assert.Equal(("", ""), (staged.PlaqueNo, staged.Description));
         }
 
         [Fact]
