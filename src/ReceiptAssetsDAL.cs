@@ -73,6 +73,10 @@ namespace DORSANEX.AssetsDAL
                  ReceiptAssets.Discount = decimal.Parse(iDataReader["Discount"].ToString());
              if (!(iDataReader["DiscountPercent"] == DBNull.Value))
                  ReceiptAssets.DiscountPercent = decimal.Parse(iDataReader["DiscountPercent"].ToString());
+             if (!(iDataReader["Tax"] == DBNull.Value))
+                 ReceiptAssets.Tax = decimal.Parse(iDataReader["Tax"].ToString());
+             if (!(iDataReader["GCompanyID"] == DBNull.Value))
+                 ReceiptAssets.GCompanyID = new Guid(iDataReader["GCompanyID"].ToString());
              if (!(iDataReader["ReciveKindCode"] == DBNull.Value))
                  ReceiptAssets.ReciveKindCode = int.Parse(iDataReader["ReciveKindCode"].ToString());
              if (!(iDataReader["GBillStockID"] == DBNull.Value))

@@ -45,12 +45,14 @@ namespace DORSANEX.AssetsDAL.Tests
             Guid clerk = Db.User("clerk"), boss = Db.User("boss"), inv = NewInv(c), cust = NewDetail(c);
             Db.Execute("INSERT INTO TUA_ChildUser (GuCode, ParentGuCode) VALUES (@u, @p)", "@u", clerk, "@p", boss);
             var m = Receipt(year, "000041", inv, cust);
-            (m.GCreatedBy, m.GMoinId, m.GTafzil5Id, m.IsLegal, m.OtherCost) = (clerk, NewAccount(c), NewDetail(c + "5"), true, 12.5m);
+            (m.GCreatedBy, m.GMoinId, m.GTafzil5Id, m.IsLegal, m.OtherCost, m.Tax) = (clerk, NewAccount(c), NewDetail(c + "5"), true, 12.5m, 9m);
             m.GReceiptAssetsID = ReceiptAssetsDAL.Insert(m);
             Guid other = Add(year, "000007", inv, cust);
 
             var read = ReceiptAssetsDAL.Select(m.GReceiptAssetsID);
             Assert.Equal(("000041", year, (byte)1, true, 12.5m), (read.ReceiptAssetsNo, read.FinancialYear, read.FinalStatusCode, read.IsLegal, read.OtherCost));
+            // Read back, so that an Update of the loaded receipt keeps them.
+            Assert.Equal((9m, Company), (read.Tax, read.GCompanyID));
             Assert.Equal((c, "Det " + c, "Acc " + c, c + "5", "clerk"), (read.InvCode, read.CustName, read.MoinName, read.Tafzil5Code, read.CreateByName));
             Assert.Equal("000042", ReceiptAssetsDAL.GetNextNo(year));
             Assert.Equal("000001", ReceiptAssetsDAL.GetNextNo(Db.NewYear()));
